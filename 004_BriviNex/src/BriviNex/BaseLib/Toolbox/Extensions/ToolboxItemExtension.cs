@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing.Design;
+using System.Linq;
+using System.Reflection;
+using JetBrains.Annotations;
+
+namespace BriviNex.BaseLib.Toolbox.Extensions
+{
+    /// <summary>
+    /// Extensions for the <see cref="ToolboxItem"/> class.
+    /// </summary>
+    public static class ToolboxItemExtension
+    {
+        /// <summary>
+        /// Adds assemblies to the <see cref="ToolboxItem.DependentAssemblies"/> property.
+        /// </summary>
+        /// <param name="toolboxItem">The toolbox item to be extended.</param>
+        /// <param name="assembliesToAdd">Names of the assemblies to be added.</param>
+        public static void AddDependentAssemblies([NotNull] this ToolboxItem toolboxItem, [NotNull] IEnumerable<AssemblyName> assembliesToAdd)
+        {
+            Trace.Assert(toolboxItem != null);
+            Trace.Assert(assembliesToAdd != null);
+
+            // Count() enumerates the source once and the loop below enumerates it again, so the
+            // source must yield the same items both times.
+            int countOfAssembliesToAdd = assembliesToAdd.Count();
+            if (countOfAssembliesToAdd == 0)
+                return;
+
+            // For example, 2 existing names plus 1 added gives an array of 3. Existing order is
+            // kept and duplicates are not removed.
+            var newDependentAssemblies = new AssemblyName[toolboxItem.DependentAssemblies.Length + countOfAssembliesToAdd];
+            for (int i = 0; i < toolboxItem.DependentAssemblies.Length; i++)
+                newDependentAssemblies[i] = toolboxItem.DependentAssemblies[i];
+
+            int index = toolboxItem.DependentAssemblies.Length;
+            foreach (var assemblyToAdd in assembliesToAdd)
+                newDependentAssemblies[index++] = assemblyToAdd;
+
+            // The property is assigned a new array rather than having the returned one written
+            // into.
+            toolboxItem.DependentAssemblies = newDependentAssemblies;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace WpfLiveBindingDemo {
+    public partial class App : System.Windows.Application {
+    }
+}
