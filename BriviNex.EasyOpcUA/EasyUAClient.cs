@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
+using System.Linq;
+using System.Threading;
+using JetBrains.Annotations;
+using BriviNex.EasyOpc.UA.Engine;
+using BriviNex.EasyOpc.UA.OperationModel;
+using BriviNex.Stubs.UAServers;
+
+namespace BriviNex.EasyOpc.UA
+{
+    /// <summary>
+    /// A client of OPC UA servers. It subscribes monitored items, samples each at its sampling
+    /// interval and notifies the changes of its data through <see cref="DataChangeNotification"/>,
+    /// on the synchronization context (e.g. the UI thread) of the last subscribing call.
+    /// </summary>
+    /// <remarks>
+    /// An application setting "UAEndpointRedirect:URL" points the endpoint URL at the endpoint
+    /// that its value names, e.g. at a server of this machine.
+    /// </remarks>
+    public class EasyUAClient : Component
+    {
+        /// <summary>
+        /// The prefix of the application settings that point an endpoint at another.
+        /// </summary>
+        public const string EndpointRedirectSettingPrefix = "UAEndpointRedirect:";
+
+        private const uint BadCommunicationError = 0x80050000;
+
+        [NotNull] private readonly object _lock = new object();
+        [NotNull] private readonly Dictionary<int, MonitoredItem> _items = new Dictionary<int, MonitoredItem>();
+        [NotNull] private readonly Dictionary<int, Timer> _samplingTimers = new Dictionary<int, Timer>();
+        [CanBeNull] private SynchronizationContext _synchronizationContext;
+        private int _lastHandle;
+
+        /// <summary>
+        /// The parameters of this client's engine.
+        /// </summary>
+        [NotNull]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public UAClientParameters IsolatedParameters { get; } = new UAClientParameters();
+
+        /// <summary>
+        /// Raised for the first data of each monitored item, for each change of it, and once for
+        /// an item that fails (its server can't be reached, or it lacks the node).
+        /// </summary>
+        public event EasyUADataChangeNotificationEventHandler DataChangeNotification;
+
+        /// <summary>
+        /// Subscribes monitored items.
+        /// </summary>
+        /// <returns>A handle for each item.</returns>
+        [NotNull]
+        public int[] SubscribeMultipleMonitoredItems([NotNull] EasyUAMonitoredItemArguments[] argumentsArray)
+        {
+            var failures = new List<Notification>();
+            var handles = new int[argumentsArray.Length];
+            lock (_lock)
+            {
+                _synchronizationContext = SynchronizationContext.Current;
+                var servers = new Dictionary<string, UAServer>();
+                for (var i = 0; i < argumentsArray.Length; i++)
+                {
+                    EasyUAMonitoredItemArguments arguments = argumentsArray[i];
+                    var item = new MonitoredItem(++_lastHandle, arguments);
+                    handles[i] = item.Handle;
+                    _items.Add(item.Handle, item);
+
+                    string url = arguments.EndpointDescriptor.UrlString;
+                    if (!servers.TryGetValue(url, out UAServer server))
+                        servers.Add(url, server = UAServer.Find(ConfigurationManager.AppSettings[EndpointRedirectSettingPrefix + url] ?? url));
+                    if (server == null)
+                    {
+                        failures.Add(new Notification(item, new UAException($"No server answers at the endpoint \"{url}\".",
+                            new UAStatusCode(BadCommunicationError)), null));
+                        continue;
+                    }
+                    UANodeDescriptor node = arguments.NodeDescriptor;
+                    int namespaceIndex = node.NamespaceUriString == null ? node.NamespaceIndex : server.GetNamespaceIndex(node.NamespaceUriString);
+                    uint statusCode = server.Read(namespaceIndex, node.Identifier, out _);
+                    if (statusCode == UAServer.BadNodeIdUnknown || namespaceIndex < 0)
+                    {
+                        failures.Add(new Notification(item, new UAException($"The server at \"{url}\" has no node \"{node}\".",
+                            new UAStatusCode(UAServer.BadNodeIdUnknown)), null));
+                        continue;
+                    }
+                    item.Server = server;
+                    item.NamespaceIndex = namespaceIndex;
+                    int interval = arguments.MonitoringParameters.SamplingInterval;
+                    if (!_samplingTimers.ContainsKey(interval))
+                        _samplingTimers.Add(interval, new Timer(state => Sample((int)state), interval, 0, interval));
+                }
+            }
+            Deliver(failures);
+            return handles;
+        }
+
+        /// <summary>
+        /// Unsubscribes all monitored items; no notification of them is raised after this.
+        /// </summary>
+        public void UnsubscribeAllMonitoredItems()
+        {
+            lock (_lock)
+            {
+                _items.Clear();
+                foreach (Timer timer in _samplingTimers.Values)
+                    timer.Dispose();
+                _samplingTimers.Clear();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                UnsubscribeAllMonitoredItems();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Reads the items of one sampling interval and notifies those whose data changed.
+        /// </summary>
+        private void Sample(int interval)
+        {
+            MonitoredItem[] items;
+            lock (_lock)
+                items = _items.Values.Where(item => item.Server != null && item.Arguments.MonitoringParameters.SamplingInterval == interval).ToArray();
+            var changes = new List<Notification>();
+            foreach (MonitoredItem item in items)
+            {
+                lock (item)
+                {
+                    uint statusCode = item.Server.Read(item.NamespaceIndex, item.Arguments.NodeDescriptor.Identifier, out object value);
+                    var attributeData = new UAAttributeData(value, new UAStatusCode(statusCode));
+                    if (attributeData.Equals(item.LastAttributeData))
+                        continue;
+                    item.LastAttributeData = attributeData;
+                    changes.Add(new Notification(item, null, attributeData));
+                }
+            }
+            Deliver(changes);
+        }
+
+        private void Deliver([NotNull] List<Notification> notifications)
+        {
+            if (notifications.Count == 0)
+                return;
+            SynchronizationContext context = _synchronizationContext;
+            if (context == null)
+                Raise(notifications);
+            else
+                context.Post(state => Raise(notifications), null);
+        }
+
+        private void Raise([NotNull] List<Notification> notifications)
+        {
+            foreach (Notification notification in notifications)
+            {
+                lock (_lock)
+                {
+                    // An item unsubscribed meanwhile is not notified any more.
+                    if (!_items.ContainsKey(notification.Item.Handle))
+                        continue;
+                }
+                DataChangeNotification?.Invoke(this, new EasyUADataChangeNotificationEventArgs(
+                    notification.Item.Arguments, notification.Exception, notification.AttributeData));
+            }
+        }
+
+        private sealed class MonitoredItem
+        {
+            public MonitoredItem(int handle, [NotNull] EasyUAMonitoredItemArguments arguments)
+            {
+                Handle = handle;
+                Arguments = arguments;
+            }
+
+            public int Handle { get; }
+
+            [NotNull]
+            public EasyUAMonitoredItemArguments Arguments { get; }
+
+            /// <summary>
+            /// The server of the item; null where the item failed.
+            /// </summary>
+            [CanBeNull]
+            public UAServer Server { get; set; }
+
+            public int NamespaceIndex { get; set; }
+
+            [CanBeNull]
+            public UAAttributeData LastAttributeData { get; set; }
+        }
+
+        private sealed class Notification
+        {
+            public Notification([NotNull] MonitoredItem item, [CanBeNull] Exception exception, [CanBeNull] UAAttributeData attributeData)
+            {
+                Item = item;
+                Exception = exception;
+                AttributeData = attributeData;
+            }
+
+            [NotNull]
+            public MonitoredItem Item { get; }
+
+            [CanBeNull]
+            public Exception Exception { get; }
+
+            [CanBeNull]
+            public UAAttributeData AttributeData { get; }
+        }
+    }
+}
