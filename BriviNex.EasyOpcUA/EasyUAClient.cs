@@ -55,7 +55,7 @@ namespace BriviNex.EasyOpc.UA
         [NotNull]
         public int[] SubscribeMultipleMonitoredItems([NotNull] EasyUAMonitoredItemArguments[] argumentsArray)
         {
-            var failures = new List<Notification>();
+            var failures = new List<(MonitoredItem Item, EasyUADataChangeNotificationEventArgs EventArgs)>();
             var handles = new int[argumentsArray.Length];
             lock (_lock)
             {
@@ -73,8 +73,8 @@ namespace BriviNex.EasyOpc.UA
                         servers.Add(url, server = UAServer.Find(ConfigurationManager.AppSettings[EndpointRedirectSettingPrefix + url] ?? url));
                     if (server == null)
                     {
-                        failures.Add(new Notification(item, new UAException($"No server answers at the endpoint \"{url}\".",
-                            new UAStatusCode(BadCommunicationError)), null));
+                        failures.Add((item, new EasyUADataChangeNotificationEventArgs(arguments, new UAException(
+                            $"No server answers at the endpoint \"{url}\".", new UAStatusCode(BadCommunicationError)), null)));
                         continue;
                     }
                     UANodeDescriptor node = arguments.NodeDescriptor;
@@ -82,8 +82,8 @@ namespace BriviNex.EasyOpc.UA
                     uint statusCode = server.Read(namespaceIndex, node.Identifier, out _);
                     if (statusCode == UAServer.BadNodeIdUnknown || namespaceIndex < 0)
                     {
-                        failures.Add(new Notification(item, new UAException($"The server at \"{url}\" has no node \"{node}\".",
-                            new UAStatusCode(UAServer.BadNodeIdUnknown)), null));
+                        failures.Add((item, new EasyUADataChangeNotificationEventArgs(arguments, new UAException(
+                            $"The server at \"{url}\" has no node \"{node}\".", new UAStatusCode(UAServer.BadNodeIdUnknown)), null)));
                         continue;
                     }
                     item.Server = server;
@@ -126,7 +126,7 @@ namespace BriviNex.EasyOpc.UA
             MonitoredItem[] items;
             lock (_lock)
                 items = _items.Values.Where(item => item.Server != null && item.Arguments.MonitoringParameters.SamplingInterval == interval).ToArray();
-            var changes = new List<Notification>();
+            var changes = new List<(MonitoredItem Item, EasyUADataChangeNotificationEventArgs EventArgs)>();
             foreach (MonitoredItem item in items)
             {
                 lock (item)
@@ -136,13 +136,13 @@ namespace BriviNex.EasyOpc.UA
                     if (attributeData.Equals(item.LastAttributeData))
                         continue;
                     item.LastAttributeData = attributeData;
-                    changes.Add(new Notification(item, null, attributeData));
+                    changes.Add((item, new EasyUADataChangeNotificationEventArgs(item.Arguments, null, attributeData)));
                 }
             }
             Deliver(changes);
         }
 
-        private void Deliver([NotNull] List<Notification> notifications)
+        private void Deliver([NotNull] List<(MonitoredItem Item, EasyUADataChangeNotificationEventArgs EventArgs)> notifications)
         {
             if (notifications.Count == 0)
                 return;
@@ -153,18 +153,17 @@ namespace BriviNex.EasyOpc.UA
                 context.Post(state => Raise(notifications), null);
         }
 
-        private void Raise([NotNull] List<Notification> notifications)
+        private void Raise([NotNull] List<(MonitoredItem Item, EasyUADataChangeNotificationEventArgs EventArgs)> notifications)
         {
-            foreach (Notification notification in notifications)
+            foreach ((MonitoredItem item, EasyUADataChangeNotificationEventArgs eventArgs) in notifications)
             {
                 lock (_lock)
                 {
                     // An item unsubscribed meanwhile is not notified any more.
-                    if (!_items.ContainsKey(notification.Item.Handle))
+                    if (!_items.ContainsKey(item.Handle))
                         continue;
                 }
-                DataChangeNotification?.Invoke(this, new EasyUADataChangeNotificationEventArgs(
-                    notification.Item.Arguments, notification.Exception, notification.AttributeData));
+                DataChangeNotification?.Invoke(this, eventArgs);
             }
         }
 
@@ -191,25 +190,6 @@ namespace BriviNex.EasyOpc.UA
 
             [CanBeNull]
             public UAAttributeData LastAttributeData { get; set; }
-        }
-
-        private sealed class Notification
-        {
-            public Notification([NotNull] MonitoredItem item, [CanBeNull] Exception exception, [CanBeNull] UAAttributeData attributeData)
-            {
-                Item = item;
-                Exception = exception;
-                AttributeData = attributeData;
-            }
-
-            [NotNull]
-            public MonitoredItem Item { get; }
-
-            [CanBeNull]
-            public Exception Exception { get; }
-
-            [CanBeNull]
-            public UAAttributeData AttributeData { get; }
         }
     }
 }
