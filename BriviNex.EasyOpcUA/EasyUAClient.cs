@@ -70,7 +70,7 @@ namespace BriviNex.EasyOpc.UA
 
                     string url = arguments.EndpointDescriptor.UrlString;
                     if (!servers.TryGetValue(url, out UAServer server))
-                        servers.Add(url, server = UAServer.Find(ConfigurationManager.AppSettings[EndpointRedirectSettingPrefix + url] ?? url));
+                        servers.Add(url, server = FindServer(url));
                     if (server == null)
                     {
                         failures.Add((item, new EasyUADataChangeNotificationEventArgs(arguments, new UAException(
@@ -98,6 +98,40 @@ namespace BriviNex.EasyOpc.UA
         }
 
         /// <summary>
+        /// Unsubscribes monitored items; no notification of them is raised after this.
+        /// </summary>
+        /// <param name="handles">The handles that subscribing gave.</param>
+        public void UnsubscribeMultipleMonitoredItems([NotNull] int[] handles)
+        {
+            lock (_lock)
+            {
+                foreach (int handle in handles)
+                    _items.Remove(handle);
+            }
+        }
+
+        /// <summary>
+        /// The endpoints of the servers that the discovery of this machine knows.
+        /// </summary>
+        [NotNull]
+        public UAEndpointDescriptor[] DiscoverLocalEndpoints()
+        {
+            return UAServer.EndpointUrls.Select(url => new UAEndpointDescriptor(url)).ToArray();
+        }
+
+        /// <summary>
+        /// The data nodes of a server's address space.
+        /// </summary>
+        /// <exception cref="UAException">No server answers at the endpoint.</exception>
+        [NotNull]
+        public UANodeDescriptor[] BrowseDataNodes([NotNull] UAEndpointDescriptor endpointDescriptor)
+        {
+            UAServer server = FindServer(endpointDescriptor.UrlString)
+                ?? throw new UAException($"No server answers at the endpoint \"{endpointDescriptor}\".", new UAStatusCode(BadCommunicationError));
+            return server.NodeIds.Select(nodeId => new UANodeDescriptor(nodeId)).ToArray();
+        }
+
+        /// <summary>
         /// Unsubscribes all monitored items; no notification of them is raised after this.
         /// </summary>
         public void UnsubscribeAllMonitoredItems()
@@ -109,6 +143,15 @@ namespace BriviNex.EasyOpc.UA
                     timer.Dispose();
                 _samplingTimers.Clear();
             }
+        }
+
+        /// <summary>
+        /// The server at an endpoint, or at the endpoint that a setting points it at.
+        /// </summary>
+        [CanBeNull]
+        private static UAServer FindServer([NotNull] string url)
+        {
+            return UAServer.Find(ConfigurationManager.AppSettings[EndpointRedirectSettingPrefix + url] ?? url);
         }
 
         protected override void Dispose(bool disposing)

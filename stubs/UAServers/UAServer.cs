@@ -33,6 +33,16 @@ namespace BriviNex.Stubs.UAServers
         public string EndpointUrl { get; }
 
         /// <summary>
+        /// The endpoints of all the servers, as a discovery server of this machine knows them.
+        /// </summary>
+        public static IEnumerable<string> EndpointUrls => Servers.Value.Keys;
+
+        /// <summary>
+        /// The ids of the server's nodes, e.g. "ns=4;s=Name", in their order.
+        /// </summary>
+        public IEnumerable<string> NodeIds => _nodes.Keys.Select(key => "ns=" + key.Replace("|", ";"));
+
+        /// <summary>
         /// The server at an endpoint of this machine, or null when no server is there.
         /// </summary>
         public static UAServer Find(string endpointUrl)

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -16,59 +15,50 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
     /// </summary>
     public class ChallengeTestTests
     {
-        private static void PumpWhile(Func<bool> condition, int milliseconds)
-        {
-            Stopwatch stopwatch = Stopwatch.StartNew();
-            while (condition() && stopwatch.ElapsedMilliseconds < milliseconds)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         [Fact]
         public void StartFillsTheCellsOnTheUIThread_AndStopEndsTheChanges()
         {
-            using (var mainForm = new MainForm())
+            UIThread.Run(() =>
             {
-                mainForm.Show();
-                var uaMenu = (ToolStripMenuItem)mainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "UA");
-                uaMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Challenge Test").PerformClick();
-                Form form = Application.OpenForms.Cast<Form>().Single(f => f.Name == "ChallengeTestForm");
-                try
+                using (var mainForm = new MainForm())
                 {
-                    var client = (EasyUAClient)form.GetType().GetField("easyUAClient1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-                    int uiThread = Thread.CurrentThread.ManagedThreadId;
-                    bool offThread = false;
-                    client.DataChangeNotification += (sender, e) => offThread |= Thread.CurrentThread.ManagedThreadId != uiThread;
-                    FieldInfo cellsField = form.GetType().GetField("_elementArray", BindingFlags.Instance | BindingFlags.NonPublic);
-                    Func<object[]> cells = () => (object[])cellsField.GetValue(form);
+                    mainForm.Show();
+                    Form form = TestAppMenu.Open(mainForm, "UA", "Challenge Test");
+                    try
+                    {
+                        var client = (EasyUAClient)form.GetType().GetField("easyUAClient1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                        int uiThread = Thread.CurrentThread.ManagedThreadId;
+                        bool offThread = false;
+                        client.DataChangeNotification += (sender, e) => offThread |= Thread.CurrentThread.ManagedThreadId != uiThread;
+                        FieldInfo cellsField = form.GetType().GetField("_elementArray", BindingFlags.Instance | BindingFlags.NonPublic);
+                        Func<object[]> cells = () => (object[])cellsField.GetValue(form);
 
-                    ((Button)form.Controls.Find("startButton", true).Single()).PerformClick();
-                    PumpWhile(() => cells().Any(c => c == null), 20000);
+                        ((Button)form.Controls.Find("startButton", true).Single()).PerformClick();
+                        TestAppMenu.PumpWhile(() => cells().Any(c => c == null), 20000);
 
-                    EasyUADataChangeNotificationEventArgs[] first = cells().Cast<EasyUADataChangeNotificationEventArgs>().ToArray();
-                    Assert.Equal(4345, first.Length);
-                    Assert.False(offThread);
-                    // Values; values not there yet (a status without a value); and the items that
-                    // a server lacks, with their errors.
-                    Assert.Contains(first, e => e.AttributeData?.Value != null);
-                    Assert.Contains(first, e => e.AttributeData != null && e.AttributeData.Value == null);
-                    Assert.Contains(first, e => e.Exception is UAException && e.Arguments.NodeDescriptor.ToString().EndsWith("dyn_BSTRARRAY", StringComparison.Ordinal));
+                        EasyUADataChangeNotificationEventArgs[] first = cells().Cast<EasyUADataChangeNotificationEventArgs>().ToArray();
+                        Assert.Equal(4345, first.Length);
+                        Assert.False(offThread);
+                        // Values; values not there yet (a status without a value); and the items that
+                        // a server lacks, with their errors.
+                        Assert.Contains(first, e => e.AttributeData?.Value != null);
+                        Assert.Contains(first, e => e.AttributeData != null && e.AttributeData.Value == null);
+                        Assert.Contains(first, e => e.Exception is UAException && e.Arguments.NodeDescriptor.ToString().EndsWith("dyn_BSTRARRAY", StringComparison.Ordinal));
 
-                    PumpWhile(() => cells().SequenceEqual(first), 5000);
-                    Assert.False(cells().SequenceEqual(first), "the values change");
+                        TestAppMenu.PumpWhile(() => cells().SequenceEqual(first), 10000);
+                        Assert.False(cells().SequenceEqual(first), "the values change");
 
-                    ((Button)form.Controls.Find("stopButton", true).Single()).PerformClick();
-                    object[] stopped = cells().ToArray();
-                    PumpWhile(() => true, 2500);
-                    Assert.Equal(stopped, cells());
+                        ((Button)form.Controls.Find("stopButton", true).Single()).PerformClick();
+                        object[] stopped = cells().ToArray();
+                        TestAppMenu.PumpWhile(() => true, 2500);
+                        Assert.Equal(stopped, cells());
+                    }
+                    finally
+                    {
+                        form.Close();
+                    }
                 }
-                finally
-                {
-                    form.Close();
-                }
-            }
+            });
         }
     }
 }

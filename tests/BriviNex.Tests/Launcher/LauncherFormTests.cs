@@ -20,7 +20,7 @@ namespace BriviNex.Tests.Launcher
     public sealed class LauncherFormTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "launcher-" + Guid.NewGuid().ToString("N"));
-        private readonly LauncherForm _form = new LauncherForm();
+        private LauncherForm _form;
 
         public LauncherFormTests()
         {
@@ -29,11 +29,12 @@ namespace BriviNex.Tests.Launcher
             File.WriteAllText(Path.Combine(_folder, "readme.txt"), "not a program");
             File.WriteAllText(Path.Combine(_folder, "run.sh"), "#!/bin/sh\necho started > \"$(dirname \"$0\")/marker\"\n");
             Process.Start("chmod", "+x " + Path.Combine(_folder, "run.sh")).WaitForExit();
+            UIThread.Run(() => _form = new LauncherForm());
         }
 
         public void Dispose()
         {
-            _form.Dispose();
+            UIThread.Run(() => _form.Dispose());
             Directory.Delete(_folder, true);
         }
 
@@ -94,76 +95,91 @@ namespace BriviNex.Tests.Launcher
         [Fact]
         public void Browse_ListsTheFilesWithoutExtensions_AndTheTreeOpensASubfolder()
         {
-            ShowOnFolder();
+            UIThread.Run(() =>
+            {
+                ShowOnFolder();
 
-            Assert.Equal(new[] { "readme", "run" }, List.Items.Cast<ListViewItem>().Select(i => i.Text));
-            Assert.False(Button("goButton").Enabled);
+                Assert.Equal(new[] { "readme", "run" }, List.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.False(Button("goButton").Enabled);
 
-            TreeView tree = Descendants(Browser).OfType<TreeView>().Single();
-            TreeNode root = tree.Nodes.Cast<TreeNode>().Single();
-            root.Expand();
-            tree.SelectedNode = root.Nodes.Cast<TreeNode>().Single(n => n.Text == "sub");
+                TreeView tree = Descendants(Browser).OfType<TreeView>().Single();
+                TreeNode root = tree.Nodes.Cast<TreeNode>().Single();
+                root.Expand();
+                tree.SelectedNode = root.Nodes.Cast<TreeNode>().Single(n => n.Text == "sub");
 
-            Assert.Equal(Path.Combine(_folder, "sub"), Browser.InputsOutputs.CurrentInfo.FullName);
-            Assert.Equal(new[] { "inner" }, List.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(Path.Combine(_folder, "sub"), Browser.InputsOutputs.CurrentInfo.FullName);
+                Assert.Equal(new[] { "inner" }, List.Items.Cast<ListViewItem>().Select(i => i.Text));
 
-            SelectInList("inner");
-            Assert.True(Button("goButton").Enabled);
+                SelectInList("inner");
+                Assert.True(Button("goButton").Enabled);
+            });
         }
 
         [Fact]
         public void Go_AndADoubleClick_StartTheChosenFile()
         {
-            string marker = Path.Combine(_folder, "marker");
-            ShowOnFolder();
-            SelectInList("run");
-            Assert.True(Button("goButton").Enabled);
+            UIThread.Run(() =>
+            {
+                string marker = Path.Combine(_folder, "marker");
+                ShowOnFolder();
+                SelectInList("run");
+                Assert.True(Button("goButton").Enabled);
 
-            Button("goButton").PerformClick();
-            Assert.True(WaitFor(() => File.Exists(marker)));
+                Button("goButton").PerformClick();
+                Assert.True(WaitFor(() => File.Exists(marker)));
 
-            File.Delete(marker);
-            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(List, new object[] { EventArgs.Empty });
-            Assert.True(WaitFor(() => File.Exists(marker)));
+                File.Delete(marker);
+                typeof(ListView).GetMethod("OnItemActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(List, new object[] { EventArgs.Empty });
+                Assert.True(WaitFor(() => File.Exists(marker)));
+            });
         }
 
         [Fact]
         public void Go_OnAFileThatCannotStart_ShowsTheErrorAndThePath()
         {
-            ShowOnFolder();
-            SelectInList("readme");
+            UIThread.Run(() =>
+            {
+                ShowOnFolder();
+                SelectInList("readme");
 
-            List<string> boxes = ModalBoxes.Capture(() => Button("goButton").PerformClick());
+                List<string> boxes = ModalBoxes.Capture(() => Button("goButton").PerformClick());
 
-            string box = Assert.Single(boxes);
-            Assert.StartsWith("Cannot start process\nAttempt to start \"" + Path.Combine(_folder, "readme.txt") + "\" gave result:\r\n", box);
-            Assert.True(box.Length > box.IndexOf("result:\r\n", StringComparison.Ordinal) + 9, "the message follows the path");
+                string box = Assert.Single(boxes);
+                Assert.StartsWith("Cannot start process\nAttempt to start \"" + Path.Combine(_folder, "readme.txt") + "\" gave result:\r\n", box);
+                Assert.True(box.Length > box.IndexOf("result:\r\n", StringComparison.Ordinal) + 9, "the message follows the path");
+            });
         }
 
         [Fact]
         public void About_FromTheButtonAndTheWindowMenu_ShowsTheProgramAndItsVersion()
         {
-            Assert.False(_form.IsHandleCreated);
-            ShowOnFolder();
+            UIThread.Run(() =>
+            {
+                Assert.False(_form.IsHandleCreated);
+                ShowOnFolder();
 
-            List<string> boxes = ModalBoxes.Capture(() => Button("aboutButton").PerformClick());
-            // The window menu's About command arrives as WM_SYSCOMMAND with its command id.
-            Message message = Message.Create(_form.Handle, 0x0112, (IntPtr)0x1000, IntPtr.Zero);
-            MethodInfo wndProc = typeof(LauncherForm).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
-            boxes.AddRange(ModalBoxes.Capture(() => wndProc.Invoke(_form, new object[] { message })));
+                List<string> boxes = ModalBoxes.Capture(() => Button("aboutButton").PerformClick());
+                // The window menu's About command arrives as WM_SYSCOMMAND with its command id.
+                Message message = Message.Create(_form.Handle, 0x0112, (IntPtr)0x1000, IntPtr.Zero);
+                MethodInfo wndProc = typeof(LauncherForm).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+                boxes.AddRange(ModalBoxes.Capture(() => wndProc.Invoke(_form, new object[] { message })));
 
-            Assert.Equal(2, boxes.Count);
-            Assert.All(boxes, box => Assert.Contains("Version " + typeof(ModalBoxes).Assembly.GetName().Version, box));
+                Assert.Equal(2, boxes.Count);
+                Assert.All(boxes, box => Assert.Contains("Version " + typeof(ModalBoxes).Assembly.GetName().Version, box));
+            });
         }
 
         [Fact]
         public void Exit_Esc_ClosesTheWindow()
         {
-            ShowOnFolder();
+            UIThread.Run(() =>
+            {
+                ShowOnFolder();
 
-            typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_form, new object[] { Keys.Escape });
+                typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_form, new object[] { Keys.Escape });
 
-            Assert.True(_form.IsDisposed || !_form.Visible);
+                Assert.True(_form.IsDisposed || !_form.Visible);
+            });
         }
     }
 }

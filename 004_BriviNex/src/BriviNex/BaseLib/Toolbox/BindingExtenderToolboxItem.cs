@@ -89,10 +89,10 @@ namespace BriviNex.BaseLib.Toolbox
             // Configure if not already configured (e.g. by deserialization)
             if (ToolboxUtilities.ObtainProperty(eventSource, "SourceComponent") == null)
             {
-                // SourceComponent and SourceMember are written together, and only while
-                // SourceComponent is unset. A SourceMember that was set on its own is overwritten.
+                // SourceComponent and SourcePath are written together, and only while
+                // SourceComponent is unset. A SourcePath that was set on its own is overwritten.
                 ToolboxUtilities.ConfigureProperty(eventSource, "SourceComponent", sourceComponent);
-                ToolboxUtilities.ConfigureProperty(eventSource, "SourceMember", sourceMember);
+                ToolboxUtilities.ConfigureProperty(eventSource, "SourcePath", sourceMember);
             }
         }
 

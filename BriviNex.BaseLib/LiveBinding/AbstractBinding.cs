@@ -1,0 +1,25 @@
+using System.ComponentModel;
+using JetBrains.Annotations;
+
+namespace BriviNex.BaseLib.LiveBinding
+{
+    /// <summary>
+    /// A binding that puts the values it gets into a target.
+    /// </summary>
+    public abstract class AbstractBinding : Component, IAbstractBinding
+    {
+        protected AbstractBinding()
+        {
+        }
+
+        protected AbstractBinding([NotNull] IContainer container)
+            : this()
+        {
+            container.Add(this);
+        }
+
+        [NotNull]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ValueTarget ValueTarget { get; } = new ValueTarget();
+    }
+}

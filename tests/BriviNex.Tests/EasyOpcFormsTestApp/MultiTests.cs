@@ -1,0 +1,94 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BriviNex.EasyOpc.DataAccess;
+using BriviNex.EasyOpc.UA.Forms.Browsing;
+using BriviNex.EasyOpcFormsTestApp;
+using Xunit;
+
+namespace BriviNex.Tests.EasyOpcFormsTestApp
+{
+    /// <summary>
+    /// The Multi menu of the test app: Composite Live Binding on the stand-in DA server, and the
+    /// dialogs on the stand-in UA servers.
+    /// </summary>
+    public class MultiTests
+    {
+        private static object Field(object obj, string name) =>
+            obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obj);
+
+        [Fact]
+        public void CompositeLiveBinding_ShowsTheRampRising_UntilTheFormCloses()
+        {
+            UIThread.Run(() =>
+            {
+                using (var mainForm = new MainForm())
+                {
+                    mainForm.Show();
+                    Form form = TestAppMenu.Open(mainForm, "Multi", "Composite Live Binding");
+                    try
+                    {
+                        var textBox = (TextBox)form.Controls.Find("textBox1", true).Single();
+                        var subscriptions = (IDictionary)Field(Field(Field(form, "daConnectivity1"), "_client"), "_subscriptions");
+
+                        TestAppMenu.PumpWhile(() => textBox.Text.Length == 0, 15000);
+                        string first = textBox.Text;
+                        TestAppMenu.PumpWhile(() => textBox.Text == first, 10000);
+
+                        Assert.NotEqual("", first);
+                        Assert.NotEqual(first, textBox.Text);
+                        Assert.True(double.Parse(first) >= 0);
+                        Assert.Single(subscriptions);
+
+                        form.Close();
+                        Assert.Empty(subscriptions);
+                    }
+                    finally
+                    {
+                        form.Dispose();
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void Dialogs_ListsUABrowseDialog_WhichBrowsesAServerAndGivesTheChosenNode()
+        {
+            UIThread.Run(() =>
+            {
+                using (var mainForm = new MainForm())
+                {
+                    mainForm.Show();
+                    Form form = TestAppMenu.Open(mainForm, "Multi", "Dialogs");
+                    try
+                    {
+                        TestAppMenu.PumpWhile(() => false, 0);
+                        var typesListBox = form.Controls.OfType<ListBox>().Single();
+                        Assert.Equal(new[] { typeof(UABrowseDialog) }, typesListBox.Items.Cast<object>());
+
+                        string chosen = null;
+                        ModalBoxes.Run(() => form.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single().PerformClick(), box =>
+                        {
+                            // The first endpoint, expanded, lists its server's nodes; the first is chosen.
+                            TreeView tree = box.Controls.OfType<TreeView>().Single();
+                            tree.Nodes[0].Expand();
+                            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                            chosen = tree.SelectedNode.Text;
+                            ((Button)box.AcceptButton).PerformClick();
+                        });
+
+                        var dialog = (UABrowseDialog)form.Controls.OfType<PropertyGrid>().Single().SelectedObject;
+                        Assert.Equal("ns=4;s=GVL_dynamic.dyn_BOOL", chosen);
+                        Assert.Equal(chosen, dialog.NodeDescriptor.NodeIdExpandedText);
+                        Assert.Equal("opc.tcp://localhost:4841", dialog.EndpointDescriptor.UrlString);
+                    }
+                    finally
+                    {
+                        form.Close();
+                    }
+                }
+            });
+        }
+    }
+}
