@@ -63,7 +63,6 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                     Form form = TestAppMenu.Open(mainForm, "Multi", "Dialogs");
                     try
                     {
-                        TestAppMenu.PumpWhile(() => false, 0);
                         var typesListBox = form.Controls.OfType<ListBox>().Single();
                         Assert.Equal(new[] { typeof(UABrowseDialog) }, typesListBox.Items.Cast<object>());
 
