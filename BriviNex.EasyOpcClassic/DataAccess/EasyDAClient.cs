@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using JetBrains.Annotations;
@@ -65,7 +66,7 @@ namespace BriviNex.EasyOpc.DataAccess
             {
                 int[] handles;
                 lock (_subscriptions)
-                    handles = new List<int>(_subscriptions.Keys).ToArray();
+                    handles = _subscriptions.Keys.ToArray();
                 foreach (int handle in handles)
                     UnsubscribeItem(handle);
             }

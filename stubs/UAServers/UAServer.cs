@@ -25,13 +25,6 @@ namespace BriviNex.Stubs.UAServers
         private readonly Dictionary<string, int> _namespaceIndexes = new Dictionary<string, int>(StringComparer.Ordinal);
         private readonly Dictionary<string, Node> _nodes = new Dictionary<string, Node>(StringComparer.Ordinal);
 
-        private UAServer(string endpointUrl)
-        {
-            EndpointUrl = endpointUrl;
-        }
-
-        public string EndpointUrl { get; }
-
         /// <summary>
         /// The endpoints of all the servers, as a discovery server of this machine knows them.
         /// </summary>
@@ -107,7 +100,7 @@ namespace BriviNex.Stubs.UAServers
                         continue;
                     string[] words = line.Split(new[] { ' ' }, 3);
                     if (words[0] == "endpoint")
-                        servers.Add(words[1], server = new UAServer(words[1]));
+                        servers.Add(words[1], server = new UAServer());
                     else if (words[0] == "namespace")
                         server._namespaceIndexes.Add(words[2], int.Parse(words[1], CultureInfo.InvariantCulture));
                     else
