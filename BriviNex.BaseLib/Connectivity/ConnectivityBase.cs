@@ -22,7 +22,8 @@ namespace BriviNex.BaseLib.Connectivity
 
         object IServiceProvider.GetService(Type serviceType)
         {
-            return serviceType == typeof(ISubscribePointService) ? this : null;
+            // The services of a connectivity are the interfaces that it implements.
+            return serviceType.IsInstanceOfType(this) ? this : null;
         }
 
         public abstract IDisposable SubscribePoint(object point, EventHandler<PointValueChangedEventArgs> handler);

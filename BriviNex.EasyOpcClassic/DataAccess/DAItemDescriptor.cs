@@ -10,6 +10,11 @@ namespace BriviNex.EasyOpc.DataAccess
     [Serializable]
     public class DAItemDescriptor
     {
+        public DAItemDescriptor([NotNull] string itemId)
+            : this(itemId, null)
+        {
+        }
+
         public DAItemDescriptor([NotNull] string itemId, [CanBeNull] BrowsePath browsePath)
         {
             ItemId = itemId;

@@ -36,13 +36,40 @@ namespace BriviNex.EasyOpc.DataAccess
             var subscription = new Subscription(this, itemDescriptor.ItemId, callback, SynchronizationContext.Current);
             lock (_subscriptions)
                 _subscriptions.Add(subscription.Handle = ++_lastHandle, subscription);
-            DAServer server = serverDescriptor.MachineName.Length == 0 ? DAServer.Find(serverDescriptor.ServerClass) : null;
-            if (server == null)
-                subscription.Deliver(new EasyDAItemChangedEventArgs(
-                    new COMException($"No server \"{serverDescriptor.ServerClass}\" answers on \"{serverDescriptor.MachineName}\".", NoConnection), null));
-            else
-                subscription.Start(server, requestedUpdateRate);
+            try
+            {
+                subscription.Start(FindServer(serverDescriptor), requestedUpdateRate);
+            }
+            catch (COMException exception)
+            {
+                subscription.Deliver(new EasyDAItemChangedEventArgs(exception, null));
+            }
             return subscription.Handle;
+        }
+
+        /// <summary>
+        /// The servers of this machine.
+        /// </summary>
+        [NotNull]
+        public ServerDescriptor[] BrowseServers()
+        {
+            return DAServer.ProgIds.Select(progId => new ServerDescriptor("opcda:" + progId)).ToArray();
+        }
+
+        /// <summary>
+        /// The branches, then the items, under a branch of a server's address space.
+        /// </summary>
+        /// <param name="parentItemId">The branch; empty for the root.</param>
+        /// <exception cref="COMException">The server does not answer, or has no such branch.</exception>
+        [NotNull]
+        public DANodeElement[] BrowseNodes([NotNull] ServerDescriptor serverDescriptor, [NotNull] string parentItemId)
+        {
+            int result = FindServer(serverDescriptor).Browse(parentItemId, out string[] branchIds, out string[] leafIds);
+            if (result != 0)
+                throw new COMException($"The server has no branch \"{parentItemId}\".", result);
+            string NameOf(string itemId) => itemId.Substring(parentItemId.Length == 0 ? 0 : parentItemId.Length + 1);
+            return branchIds.Select(itemId => new DANodeElement(NameOf(itemId), itemId, true))
+                .Concat(leafIds.Select(itemId => new DANodeElement(NameOf(itemId), itemId, false))).ToArray();
         }
 
         /// <summary>
@@ -71,6 +98,15 @@ namespace BriviNex.EasyOpc.DataAccess
                     UnsubscribeItem(handle);
             }
             base.Dispose(disposing);
+        }
+
+        /// <exception cref="COMException">No server of that class answers on that machine.</exception>
+        [NotNull]
+        private static DAServer FindServer([NotNull] ServerDescriptor serverDescriptor)
+        {
+            DAServer server = serverDescriptor.MachineName.Length == 0 ? DAServer.Find(serverDescriptor.ServerClass) : null;
+            return server ?? throw new COMException(
+                $"No server \"{serverDescriptor.ServerClass}\" answers on \"{serverDescriptor.MachineName}\".", NoConnection);
         }
 
         private bool IsSubscribed(int handle)

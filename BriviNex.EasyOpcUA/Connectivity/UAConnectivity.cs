@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using JetBrains.Annotations;
 using BriviNex.BaseLib.Connectivity;
 using BriviNex.BaseLib.Connectivity.Point.Internal;
@@ -9,9 +11,10 @@ namespace BriviNex.EasyOpc.UA.Connectivity
 {
     /// <summary>
     /// The connectivity of OPC UA nodes (<see cref="UANodePoint"/>), through an
-    /// <see cref="EasyUAClient"/>.
+    /// <see cref="EasyUAClient"/>. Its points are browsed as the endpoints of this machine, with
+    /// the data nodes of their servers under them.
     /// </summary>
-    public class UAConnectivity : ConnectivityBase
+    public class UAConnectivity : ConnectivityBase, IBrowsePointService
     {
         /// <summary>
         /// How often a subscribed node is sampled, in milliseconds.
@@ -41,6 +44,22 @@ namespace BriviNex.EasyOpc.UA.Connectivity
                 new EasyUAMonitoredItemArguments(handler, nodePoint.EndpointDescriptor, nodePoint.NodeDescriptor, new UAMonitoringParameters(SamplingInterval)),
             });
             return new PointSubscription(() => _client.UnsubscribeMultipleMonitoredItems(handles));
+        }
+
+        public IEnumerable<Type> PointTypes => new[] { typeof(UANodePoint) };
+
+        public IEnumerable<object> BrowseNodes(IList<object> nodePath)
+        {
+            if (nodePath.Count == 0)
+                return _client.DiscoverLocalEndpoints();
+            return nodePath.Count == 1 ? _client.BrowseDataNodes((UAEndpointDescriptor)nodePath[0]) : Enumerable.Empty<object>();
+        }
+
+        public object GetPoint(IList<object> nodePath)
+        {
+            if (!(nodePath.LastOrDefault() is UANodeDescriptor nodeDescriptor))
+                return null;
+            return new UANodePoint { EndpointDescriptor = (UAEndpointDescriptor)nodePath[0], NodeDescriptor = nodeDescriptor };
         }
 
         protected override void Dispose(bool disposing)

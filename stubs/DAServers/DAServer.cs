@@ -2,6 +2,7 @@
 // found by their ProgID, whose items have values that change over time.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace BriviNex.Stubs.DAServers
 {
@@ -27,6 +28,8 @@ namespace BriviNex.Stubs.DAServers
             {
                 // Rises by 1 a second from 0 to 100, then starts again.
                 ["Demo.Ramp"] = now => Math.Round(now.TimeOfDay.TotalSeconds % 100, 1),
+                // Counts up by 1 every 2 seconds.
+                ["Demo.Counter"] = now => (int)(now.TimeOfDay.TotalSeconds / 2),
             }),
         };
 
@@ -44,6 +47,25 @@ namespace BriviNex.Stubs.DAServers
         {
             Servers.TryGetValue(progId, out DAServer server);
             return server;
+        }
+
+        /// <summary>
+        /// The ProgIDs of the servers registered on this machine.
+        /// </summary>
+        public static IEnumerable<string> ProgIds => Servers.Keys;
+
+        /// <summary>
+        /// Browses a branch of the address space, whose item ids are made of names separated by dots.
+        /// </summary>
+        /// <param name="branchItemId">The branch; empty for the root.</param>
+        /// <returns>0 (S_OK), or <see cref="UnknownItemId"/> where there is no such branch.</returns>
+        public int Browse(string branchItemId, out string[] branchIds, out string[] leafIds)
+        {
+            string prefix = branchItemId.Length == 0 ? "" : branchItemId + ".";
+            string[] children = _items.Keys.Where(itemId => itemId.StartsWith(prefix, StringComparison.Ordinal)).ToArray();
+            leafIds = children.Where(itemId => itemId.IndexOf('.', prefix.Length) < 0).ToArray();
+            branchIds = children.Except(leafIds).Select(itemId => itemId.Substring(0, itemId.IndexOf('.', prefix.Length))).Distinct().ToArray();
+            return children.Length == 0 ? UnknownItemId : 0;
         }
 
         /// <summary>

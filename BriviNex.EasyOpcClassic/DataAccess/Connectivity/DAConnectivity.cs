@@ -1,16 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using JetBrains.Annotations;
 using BriviNex.BaseLib.Connectivity;
 using BriviNex.BaseLib.Connectivity.Point.Internal;
+using BriviNex.BaseLib.Navigation;
 
 namespace BriviNex.EasyOpc.DataAccess.Connectivity
 {
     /// <summary>
     /// The connectivity of OPC DA items (<see cref="DAItemPoint"/>), through an
-    /// <see cref="EasyDAClient"/>.
+    /// <see cref="EasyDAClient"/>. Its points are browsed as the servers of this machine, with their
+    /// branches and items under them.
     /// </summary>
-    public class DAConnectivity : ConnectivityBase
+    public class DAConnectivity : ConnectivityBase, IBrowsePointService
     {
         /// <summary>
         /// How often a subscribed item is read, in milliseconds.
@@ -35,6 +39,28 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
             int handle = _client.SubscribeItem(itemPoint.ServerDescriptor, itemPoint.ItemDescriptor, UpdateRate,
                 (sender, e) => handler(this, new PointValueChangedEventArgs(e.Vtq?.Value, e.Exception)));
             return new PointSubscription(() => _client.UnsubscribeItem(handle));
+        }
+
+        public IEnumerable<Type> PointTypes => new[] { typeof(DAItemPoint) };
+
+        public IEnumerable<object> BrowseNodes(IList<object> nodePath)
+        {
+            if (nodePath.Count == 0)
+                return _client.BrowseServers();
+            string parentItemId = nodePath.Count == 1 ? "" : ((DANodeElement)nodePath.Last()).ItemId;
+            return _client.BrowseNodes((ServerDescriptor)nodePath[0], parentItemId);
+        }
+
+        public object GetPoint(IList<object> nodePath)
+        {
+            if (!(nodePath.LastOrDefault() is DANodeElement nodeElement) || nodeElement.IsBranch)
+                return null;
+            return new DAItemPoint
+            {
+                ServerDescriptor = (ServerDescriptor)nodePath[0],
+                ItemDescriptor = new DAItemDescriptor(nodeElement.ItemId,
+                    new BrowsePath(nodePath.Skip(1).Cast<DANodeElement>().Select(element => element.Name).ToArray())),
+            };
         }
 
         protected override void Dispose(bool disposing)
