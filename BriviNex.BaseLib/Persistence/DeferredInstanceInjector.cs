@@ -16,7 +16,7 @@ namespace BriviNex.BaseLib.Persistence
 
         public DeferredInstanceInjector([NotNull] IInstanceRepository inner)
         {
-            _inner = inner ?? throw new ArgumentNullException(nameof(inner));
+            _inner = inner;
         }
 
         public IEnumerable<object> GetInstances(Type type)

@@ -24,7 +24,7 @@ namespace BriviNex.BaseLib.Forms.Connectivity
         [NotNull] private readonly ComboBox _pointTypeComboBox;
         [NotNull] private readonly TableLayoutPanel _fieldsPanel;
         [NotNull] private readonly PointBrowseControl _browseTreeView;
-        [NotNull] private readonly ErrorProvider _errorProvider;
+        [NotNull] private readonly Label _errorLabel;
         [NotNull] private readonly Dictionary<PropertyInfo, TextBox> _fieldTextBoxes = new Dictionary<PropertyInfo, TextBox>();
         [CanBeNull] private IConnectivity _connectivity;
         [CanBeNull] private IBrowsePointService _browsePointService;
@@ -34,13 +34,14 @@ namespace BriviNex.BaseLib.Forms.Connectivity
         public PointEditorControl()
         {
             Size = new Size(360, 400);
-            _errorProvider = new ErrorProvider { ContainerControl = this };
             _pointTypeComboBox = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = nameof(Type.Name) };
-            _fieldsPanel = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(0, 3, 16, 3) };
+            _fieldsPanel = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(0, 3, 0, 3) };
+            _errorLabel = new Label { Dock = DockStyle.Top, AutoSize = true, ForeColor = Color.Red };
             _fieldsPanel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             _fieldsPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             _browseTreeView = new PointBrowseControl { Dock = DockStyle.Fill, ContextMenuStrip = new ContextMenuStrip() };
             Controls.Add(_browseTreeView);
+            Controls.Add(_errorLabel);
             Controls.Add(_fieldsPanel);
             Controls.Add(_pointTypeComboBox);
 
@@ -128,10 +129,8 @@ namespace BriviNex.BaseLib.Forms.Connectivity
                     _pointTypeComboBox.SelectedItem = PointType;
                 }
                 foreach (KeyValuePair<PropertyInfo, TextBox> pair in _fieldTextBoxes)
-                {
                     pair.Value.Text = pair.Key.GetValue(value)?.ToString() ?? "";
-                    _errorProvider.SetError(pair.Value, "");
-                }
+                _errorLabel.Text = "";
                 if (PointType != oldPointType)
                     PointTypeChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(PointType)));
             }
@@ -210,11 +209,17 @@ namespace BriviNex.BaseLib.Forms.Connectivity
                     var textBox = new TextBox { Dock = DockStyle.Fill };
                     textBox.Validating += (sender, e) =>
                     {
+                        // The error of the field is shown below the fields until it is mended.
                         e.Cancel = !TryParseField(property, textBox.Text, out _, out string error);
-                        _errorProvider.SetError(textBox, error);
+                        if (e.Cancel || _errorLabel.Tag == textBox)
+                        {
+                            _errorLabel.Text = error;
+                            _errorLabel.Tag = e.Cancel ? textBox : null;
+                        }
                     };
-                    _fieldsPanel.Controls.Add(new Label { Text = property.Name, AutoSize = true, Anchor = AnchorStyles.Left });
-                    _fieldsPanel.Controls.Add(textBox);
+                    _fieldsPanel.RowCount = _fieldTextBoxes.Count + 1;
+                    _fieldsPanel.Controls.Add(new Label { Text = property.Name, AutoSize = true, Anchor = AnchorStyles.Left }, 0, _fieldTextBoxes.Count);
+                    _fieldsPanel.Controls.Add(textBox, 1, _fieldTextBoxes.Count);
                     _fieldTextBoxes.Add(property, textBox);
                 }
             }

@@ -19,9 +19,18 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
         public static Form Open(MainForm mainForm, string menu, string command)
         {
             Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+            Click(mainForm, menu, command);
+            return Application.OpenForms.Cast<Form>().Except(before).Single();
+        }
+
+        /// <summary>
+        /// Clicks MENU › COMMAND in a new main form; a command that shows a modal box returns when
+        /// the box closes.
+        /// </summary>
+        public static void Click(MainForm mainForm, string menu, string command)
+        {
             var menuItem = (ToolStripMenuItem)mainForm.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == menu);
             menuItem.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == command).PerformClick();
-            return Application.OpenForms.Cast<Form>().Except(before).Single();
         }
 
         /// <summary>

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BriviNex.BaseLib.Forms.Connectivity;
+using BriviNex.BaseLib.Forms.Connectivity.Browsing;
+using BriviNex.EasyOpc.DataAccess;
+using BriviNex.EasyOpcFormsTestApp;
+using Xunit;
+
+namespace BriviNex.Tests.EasyOpcFormsTestApp
+{
+    /// <summary>
+    /// The Data Access menu of the test app, on the stand-in servers.
+    /// </summary>
+    public class DataAccessTests
+    {
+        private static T Find<T>(Control parent, string name) where T : Control =>
+            (T)parent.Controls.Find(name, true).Single();
+
+        /// <summary>
+        /// Expands the tree along the texts given and selects the last node.
+        /// </summary>
+        private static void Select(TreeView tree, params string[] texts)
+        {
+            TreeNodeCollection nodes = tree.Nodes;
+            TreeNode node = null;
+            foreach (string text in texts)
+            {
+                node = nodes.Cast<TreeNode>().Single(n => n.Text == text);
+                node.Expand();
+                nodes = node.Nodes;
+            }
+            tree.SelectedNode = node;
+        }
+
+        [Fact]
+        public void BrowseControls_ListsTheKitServersDemoItems_AndShowsThePickedOne()
+        {
+            UIThread.Run(() =>
+            {
+                using (var mainForm = new MainForm())
+                {
+                    mainForm.Show();
+                    using (Form form = TestAppMenu.Open(mainForm, "Data Access", "Browse Controls"))
+                    {
+                        var tree = Find<PointBrowseControl>(form, "pointBrowseControl1");
+                        Select(tree, "opcda:BriviNex.KitServer.2", "Demo", "Ramp");
+
+                        Assert.Equal(new[] { "Ramp", "Counter" }, tree.SelectedNode.Parent.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                        Assert.Equal("Picked: opcda:BriviNex.KitServer.2 Demo.Ramp", Find<Label>(form, "pickedLabel").Text);
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void LiveBinding_ShowsTheRampRising()
+        {
+            UIThread.Run(() =>
+            {
+                using (var mainForm = new MainForm())
+                {
+                    mainForm.Show();
+                    using (Form form = TestAppMenu.Open(mainForm, "Data Access", "Live Binding"))
+                    {
+                        var textBox = Find<TextBox>(form, "textBox1");
+                        TestAppMenu.PumpWhile(() => textBox.Text.Length == 0, 15000);
+                        string first = textBox.Text;
+                        TestAppMenu.PumpWhile(() => textBox.Text == first, 10000);
+
+                        Assert.True(double.Parse(first) >= 0);
+                        Assert.NotEqual(first, textBox.Text);
+                        form.Close();
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void ObjectTestbed_OpensOnEasyDAClient_AndRunsItsMethodsWithTypedArguments()
+        {
+            UIThread.Run(() =>
+            {
+                using (var mainForm = new MainForm())
+                {
+                    mainForm.Show();
+                    using (Form form = TestAppMenu.Open(mainForm, "Data Access", "Object Testbed"))
+                    {
+                        var result = Find<TextBox>(form, "resultTextBox");
+                        var methods = Find<ListBox>(form, "methodsListBox");
+                        Assert.Equal(typeof(EasyDAClient), Find<ListBox>(form, "typesListBox").SelectedItem);
+                        Assert.StartsWith("FormatException: ", result.Text);
+
+                        methods.SelectedItem = typeof(EasyDAClient).GetMethod(nameof(EasyDAClient.BrowseNodes));
+                        var results = new List<string>();
+                        foreach (string branch in new[] { "Demo", "Demo.Nothing" })
+                        {
+                            Find<TextBox>(form, "serverDescriptor").Text = "opcda:BriviNex.KitServer.2";
+                            Find<TextBox>(form, "parentItemId").Text = branch;
+                            Find<Button>(form, "executeButton").PerformClick();
+                            results.Add(result.Text);
+                        }
+
+                        Assert.Equal(new[] { "Ramp\r\nCounter", "System.Runtime.InteropServices.COMException: The server has no branch \"Demo.Nothing\"." },
+                            results.Select(text => text.Replace(System.Environment.NewLine, "\r\n")));
+                        form.Close();
+                    }
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData("Point Editor Control With DA Connectivity", "opcda:BriviNex.KitServer.2 Demo.Ramp", "opcda:BriviNex.KitServer.2", "Demo", "Ramp")]
+        [InlineData("Point Editor Control With UA Connectivity", "opc.tcp://localhost:4841 ns=4;s=GVL_dynamic.dyn_BOOL", "opc.tcp://localhost:4841", "ns=4;s=GVL_dynamic.dyn_BOOL")]
+        public void PointEditorControl_InADialog_BrowsesAndFillsThePoint(string command, string point, params string[] nodeTexts)
+        {
+            UIThread.Run(() =>
+            {
+                using (var mainForm = new MainForm())
+                {
+                    mainForm.Show();
+                    var seen = new List<string>();
+                    ModalBoxes.Run(() => TestAppMenu.Click(mainForm, "Data Access", command), box =>
+                    {
+                        var editor = box.Controls.OfType<PointEditorControl>().Single();
+                        Select(editor.Controls.OfType<PointBrowseControl>().Single(), nodeTexts);
+                        seen.Add(box.Text);
+                        seen.Add(editor.Point.ToString());
+                        ((Button)box.AcceptButton).PerformClick();
+                    });
+
+                    Assert.Equal(new[] { "Dialog made of Point Editor Control", point }, seen);
+                }
+            });
+        }
+    }
+}
