@@ -14,7 +14,7 @@ namespace BriviNex.EasyOpc.UA.Connectivity
     /// <see cref="EasyUAClient"/>. Its points are browsed as the endpoints of this machine, with
     /// the data nodes of their servers under them.
     /// </summary>
-    public class UAConnectivity : ConnectivityBase, IBrowsePointService
+    public partial class UAConnectivity : ConnectivityBase, IBrowsePointService
     {
         /// <summary>
         /// How often a subscribed node is sampled, in milliseconds.

@@ -14,7 +14,7 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
     /// <see cref="EasyDAClient"/>. Its points are browsed as the servers of this machine, with their
     /// branches and items under them.
     /// </summary>
-    public class DAConnectivity : ConnectivityBase, IBrowsePointService
+    public partial class DAConnectivity : ConnectivityBase, IBrowsePointService
     {
         /// <summary>
         /// How often a subscribed item is read, in milliseconds.
