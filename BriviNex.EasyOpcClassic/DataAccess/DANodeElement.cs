@@ -7,11 +7,14 @@ namespace BriviNex.EasyOpc.DataAccess
     /// </summary>
     public class DANodeElement
     {
-        public DANodeElement([NotNull] string name, [NotNull] string itemId, bool isBranch)
+        public DANodeElement([NotNull] string name, [NotNull] string itemId, bool isBranch,
+            [CanBeNull] ServerDescriptor serverDescriptor = null, [CanBeNull] DANodeElement parent = null)
         {
             Name = name;
             ItemId = itemId;
             IsBranch = isBranch;
+            ServerDescriptor = serverDescriptor;
+            Parent = parent;
         }
 
         [NotNull]
@@ -21,6 +24,19 @@ namespace BriviNex.EasyOpc.DataAccess
         public string ItemId { get; }
 
         public bool IsBranch { get; }
+
+        /// <summary>
+        /// The server that the node was browsed from, or null where it is not known.
+        /// </summary>
+        [CanBeNull]
+        public ServerDescriptor ServerDescriptor { get; }
+
+        /// <summary>
+        /// The branch that the node was browsed under; null for a node under the server's root, or
+        /// where it is not known.
+        /// </summary>
+        [CanBeNull]
+        public DANodeElement Parent { get; }
 
         public override string ToString()
         {

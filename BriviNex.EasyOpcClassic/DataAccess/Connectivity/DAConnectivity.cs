@@ -47,8 +47,11 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
         {
             if (nodePath.Count == 0)
                 return _client.BrowseServers();
-            string parentItemId = nodePath.Count == 1 ? "" : ((DANodeElement)nodePath.Last()).ItemId;
-            return _client.BrowseNodes((ServerDescriptor)nodePath[0], parentItemId);
+            // The nodes keep their server and parent, so that each alone tells where it is.
+            var serverDescriptor = (ServerDescriptor)nodePath[0];
+            var parent = nodePath.Count == 1 ? null : (DANodeElement)nodePath.Last();
+            return _client.BrowseNodes(serverDescriptor, parent?.ItemId ?? "")
+                .Select(element => new DANodeElement(element.Name, element.ItemId, element.IsBranch, serverDescriptor, parent)).ToArray();
         }
 
         public object GetPoint(IList<object> nodePath)
