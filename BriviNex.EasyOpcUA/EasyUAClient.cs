@@ -12,9 +12,10 @@ using BriviNex.Stubs.UAServers;
 namespace BriviNex.EasyOpc.UA
 {
     /// <summary>
-    /// A client of OPC UA servers. It subscribes monitored items, samples each at its sampling
-    /// interval and notifies the changes of its data through <see cref="DataChangeNotification"/>,
-    /// on the synchronization context (e.g. the UI thread) of the last subscribing call.
+    /// A client of OPC UA servers. It reads and writes node values; it subscribes monitored
+    /// items, samples each at its sampling interval and notifies the changes of its data through
+    /// <see cref="DataChangeNotification"/>, on the synchronization context (e.g. the UI thread) of
+    /// the last subscribing call.
     /// </summary>
     /// <remarks>
     /// An application setting "UAEndpointRedirect:URL" points the endpoint URL at the endpoint
@@ -60,7 +61,6 @@ namespace BriviNex.EasyOpc.UA
             lock (_lock)
             {
                 _synchronizationContext = SynchronizationContext.Current;
-                var servers = new Dictionary<string, UAServer>();
                 for (var i = 0; i < argumentsArray.Length; i++)
                 {
                     EasyUAMonitoredItemArguments arguments = argumentsArray[i];
@@ -68,26 +68,16 @@ namespace BriviNex.EasyOpc.UA
                     handles[i] = item.Handle;
                     _items.Add(item.Handle, item);
 
-                    string url = arguments.EndpointDescriptor.UrlString;
-                    if (!servers.TryGetValue(url, out UAServer server))
-                        servers.Add(url, server = FindServer(url));
-                    if (server == null)
+                    try
                     {
-                        failures.Add((item, new EasyUADataChangeNotificationEventArgs(arguments, new UAException(
-                            $"No server answers at the endpoint \"{url}\".", new UAStatusCode(BadCommunicationError)), null)));
+                        item.Server = FindNode(arguments.EndpointDescriptor, arguments.NodeDescriptor, out int namespaceIndex);
+                        item.NamespaceIndex = namespaceIndex;
+                    }
+                    catch (UAException exception)
+                    {
+                        failures.Add((item, new EasyUADataChangeNotificationEventArgs(arguments, exception, null)));
                         continue;
                     }
-                    UANodeDescriptor node = arguments.NodeDescriptor;
-                    int namespaceIndex = node.NamespaceUriString == null ? node.NamespaceIndex : server.GetNamespaceIndex(node.NamespaceUriString);
-                    uint statusCode = server.Read(namespaceIndex, node.Identifier, out _);
-                    if (statusCode == UAServer.BadNodeIdUnknown || namespaceIndex < 0)
-                    {
-                        failures.Add((item, new EasyUADataChangeNotificationEventArgs(arguments, new UAException(
-                            $"The server at \"{url}\" has no node \"{node}\".", new UAStatusCode(UAServer.BadNodeIdUnknown)), null)));
-                        continue;
-                    }
-                    item.Server = server;
-                    item.NamespaceIndex = namespaceIndex;
                     int interval = arguments.MonitoringParameters.SamplingInterval;
                     if (!_samplingTimers.ContainsKey(interval))
                         _samplingTimers.Add(interval, new Timer(state => Sample((int)state), interval, 0, interval));
@@ -108,6 +98,35 @@ namespace BriviNex.EasyOpc.UA
                 foreach (int handle in handles)
                     _items.Remove(handle);
             }
+        }
+
+        /// <summary>
+        /// Reads the value of a node.
+        /// </summary>
+        /// <param name="maximumAge">How old, in milliseconds, a value from the server's cache may
+        /// be; 0 reads the device.</param>
+        /// <returns>The value with its status, which may be bad (e.g. no value yet).</returns>
+        /// <exception cref="UAException">No server answers at the endpoint, or it lacks the node.</exception>
+        [NotNull]
+        public UAAttributeData Read([NotNull] UAEndpointDescriptor endpointDescriptor, [NotNull] UANodeDescriptor nodeDescriptor, int maximumAge)
+        {
+            // The stand-in servers read their simulated devices each time, so any age is met.
+            UAServer server = FindNode(endpointDescriptor, nodeDescriptor, out int namespaceIndex);
+            uint statusCode = server.Read(namespaceIndex, nodeDescriptor.Identifier, out object value);
+            return new UAAttributeData(value, new UAStatusCode(statusCode));
+        }
+
+        /// <summary>
+        /// Writes the value of a node.
+        /// </summary>
+        /// <exception cref="UAException">No server answers at the endpoint, it lacks the node, or
+        /// the node can't be written.</exception>
+        public void WriteValue([NotNull] UAEndpointDescriptor endpointDescriptor, [NotNull] UANodeDescriptor nodeDescriptor, [CanBeNull] object value)
+        {
+            UAServer server = FindNode(endpointDescriptor, nodeDescriptor, out int namespaceIndex);
+            uint statusCode = server.Write(namespaceIndex, nodeDescriptor.Identifier, value);
+            if (statusCode != UAServer.Good)
+                throw new UAException($"The node \"{nodeDescriptor}\" can't be written.", new UAStatusCode(statusCode));
         }
 
         /// <summary>
@@ -152,6 +171,22 @@ namespace BriviNex.EasyOpc.UA
         private static UAServer FindServer([NotNull] string url)
         {
             return UAServer.Find(ConfigurationManager.AppSettings[EndpointRedirectSettingPrefix + url] ?? url);
+        }
+
+        /// <summary>
+        /// The server of a node, and the index of the node's namespace there.
+        /// </summary>
+        /// <exception cref="UAException">No server answers at the endpoint, or it lacks the node.</exception>
+        [NotNull]
+        private static UAServer FindNode([NotNull] UAEndpointDescriptor endpointDescriptor, [NotNull] UANodeDescriptor node, out int namespaceIndex)
+        {
+            string url = endpointDescriptor.UrlString;
+            UAServer server = FindServer(url)
+                ?? throw new UAException($"No server answers at the endpoint \"{url}\".", new UAStatusCode(BadCommunicationError));
+            namespaceIndex = node.NamespaceUriString == null ? node.NamespaceIndex : server.GetNamespaceIndex(node.NamespaceUriString);
+            if (namespaceIndex < 0 || server.Read(namespaceIndex, node.Identifier, out _) == UAServer.BadNodeIdUnknown)
+                throw new UAException($"The server at \"{url}\" has no node \"{node}\".", new UAStatusCode(UAServer.BadNodeIdUnknown));
+            return server;
         }
 
         protected override void Dispose(bool disposing)

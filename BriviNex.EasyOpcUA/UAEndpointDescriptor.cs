@@ -1,3 +1,4 @@
+using System;
 using JetBrains.Annotations;
 
 namespace BriviNex.EasyOpc.UA
@@ -5,6 +6,7 @@ namespace BriviNex.EasyOpc.UA
     /// <summary>
     /// Describes the endpoint of an OPC UA server by its URL, e.g. "opc.tcp://host:4840/path".
     /// </summary>
+    [Serializable]
     public class UAEndpointDescriptor
     {
         public UAEndpointDescriptor([NotNull] string urlString)

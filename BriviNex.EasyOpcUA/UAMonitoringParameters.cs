@@ -1,10 +1,21 @@
+using System;
+
 namespace BriviNex.EasyOpc.UA
 {
     /// <summary>
     /// How the server monitors an item.
     /// </summary>
+    [Serializable]
     public class UAMonitoringParameters
     {
+        /// <summary>
+        /// Samples the value each 1000 milliseconds.
+        /// </summary>
+        public UAMonitoringParameters()
+            : this(1000)
+        {
+        }
+
         /// <param name="samplingInterval">How often the value is sampled, in milliseconds.</param>
         public UAMonitoringParameters(int samplingInterval)
         {
@@ -14,6 +25,11 @@ namespace BriviNex.EasyOpc.UA
         /// <summary>
         /// How often the value is sampled, in milliseconds.
         /// </summary>
-        public int SamplingInterval { get; }
+        public int SamplingInterval { get; set; }
+
+        public override string ToString()
+        {
+            return $"Sampling interval {SamplingInterval} ms";
+        }
     }
 }

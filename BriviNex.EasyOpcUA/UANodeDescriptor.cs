@@ -10,6 +10,7 @@ namespace BriviNex.EasyOpc.UA
     /// "s=" string, "i=" numeric, "g=" GUID or "b=" opaque. Where both the URI and the index are
     /// given, the URI decides.
     /// </summary>
+    [Serializable]
     public class UANodeDescriptor
     {
         /// <exception cref="FormatException">The text is not an expanded node id.</exception>

@@ -57,11 +57,11 @@ namespace BriviNex.BaseLib.Connectivity
                 _connectivities.Add(connectivity);
         }
 
-        public override IDisposable SubscribePoint(object point, EventHandler<PointValueChangedEventArgs> handler)
+        public override IDisposable SubscribePoint(object point, object parameters, EventHandler<PointValueChangedEventArgs> handler)
         {
             return _connectivities
                 .Select(connectivity => connectivity.GetService(typeof(ISubscribePointService)) as ISubscribePointService)
-                .Select(service => service?.SubscribePoint(point, handler))
+                .Select(service => service?.SubscribePoint(point, parameters, handler))
                 .FirstOrDefault(subscription => subscription != null);
         }
 

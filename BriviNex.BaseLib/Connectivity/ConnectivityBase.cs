@@ -26,7 +26,7 @@ namespace BriviNex.BaseLib.Connectivity
             return serviceType.IsInstanceOfType(this) ? this : null;
         }
 
-        public abstract IDisposable SubscribePoint(object point, EventHandler<PointValueChangedEventArgs> handler);
+        public abstract IDisposable SubscribePoint(object point, object parameters, EventHandler<PointValueChangedEventArgs> handler);
 
         /// <summary>
         /// Nothing waits for the end of the initialization: points are subscribed only when a

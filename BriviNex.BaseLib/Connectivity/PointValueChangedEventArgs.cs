@@ -8,9 +8,11 @@ namespace BriviNex.BaseLib.Connectivity
     /// </summary>
     public class PointValueChangedEventArgs : EventArgs
     {
-        public PointValueChangedEventArgs([CanBeNull] object value, [CanBeNull] Exception exception)
+        public PointValueChangedEventArgs([CanBeNull] object value, DateTime timestamp, [CanBeNull] string status, [CanBeNull] Exception exception)
         {
             Value = value;
+            Timestamp = timestamp;
+            Status = status;
             Exception = exception;
         }
 
@@ -19,6 +21,18 @@ namespace BriviNex.BaseLib.Connectivity
         /// </summary>
         [CanBeNull]
         public object Value { get; }
+
+        /// <summary>
+        /// When the value was taken, in UTC; the default where the point failed.
+        /// </summary>
+        public DateTime Timestamp { get; }
+
+        /// <summary>
+        /// The quality or status of the value as text, e.g. "GoodNonspecific"; null where the point
+        /// failed.
+        /// </summary>
+        [CanBeNull]
+        public string Status { get; }
 
         /// <summary>
         /// Why the point failed, or null.

@@ -39,7 +39,7 @@ namespace BriviNex.BaseLib.LiveBinding
             foreach (PointBinding binding in bindings.OfType<PointBinding>().Where(b => b.Point != null))
             {
                 // A point that the connectivity does not handle stays unbound.
-                IDisposable subscription = service.SubscribePoint(binding.Point, binding.OnPointValueChanged);
+                IDisposable subscription = service.SubscribePoint(binding.Point, null, binding.OnPointValueChanged);
                 if (subscription != null)
                     _subscriptions.Add(subscription);
             }

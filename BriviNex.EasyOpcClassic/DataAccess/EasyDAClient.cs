@@ -10,9 +10,9 @@ using BriviNex.Stubs.DAServers;
 namespace BriviNex.EasyOpc.DataAccess
 {
     /// <summary>
-    /// A client of OPC DA servers. It subscribes items, reads each at its update rate and calls
-    /// back with the changes of its value, on the synchronization context (e.g. the UI thread) of
-    /// the subscribing call.
+    /// A client of OPC DA servers. It reads and writes items; it subscribes items, reads each at
+    /// its update rate and calls back with the changes of its value, on the synchronization context
+    /// (e.g. the UI thread) of the subscribing call.
     /// </summary>
     public class EasyDAClient : Component
     {
@@ -45,6 +45,34 @@ namespace BriviNex.EasyOpc.DataAccess
                 subscription.Deliver(new EasyDAItemChangedEventArgs(exception, null));
             }
             return subscription.Handle;
+        }
+
+        /// <summary>
+        /// Reads an item.
+        /// </summary>
+        /// <param name="valueAge">How old, in milliseconds, a value from the server's cache may be;
+        /// 0 reads the device.</param>
+        /// <exception cref="COMException">The server does not answer, or has no such item.</exception>
+        [NotNull]
+        public DAVtq ReadItem([NotNull] ServerDescriptor serverDescriptor, [NotNull] DAItemDescriptor itemDescriptor, int valueAge)
+        {
+            // The stand-in servers read their simulated devices each time, so any age is met.
+            int result = FindServer(serverDescriptor).Read(itemDescriptor.ItemId, out object value, out int quality, out DateTime timestamp);
+            if (result != 0)
+                throw ItemError(itemDescriptor.ItemId, result);
+            return new DAVtq(value, timestamp, new DAQuality(quality));
+        }
+
+        /// <summary>
+        /// Writes a value into an item.
+        /// </summary>
+        /// <exception cref="COMException">The server does not answer, has no such item, or does
+        /// not let it be written.</exception>
+        public void WriteItemValue([NotNull] ServerDescriptor serverDescriptor, [NotNull] DAItemDescriptor itemDescriptor, [CanBeNull] object value)
+        {
+            int result = FindServer(serverDescriptor).Write(itemDescriptor.ItemId, value);
+            if (result != 0)
+                throw ItemError(itemDescriptor.ItemId, result);
         }
 
         /// <summary>
@@ -109,6 +137,13 @@ namespace BriviNex.EasyOpc.DataAccess
                 $"No server \"{serverDescriptor.ServerClass}\" answers on \"{serverDescriptor.MachineName}\".", NoConnection);
         }
 
+        [NotNull]
+        private static COMException ItemError([NotNull] string itemId, int result)
+        {
+            return new COMException(result == DAServer.BadRights
+                ? $"The item \"{itemId}\" can't be written." : $"The server has no item \"{itemId}\".", result);
+        }
+
         private bool IsSubscribed(int handle)
         {
             lock (_subscriptions)
@@ -159,7 +194,7 @@ namespace BriviNex.EasyOpc.DataAccess
                     _lastResult = result;
                     _lastValue = value;
                     Deliver(result != 0
-                        ? new EasyDAItemChangedEventArgs(new COMException($"The server has no item \"{_itemId}\".", result), null)
+                        ? new EasyDAItemChangedEventArgs(ItemError(_itemId, result), null)
                         : new EasyDAItemChangedEventArgs(null, new DAVtq(value, timestamp, new DAQuality(quality))));
                 }
             }

@@ -16,17 +16,14 @@ namespace BriviNex.EasyOpc.UA.Connectivity
     /// </summary>
     public partial class UAConnectivity : ConnectivityBase, IBrowsePointService
     {
-        /// <summary>
-        /// How often a subscribed node is sampled, in milliseconds.
-        /// </summary>
-        private const int SamplingInterval = 1000;
-
         [NotNull] private readonly EasyUAClient _client = new EasyUAClient();
 
         public UAConnectivity()
         {
+            // The stand-in servers give no source timestamps, so a value is stamped when it comes.
             _client.DataChangeNotification += (sender, e) =>
-                ((EventHandler<PointValueChangedEventArgs>)e.Arguments.State)(this, new PointValueChangedEventArgs(e.AttributeData?.Value, e.Exception));
+                ((EventHandler<PointValueChangedEventArgs>)e.Arguments.State)(this, new PointValueChangedEventArgs(e.AttributeData?.Value,
+                    e.AttributeData == null ? default : DateTime.UtcNow, e.AttributeData == null ? null : StatusText(e.AttributeData.StatusCode), e.Exception));
         }
 
         public UAConnectivity([NotNull] IContainer container)
@@ -35,13 +32,15 @@ namespace BriviNex.EasyOpc.UA.Connectivity
             container.Add(this);
         }
 
-        public override IDisposable SubscribePoint(object point, EventHandler<PointValueChangedEventArgs> handler)
+        /// <param name="parameters">A <see cref="UAMonitoringParameters"/>; null for its defaults.</param>
+        public override IDisposable SubscribePoint(object point, object parameters, EventHandler<PointValueChangedEventArgs> handler)
         {
             if (!(point is UANodePoint nodePoint) || nodePoint.EndpointDescriptor == null || nodePoint.NodeDescriptor == null)
                 return null;
             int[] handles = _client.SubscribeMultipleMonitoredItems(new[]
             {
-                new EasyUAMonitoredItemArguments(handler, nodePoint.EndpointDescriptor, nodePoint.NodeDescriptor, new UAMonitoringParameters(SamplingInterval)),
+                new EasyUAMonitoredItemArguments(handler, nodePoint.EndpointDescriptor, nodePoint.NodeDescriptor,
+                    (UAMonitoringParameters)parameters ?? new UAMonitoringParameters()),
             });
             return new PointSubscription(() => _client.UnsubscribeMultipleMonitoredItems(handles));
         }

@@ -1,3 +1,4 @@
+using System;
 using JetBrains.Annotations;
 
 namespace BriviNex.EasyOpc.UA.Connectivity
@@ -5,6 +6,7 @@ namespace BriviNex.EasyOpc.UA.Connectivity
     /// <summary>
     /// A point that is the value of an OPC UA node of a server.
     /// </summary>
+    [Serializable]
     public class UANodePoint
     {
         [CanBeNull]

@@ -1,6 +1,6 @@
 // Stand-in for OPC UA servers, which are other machines that the OPC UA stack reaches over TCP:
 // servers in this process, one per endpoint, with the address spaces of AddressSpaces.txt and
-// values that change over time. Nothing is sent over a network.
+// values that change over time or keep what is written. Nothing is sent over a network.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,6 +18,7 @@ namespace BriviNex.Stubs.UAServers
         public const uint Good = 0;
         public const uint BadWaitingForInitialData = 0x80320000;
         public const uint BadNodeIdUnknown = 0x80340000;
+        public const uint BadNotWritable = 0x803B0000;
 
         private static readonly Lazy<Dictionary<string, UAServer>> Servers = new Lazy<Dictionary<string, UAServer>>(Load);
         private static readonly Regex Group = new Regex(@"\{([^{}]*)\}");
@@ -64,6 +65,12 @@ namespace BriviNex.Stubs.UAServers
             value = null;
             if (!_nodes.TryGetValue(namespaceIndex + "|" + identifier, out Node node))
                 return BadNodeIdUnknown;
+            if (node.Kind == "register")
+            {
+                lock (node)
+                    value = node.Value;
+                return Good;
+            }
             // The value takes its next step each period, each node at its own second.
             long step = ((long)(DateTime.UtcNow - DateTime.MinValue).TotalSeconds + node.Offset) / node.Period;
             switch (node.Kind)
@@ -83,6 +90,21 @@ namespace BriviNex.Stubs.UAServers
                 default:
                     return BadWaitingForInitialData;
             }
+        }
+
+        /// <summary>
+        /// Writes the value of a node, which keeps it.
+        /// </summary>
+        /// <returns>The status code: Good; BadNotWritable for a simulated node; or BadNodeIdUnknown.</returns>
+        public uint Write(int namespaceIndex, string identifier, object value)
+        {
+            if (!_nodes.TryGetValue(namespaceIndex + "|" + identifier, out Node node))
+                return BadNodeIdUnknown;
+            if (node.Kind != "register")
+                return BadNotWritable;
+            lock (node)
+                node.Value = value;
+            return Good;
         }
 
         private static Dictionary<string, UAServer> Load()
@@ -169,6 +191,11 @@ namespace BriviNex.Stubs.UAServers
             public int Period { get; }
 
             public int Offset { get; }
+
+            /// <summary>
+            /// The value written into a register.
+            /// </summary>
+            public object Value { get; set; } = 0;
         }
     }
 }

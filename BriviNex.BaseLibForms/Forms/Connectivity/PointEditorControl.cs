@@ -230,7 +230,7 @@ namespace BriviNex.BaseLib.Forms.Connectivity
         /// Makes the value of a field from its text: through the TypeConverter of the field's type, or
         /// its constructor or conversion from a string.
         /// </summary>
-        private static bool TryParseField([NotNull] PropertyInfo property, [NotNull] string text, out object value, out string error)
+        internal static bool TryParseField([NotNull] PropertyInfo property, [NotNull] string text, out object value, out string error)
         {
             value = null;
             error = "";

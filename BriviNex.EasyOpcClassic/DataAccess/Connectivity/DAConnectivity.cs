@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using BriviNex.BaseLib.Connectivity;
 using BriviNex.BaseLib.Connectivity.Point.Internal;
 using BriviNex.BaseLib.Navigation;
+using BriviNex.EasyOpc.DataAccess.OperationModel;
 
 namespace BriviNex.EasyOpc.DataAccess.Connectivity
 {
@@ -16,11 +17,6 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
     /// </summary>
     public partial class DAConnectivity : ConnectivityBase, IBrowsePointService
     {
-        /// <summary>
-        /// How often a subscribed item is read, in milliseconds.
-        /// </summary>
-        private const int UpdateRate = 1000;
-
         [NotNull] private readonly EasyDAClient _client = new EasyDAClient();
 
         public DAConnectivity()
@@ -32,12 +28,15 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
         {
         }
 
-        public override IDisposable SubscribePoint(object point, EventHandler<PointValueChangedEventArgs> handler)
+        /// <param name="parameters">A <see cref="DASubscribeParameters"/>; null for its defaults.</param>
+        public override IDisposable SubscribePoint(object point, object parameters, EventHandler<PointValueChangedEventArgs> handler)
         {
             if (!(point is DAItemPoint itemPoint) || itemPoint.ServerDescriptor == null || itemPoint.ItemDescriptor == null)
                 return null;
-            int handle = _client.SubscribeItem(itemPoint.ServerDescriptor, itemPoint.ItemDescriptor, UpdateRate,
-                (sender, e) => handler(this, new PointValueChangedEventArgs(e.Vtq?.Value, e.Exception)));
+            int updateRate = ((DASubscribeParameters)parameters ?? new DASubscribeParameters()).UpdateRate;
+            int handle = _client.SubscribeItem(itemPoint.ServerDescriptor, itemPoint.ItemDescriptor, updateRate,
+                (sender, e) => handler(this, new PointValueChangedEventArgs(e.Vtq?.Value, e.Vtq?.Timestamp ?? default,
+                    e.Vtq?.Quality.StatusChoice.ToString(), e.Exception)));
             return new PointSubscription(() => _client.UnsubscribeItem(handle));
         }
 

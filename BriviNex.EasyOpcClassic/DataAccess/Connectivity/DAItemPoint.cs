@@ -1,3 +1,4 @@
+using System;
 using JetBrains.Annotations;
 
 namespace BriviNex.EasyOpc.DataAccess.Connectivity
@@ -5,6 +6,7 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
     /// <summary>
     /// A point that is an OPC DA item of a server.
     /// </summary>
+    [Serializable]
     public class DAItemPoint
     {
         [CanBeNull]

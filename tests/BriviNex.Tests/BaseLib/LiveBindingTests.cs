@@ -63,8 +63,8 @@ namespace BriviNex.Tests.BaseLib
                 var service = (ISubscribePointService)((IConnectivity)composite).GetService(typeof(ISubscribePointService));
                 var uaPoint = new UANodePoint { EndpointDescriptor = "opc.tcp://192.168.10.35", NodeDescriptor = "nsu=http://www.boschrexroth.com/IndraLogic;ns=4;s=Application.DYNDATA.rReal" };
 
-                using (service.SubscribePoint(Ramp, (sender, e) => values.Add(e)))
-                using (service.SubscribePoint(uaPoint, (sender, e) => values.Add(e)))
+                using (service.SubscribePoint(Ramp, null, (sender, e) => values.Add(e)))
+                using (service.SubscribePoint(uaPoint, null, (sender, e) => values.Add(e)))
                 {
                     Assert.True(values.TryTake(out PointValueChangedEventArgs first, 5000));
                     Assert.True(values.TryTake(out PointValueChangedEventArgs second, 5000));
@@ -73,7 +73,7 @@ namespace BriviNex.Tests.BaseLib
                     Assert.IsType<double>(first.Value);
                     Assert.IsType<double>(second.Value);
                 }
-                Assert.Null(service.SubscribePoint("not a point", (sender, e) => values.Add(e)));
+                Assert.Null(service.SubscribePoint("not a point", null, (sender, e) => values.Add(e)));
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using BriviNex.EasyOpc.UA;
+using BriviNex.EasyOpc.UA.Connectivity;
 using BriviNex.EasyOpc.UA.OperationModel;
 using Xunit;
 
@@ -67,6 +68,24 @@ namespace BriviNex.Tests.EasyOpc
             Assert.Throws<FormatException>(() => new UANodeDescriptor("ns=four;i=1"));
             Assert.Throws<FormatException>(() => new UANodeDescriptor("ns=4;i=one"));
             Assert.Throws<FormatException>(() => new UANodeDescriptor("GVL_dynamic.dyn_BOOL"));
+        }
+
+        [Fact]
+        public void ARegisterKeepsTheValueWritten_WhileOtherNodesRefuseOrFail()
+        {
+            using (var connectivity = new UAConnectivity())
+            {
+                UANodePoint Point(string endpoint, string node) => new UANodePoint { EndpointDescriptor = endpoint, NodeDescriptor = node };
+                uint Status(UAException exception) => exception.StatusCode.InternalValue;
+                const string simulation = "opc.tcp://localhost:53530/OPCUA/SimulationServer";
+                connectivity.WritePoint(Point(simulation, "ns=4;s=Register"), null, 7.5);
+
+                Assert.Equal(7.5, connectivity.ReadPoint(Point(simulation, "ns=4;s=Register"), new UAReadParameters()));
+                Assert.Equal(0x803B0000, Status(Assert.Throws<UAException>(() => connectivity.WritePoint(Point(simulation, "ns=4;s=DataItem_0001"), null, 1.0))));
+                Assert.Equal(0x80340000, Status(Assert.Throws<UAException>(() => connectivity.WritePoint(Point(simulation, "ns=4;s=Missing"), null, 1.0))));
+                Assert.Equal(0x80320000, Status(Assert.Throws<UAException>(() =>
+                    connectivity.ReadPoint(Point("opc.tcp://localhost:4850", "ns=7;s=S7_1500.Dynamic.Scalar.ReadWrite.String001"), null))));
+            }
         }
     }
 }

@@ -46,7 +46,7 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                         var tree = Find<PointBrowseControl>(form, "pointBrowseControl1");
                         Select(tree, "opcda:BriviNex.KitServer.2", "Demo", "Ramp");
 
-                        Assert.Equal(new[] { "Ramp", "Counter" }, tree.SelectedNode.Parent.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                        Assert.Equal(new[] { "Ramp", "Counter", "Register" }, tree.SelectedNode.Parent.Nodes.Cast<TreeNode>().Select(n => n.Text));
                         Assert.Equal("Picked: opcda:BriviNex.KitServer.2 Demo.Ramp", Find<Label>(form, "pickedLabel").Text);
                     }
                 }
@@ -101,7 +101,7 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                             results.Add(result.Text);
                         }
 
-                        Assert.Equal(new[] { "Ramp\r\nCounter", "System.Runtime.InteropServices.COMException: The server has no branch \"Demo.Nothing\"." },
+                        Assert.Equal(new[] { "Ramp\r\nCounter\r\nRegister", "System.Runtime.InteropServices.COMException: The server has no branch \"Demo.Nothing\"." },
                             results.Select(text => text.Replace(System.Environment.NewLine, "\r\n")));
                         form.Close();
                     }

@@ -43,6 +43,17 @@ namespace BriviNex.BaseLib.Forms.Connectivity.Browsing
         [Browsable(false)]
         public object SelectedPoint => SelectedNode?.Tag == null ? null : _browsePointService?.GetPoint(GetNodePath(SelectedNode));
 
+        /// <summary>
+        /// The points of the checked nodes (where <see cref="TreeView.CheckBoxes"/> is set), among
+        /// the nodes browsed so far.
+        /// </summary>
+        [NotNull]
+        [Browsable(false)]
+        public IEnumerable<object> CheckedPoints => AllNodes(Nodes)
+            .Where(node => node.Checked && node.Tag != null)
+            .Select(node => _browsePointService?.GetPoint(GetNodePath(node)))
+            .Where(point => point != null);
+
         /// <returns>The nodes from the top down to the tree node.</returns>
         [NotNull]
         public static IList<object> GetNodePath([NotNull] TreeNode treeNode)
@@ -70,6 +81,12 @@ namespace BriviNex.BaseLib.Forms.Connectivity.Browsing
             if (e.Button == MouseButtons.Right)
                 SelectedNode = e.Node;
             base.OnNodeMouseClick(e);
+        }
+
+        [NotNull]
+        private static IEnumerable<TreeNode> AllNodes([NotNull] TreeNodeCollection treeNodes)
+        {
+            return treeNodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(AllNodes(node.Nodes)));
         }
 
         private void AddNodes([NotNull] TreeNodeCollection treeNodes, [NotNull] IList<object> nodePath)

@@ -1,0 +1,21 @@
+using System;
+
+namespace BriviNex.EasyOpc.DataAccess.OperationModel
+{
+    /// <summary>
+    /// How an item is subscribed.
+    /// </summary>
+    [Serializable]
+    public class DASubscribeParameters
+    {
+        /// <summary>
+        /// How often the item is read, in milliseconds; 1000 by default.
+        /// </summary>
+        public int UpdateRate { get; set; } = 1000;
+
+        public override string ToString()
+        {
+            return $"Update rate {UpdateRate} ms";
+        }
+    }
+}
