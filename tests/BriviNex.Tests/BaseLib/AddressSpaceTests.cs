@@ -59,7 +59,7 @@ namespace BriviNex.Tests.BaseLib
                 Child(server.Nodes, "Demo").Expand();
                 endpoint.Expand();
 
-                Assert.Equal(new[] { "Ramp", "Counter" }, Child(server.Nodes, "Demo").Nodes.Cast<TreeNode>().Select(node => node.Text));
+                Assert.Equal(new[] { "Ramp", "Counter", "Register" }, Child(server.Nodes, "Demo").Nodes.Cast<TreeNode>().Select(node => node.Text));
                 Assert.Empty(Child(Child(server.Nodes, "Demo").Nodes, "Ramp").Nodes);
                 Assert.Contains(endpoint.Nodes.Cast<TreeNode>(), node => node.Text == "ns=4;s=GVL_dynamic.dyn_BOOL");
             });

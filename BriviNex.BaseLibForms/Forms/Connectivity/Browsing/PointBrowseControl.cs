@@ -75,12 +75,13 @@ namespace BriviNex.BaseLib.Forms.Connectivity.Browsing
             base.OnBeforeExpand(e);
         }
 
-        protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
+        protected override void OnMouseDown(MouseEventArgs e)
         {
-            // A right click selects the node, whose menu is then shown.
-            if (e.Button == MouseButtons.Right)
-                SelectedNode = e.Node;
-            base.OnNodeMouseClick(e);
+            // A right click selects the node, whose menu is then shown (Mono opens the menu before the
+            // click ends).
+            if (e.Button == MouseButtons.Right && GetNodeAt(e.Location) != null)
+                SelectedNode = GetNodeAt(e.Location);
+            base.OnMouseDown(e);
         }
 
         [NotNull]
