@@ -92,6 +92,9 @@ namespace ConnectivityExplorer
             _connectivityComboBox.SelectedIndex = 0;
             _projectPage = new ConnectivityExplorerProjectPage("Project", this);
             _projectPagesNavigator.Pages.Add(_projectPage);
+            // The states of the commands follow the pages as they open and close: they are refreshed
+            // whenever the application is idle.
+            Application.Idle += Application_Idle;
             _router.UpdateUI += (sender, e) =>
             {
                 foreach (ToolStripItem item in menuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(menu => menu.DropDownItems.Cast<ToolStripItem>())
@@ -164,7 +167,6 @@ namespace ConnectivityExplorer
                 using (XmlReader xmlReader = XmlReader.Create(new StringReader(Settings.Default.ProjectPageLayout)))
                     _projectPage.LoadLayout(xmlReader);
             }
-            _router.InvalidateUI();
         }
 
         /// <summary>
@@ -193,8 +195,16 @@ namespace ConnectivityExplorer
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
+                Application.Idle -= Application_Idle;
                 _components.Dispose();
+            }
             base.Dispose(disposing);
+        }
+
+        private void Application_Idle(object sender, EventArgs e)
+        {
+            _router.InvalidateUI();
         }
 
         private void AddCommandItem([NotNull] ToolStripItemCollection items, [NotNull] ToolStripItem item, [NotNull] string command)

@@ -17,22 +17,6 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
         private static T Find<T>(Control parent, string name) where T : Control =>
             (T)parent.Controls.Find(name, true).Single();
 
-        /// <summary>
-        /// Expands the tree along the texts given and selects the last node.
-        /// </summary>
-        private static void Select(TreeView tree, params string[] texts)
-        {
-            TreeNodeCollection nodes = tree.Nodes;
-            TreeNode node = null;
-            foreach (string text in texts)
-            {
-                node = nodes.Cast<TreeNode>().Single(n => n.Text == text);
-                node.Expand();
-                nodes = node.Nodes;
-            }
-            tree.SelectedNode = node;
-        }
-
         [Fact]
         public void BrowseControls_ListsTheKitServersDemoItems_AndShowsThePickedOne()
         {
@@ -44,7 +28,7 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                     using (Form form = TestAppMenu.Open(mainForm, "Data Access", "Browse Controls"))
                     {
                         var tree = Find<PointBrowseControl>(form, "pointBrowseControl1");
-                        Select(tree, "opcda:BriviNex.KitServer.2", "Demo", "Ramp");
+                        TestAppMenu.SelectNode(tree, "opcda:BriviNex.KitServer.2", "Demo", "Ramp");
 
                         Assert.Equal(new[] { "Ramp", "Counter", "Register" }, tree.SelectedNode.Parent.Nodes.Cast<TreeNode>().Select(n => n.Text));
                         Assert.Equal("Picked: opcda:BriviNex.KitServer.2 Demo.Ramp", Find<Label>(form, "pickedLabel").Text);
@@ -123,7 +107,7 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                     ModalBoxes.Run(() => TestAppMenu.Click(mainForm, "Data Access", command), box =>
                     {
                         var editor = box.Controls.OfType<PointEditorControl>().Single();
-                        Select(editor.Controls.OfType<PointBrowseControl>().Single(), nodeTexts);
+                        TestAppMenu.SelectNode(editor.Controls.OfType<PointBrowseControl>().Single(), nodeTexts);
                         seen.Add(box.Text);
                         seen.Add(editor.Point.ToString());
                         ((Button)box.AcceptButton).PerformClick();

@@ -45,5 +45,22 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                 Thread.Sleep(20);
             }
         }
+
+        /// <summary>
+        /// Expands the tree along the texts given and selects the last node.
+        /// </summary>
+        public static TreeNode SelectNode(TreeView tree, params string[] texts)
+        {
+            TreeNodeCollection nodes = tree.Nodes;
+            TreeNode node = null;
+            foreach (string text in texts)
+            {
+                node = nodes.Cast<TreeNode>().Single(n => n.Text == text);
+                node.Expand();
+                nodes = node.Nodes;
+            }
+            tree.SelectedNode = node;
+            return node;
+        }
     }
 }
