@@ -159,7 +159,7 @@ namespace ConnectivityExplorer
             base.OnLoad(e);
             if (Settings.Default.ProjectPageLayout.Length == 0)
             {
-                foreach (string command in new[] { "PointEditor", "ParametersEditor", "LivePointData" })
+                foreach (string command in new[] { "ParametersEditor", "PointEditor", "LivePointData" })
                     _router.ExecuteCommand(command);
             }
             else
