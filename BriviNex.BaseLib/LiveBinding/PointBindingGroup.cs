@@ -1,0 +1,26 @@
+using System.ComponentModel;
+using JetBrains.Annotations;
+
+namespace BriviNex.BaseLib.LiveBinding
+{
+    /// <summary>
+    /// A group of point bindings that are read or written together, e.g. on a button's click,
+    /// named by its event sources.
+    /// </summary>
+    public class PointBindingGroup : Component
+    {
+        /// <summary>
+        /// The event on which the bindings of the group read their points.
+        /// </summary>
+        [NotNull]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public EventSource ReadEventSource { get; } = new EventSource();
+
+        /// <summary>
+        /// The event on which the bindings of the group write their points.
+        /// </summary>
+        [NotNull]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public EventSource WriteEventSource { get; } = new EventSource();
+    }
+}
