@@ -13,6 +13,7 @@ namespace BriviNex.BaseLib.Connectivity
     /// A connectivity made of the connectivities that are included in it: each point goes to the
     /// first included connectivity that handles it. Its address space is the union of theirs.
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.ConnectivityBaseToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     [ProvideProperty("IsIncluded", typeof(IConnectivity))]
     public class CompositeConnectivity : ConnectivityBase, IExtenderProvider, IAddressSpaceService
     {

@@ -10,6 +10,7 @@ namespace BriviNex.BaseLib.LiveBinding
     /// <see cref="Online"/>, or when the events of <see cref="OnlineEventSource"/> and
     /// <see cref="OfflineEventSource"/> are raised (hooked at the end of the initialization).
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.BindingExtenderToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     [ProvideProperty("BindingBag", typeof(object))]
     public class BindingExtender : Component, IExtenderProvider, ISupportInitialize
     {

@@ -11,6 +11,7 @@ namespace BriviNex.BaseLib.LiveBinding
     /// <summary>
     /// Brings point bindings online: it subscribes their points through its connectivity.
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.BinderBaseToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     public class PointBinder : AbstractBinder
     {
         [NotNull] private readonly List<IDisposable> _subscriptions = new List<IDisposable>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using JetBrains.Annotations;
+using BriviNex.BaseLib;
 using BriviNex.BaseLib.Connectivity;
 using BriviNex.BaseLib.Connectivity.Point.Internal;
 using BriviNex.EasyOpc.UA.OperationModel;
@@ -14,6 +15,7 @@ namespace BriviNex.EasyOpc.UA.Connectivity
     /// <see cref="EasyUAClient"/>. Its points are browsed as the endpoints of this machine, with
     /// the data nodes of their servers under them.
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.ConnectivityBaseToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     public partial class UAConnectivity : ConnectivityBase, IBrowsePointService
     {
         [NotNull] private readonly EasyUAClient _client = new EasyUAClient();

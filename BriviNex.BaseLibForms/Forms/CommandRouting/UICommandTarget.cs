@@ -13,6 +13,7 @@ namespace BriviNex.BaseLib.Forms.CommandRouting
     /// Offers the command handlers of a control to the <see cref="UICommandRouter"/> of the form
     /// that the control is placed in.
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.FormsToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     public class UICommandTarget : Component
     {
         [NotNull] private readonly Dictionary<string, MethodInfo> _executeMethods = new Dictionary<string, MethodInfo>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using JetBrains.Annotations;
+using BriviNex.BaseLib;
 using BriviNex.BaseLib.Connectivity;
 using BriviNex.BaseLib.Connectivity.Point.Internal;
 using BriviNex.BaseLib.Navigation;
@@ -15,6 +16,7 @@ namespace BriviNex.EasyOpc.DataAccess.Connectivity
     /// <see cref="EasyDAClient"/>. Its points are browsed as the servers of this machine, with their
     /// branches and items under them.
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.ConnectivityBaseToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     public partial class DAConnectivity : ConnectivityBase, IBrowsePointService
     {
         [NotNull] private readonly EasyDAClient _client = new EasyDAClient();

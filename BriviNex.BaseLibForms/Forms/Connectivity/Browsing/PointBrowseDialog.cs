@@ -15,6 +15,7 @@ namespace BriviNex.BaseLib.Forms.Connectivity.Browsing
     /// several (checked) in <see cref="PointBrowseMode.MultiSelect"/> mode. The tree starts at the
     /// top.
     /// </summary>
+    [ToolboxItem("BriviNex.BaseLib.Toolbox.FormsToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
     public class PointBrowseDialog : Component, ISupportInitialize
     {
         private static readonly Size DefaultSize = new Size(400, 450);

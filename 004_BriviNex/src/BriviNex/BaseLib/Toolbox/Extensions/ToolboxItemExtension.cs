@@ -28,13 +28,17 @@ namespace BriviNex.BaseLib.Toolbox.Extensions
             if (countOfAssembliesToAdd == 0)
                 return;
 
+            // Mono's ToolboxItem never sets DependentAssemblies (nor does .NET's for a null type),
+            // so a null list is taken as an empty one; without this every item's ctor throws there.
+            AssemblyName[] dependentAssemblies = toolboxItem.DependentAssemblies ?? new AssemblyName[0];
+
             // For example, 2 existing names plus 1 added gives an array of 3. Existing order is
             // kept and duplicates are not removed.
-            var newDependentAssemblies = new AssemblyName[toolboxItem.DependentAssemblies.Length + countOfAssembliesToAdd];
-            for (int i = 0; i < toolboxItem.DependentAssemblies.Length; i++)
-                newDependentAssemblies[i] = toolboxItem.DependentAssemblies[i];
+            var newDependentAssemblies = new AssemblyName[dependentAssemblies.Length + countOfAssembliesToAdd];
+            for (int i = 0; i < dependentAssemblies.Length; i++)
+                newDependentAssemblies[i] = dependentAssemblies[i];
 
-            int index = toolboxItem.DependentAssemblies.Length;
+            int index = dependentAssemblies.Length;
             foreach (var assemblyToAdd in assembliesToAdd)
                 newDependentAssemblies[index++] = assemblyToAdd;
 
