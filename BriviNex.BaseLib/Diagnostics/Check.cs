@@ -15,5 +15,18 @@ namespace BriviNex.BaseLib.Diagnostics
         {
             return elements.All(predicate);
         }
+
+        /// <summary>
+        /// Checks an argument where only an expression fits, e.g. one passed on to a base
+        /// constructor.
+        /// </summary>
+        /// <returns>The argument.</returns>
+        /// <exception cref="ArgumentNullException">The argument is null.</exception>
+        [NotNull]
+        public static T PassThroughNonNull<T>([CanBeNull] T argument, [NotNull] string parameterName)
+        {
+            Always.RequiresNotNull(argument, parameterName);
+            return argument;
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 /// them in the Live.Extensions attached property; named components keep them in the root's
 /// component bag.
 /// </summary>
-internal static class ComponentModelDesignUtilities
+internal static partial class ComponentModelDesignUtilities
 {
 
 [CanBeNull]
@@ -244,7 +244,7 @@ public static void SaveExtendedModelProperty([NotNull] ExtendedModelProperty val
     }
 }
 
-public static void SaveComponentExtensions([NotNull] ModelProperty extensionsModelProperty,
+public static void SaveComponentExtensions([NotNull] this ModelProperty extensionsModelProperty,
     [CanBeNull] IEnumerable<BriviNex.BaseLib.Presentation.ComponentModel.ComponentExtension> extensions)
 {
     // Materialise once, so the sequence is enumerated a single time.
@@ -280,7 +280,7 @@ public static void SaveComponentExtensions([NotNull] ModelProperty extensionsMod
         extensionsModelProperty.ClearValue();
 }
 
-public static void SaveElementExtensions([NotNull] ModelItem elementModelItem,
+public static void SaveElementExtensions([NotNull] this ModelItem elementModelItem,
     [CanBeNull] IEnumerable<BriviNex.BaseLib.Presentation.ComponentModel.ComponentExtension> extensions)
 {
     var extensionsModelProperty = GetElementExtensionsModelProperty(elementModelItem);
@@ -336,7 +336,7 @@ public static BriviNex.BaseLib.Presentation.ComponentModel.ComponentBag GetRootC
 /// isn't a ComponentExtension collection gives null. An unknown type is still returned.
 /// </summary>
 [CanBeNull]
-public static ModelProperty GetExtensionsModelProperty([NotNull] ModelProperty collectionModelProperty)
+public static ModelProperty GetExtensionsModelProperty([NotNull] this ModelProperty collectionModelProperty)
 {
     // Check
     var extensionsModelProperty = collectionModelProperty.Parent?.Properties?.Find("Extensions");
@@ -424,7 +424,7 @@ public static PropertyValueEditor GetPropertyValueEditor([NotNull] IEnumerable<A
 /// <param name="presentationContext"></param>
 /// <returns>The saved model item.</returns>
 [CanBeNull]
-public static ModelItem SaveValue([NotNull] ModelItemCollection collection, [CanBeNull] object value,
+public static ModelItem SaveValue([NotNull] this ModelItemCollection collection, [CanBeNull] object value,
     [CanBeNull] string name, [CanBeNull]IPresentationContext presentationContext)
 {
     return AdjustmentDesignUtilities.AdjustAndSaveValue((o => collection.Add(o)), value, name, presentationContext);

@@ -207,7 +207,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
             }
             if (x + size.Width > workingArea.Right)
             {
-                size.Height = workingArea.Width;
+                size.Width = workingArea.Width;
             }
             // If the form does not fit below the field, it goes above. If it fits neither way, it
             // takes the larger side and height is trimmed. E.g. work area 0..1000, field 600..620,

@@ -12,6 +12,7 @@ using EnvDTE80;
 using JetBrains.Annotations;
 using BriviNex.BaseLib.Presentation.Design.Extensions;
 using VSLangProj;
+using Process = System.Diagnostics.Process;
 using Project = EnvDTE.Project;
 
 namespace BriviNex.BaseLib.Presentation.Design.Utilities

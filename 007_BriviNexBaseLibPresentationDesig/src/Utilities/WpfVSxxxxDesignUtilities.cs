@@ -99,7 +99,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
         /// <param name="sceneNodeModelItem">A reference to a <see cref="ModelItem"/> "pointing" to a control.</param>
         /// <param name="targetFrameworkVersion">Target framework version.</param>
         [CanBeNull]
-        public static string FindProjectName([NotNull] ModelItem sceneNodeModelItem, [CanBeNull] out Version targetFrameworkVersion)
+        public static string FindProjectName([NotNull] this ModelItem sceneNodeModelItem, [CanBeNull] out Version targetFrameworkVersion)
         {
             // Reflection is used here, since properties are "internal" and not accessible from design-time assemblies
             // in Visual Studio 2012
@@ -139,7 +139,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
         /// </summary>
         /// <param name="propertyEntry">The property entry.</param>
         [CanBeNull]
-        public static Attribute[] GetAttributesPropertyValueAsArray([CanBeNull] PropertyEntry propertyEntry)
+        public static Attribute[] GetAttributesPropertyValueAsArray([CanBeNull] this PropertyEntry propertyEntry)
         {
             var attributes = GetAttributesPropertyValue(propertyEntry);
             return attributes?.Cast<Attribute>().ToArray();
@@ -164,7 +164,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
         /// <param name="propertyEntry">The property entry.</param>
         /// <param name="propertyName">Property name.</param>
         [CanBeNull]
-        public static Attribute[] GetAttributesPropertyValueOfProperty([CanBeNull] PropertyEntry propertyEntry, [NotNull] string propertyName)
+        public static Attribute[] GetAttributesPropertyValueOfProperty([CanBeNull] this PropertyEntry propertyEntry, [NotNull] string propertyName)
         {
             // Follows PropertyEntry.PropertyTypeId.Metadata.Properties; any missing link returns
             // null.

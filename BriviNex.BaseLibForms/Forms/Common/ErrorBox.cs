@@ -17,5 +17,13 @@ namespace BriviNex.BaseLib.Forms.Common
         {
             TextForm.ShowText(caption, text, SystemIcons.Error);
         }
+
+        /// <summary>
+        /// Shows an error text in a modal box captioned "Error".
+        /// </summary>
+        public static void ShowText([NotNull] string text)
+        {
+            ShowText("Error", text);
+        }
     }
 }
