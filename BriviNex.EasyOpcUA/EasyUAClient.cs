@@ -139,6 +139,19 @@ namespace BriviNex.EasyOpc.UA
         }
 
         /// <summary>
+        /// The endpoints that the discovery server of a host knows. The stand-in servers are on
+        /// this machine, whose discovery server answers as localhost, 127.0.0.1 or the machine's name.
+        /// </summary>
+        /// <exception cref="UAException">No discovery server answers on the host.</exception>
+        [NotNull]
+        public UAEndpointDescriptor[] DiscoverEndpoints([NotNull] string discoveryHost)
+        {
+            if (!new[] { "localhost", "127.0.0.1", Environment.MachineName }.Contains(discoveryHost, StringComparer.OrdinalIgnoreCase))
+                throw new UAException($"No discovery server answers on the host \"{discoveryHost}\".", new UAStatusCode(BadCommunicationError));
+            return DiscoverLocalEndpoints();
+        }
+
+        /// <summary>
         /// The data nodes of a server's address space.
         /// </summary>
         /// <exception cref="UAException">No server answers at the endpoint.</exception>

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Drawing.Design;
 
 namespace BriviNex.EasyOpc.UA
 {
@@ -25,6 +27,7 @@ namespace BriviNex.EasyOpc.UA
         /// <summary>
         /// How often the value is sampled, in milliseconds.
         /// </summary>
+        [Editor("BriviNex.EasyOpc.Design.OpcNonZeroMillisecondsInt32Editor, BriviNex.EasyOpcVSDesign", typeof(UITypeEditor))]
         public int SamplingInterval { get; set; }
 
         public override string ToString()

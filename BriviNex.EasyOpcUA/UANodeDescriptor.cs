@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Drawing.Design;
 using System.Globalization;
 using JetBrains.Annotations;
 
@@ -8,15 +10,18 @@ namespace BriviNex.EasyOpc.UA
     /// Describes an OPC UA node by its expanded node id text: an optional namespace URI
     /// ("nsu=URI;"), an optional namespace index ("ns=4;"), then the identifier with its type:
     /// "s=" string, "i=" numeric, "g=" GUID or "b=" opaque. Where both the URI and the index are
-    /// given, the URI decides.
+    /// given, the URI decides. An empty text describes no node.
     /// </summary>
     [Serializable]
+    [Editor("BriviNex.EasyOpc.UA.Design.UANodeDescriptorEditor, BriviNex.EasyOpcVSDesign", typeof(UITypeEditor))]
     public class UANodeDescriptor
     {
-        /// <exception cref="FormatException">The text is not an expanded node id.</exception>
+        /// <exception cref="FormatException">The text is not an expanded node id, nor empty.</exception>
         public UANodeDescriptor([NotNull] string nodeIdExpandedText)
         {
             NodeIdExpandedText = nodeIdExpandedText;
+            if (nodeIdExpandedText.Length == 0)
+                return;
             string rest = nodeIdExpandedText;
             if (rest.StartsWith("nsu=", StringComparison.Ordinal))
             {
@@ -41,6 +46,14 @@ namespace BriviNex.EasyOpc.UA
         }
 
         /// <summary>
+        /// A copy of the node descriptor.
+        /// </summary>
+        public UANodeDescriptor([NotNull] UANodeDescriptor nodeDescriptor)
+            : this(nodeDescriptor.NodeIdExpandedText)
+        {
+        }
+
+        /// <summary>
         /// The text that the node was described with.
         /// </summary>
         [NotNull]
@@ -58,10 +71,16 @@ namespace BriviNex.EasyOpc.UA
         public int NamespaceIndex { get; }
 
         /// <summary>
-        /// The identifier with its type, e.g. "s=Name" or "i=12".
+        /// The identifier with its type, e.g. "s=Name" or "i=12"; empty where the descriptor
+        /// describes no node.
         /// </summary>
         [NotNull]
-        public string Identifier { get; }
+        public string Identifier { get; } = "";
+
+        /// <summary>
+        /// Whether the descriptor describes no node (its text is empty).
+        /// </summary>
+        public bool IsNull => NodeIdExpandedText.Length == 0;
 
         public static implicit operator UANodeDescriptor([CanBeNull] string nodeIdExpandedText)
         {

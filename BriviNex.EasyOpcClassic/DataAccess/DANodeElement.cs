@@ -1,11 +1,12 @@
 using JetBrains.Annotations;
+using BriviNex.EasyOpc.DataAccess.ObjectSpace;
 
 namespace BriviNex.EasyOpc.DataAccess
 {
     /// <summary>
     /// A node of an OPC DA server's address space, as browsing gives it: a branch or an item.
     /// </summary>
-    public class DANodeElement
+    public class DANodeElement : IDANode
     {
         public DANodeElement([NotNull] string name, [NotNull] string itemId, bool isBranch,
             [CanBeNull] ServerDescriptor serverDescriptor = null, [CanBeNull] DANodeElement parent = null)
@@ -24,6 +25,8 @@ namespace BriviNex.EasyOpc.DataAccess
         public string ItemId { get; }
 
         public bool IsBranch { get; }
+
+        public DANodeKind NodeKind => IsBranch ? DANodeKind.Branch : DANodeKind.Tag;
 
         /// <summary>
         /// The server that the node was browsed from, or null where it is not known.

@@ -64,7 +64,8 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                     try
                     {
                         var typesListBox = form.Controls.OfType<ListBox>().Single();
-                        Assert.Equal(new[] { typeof(UABrowseDialog) }, typesListBox.Items.Cast<object>());
+                        Assert.Equal(new[] { typeof(UABrowseDialog), typeof(UADataDialog), typeof(UAEndpointDialog), typeof(UAHostAndEndpointDialog) },
+                            typesListBox.Items.Cast<object>());
 
                         string chosen = null;
                         ModalBoxes.Run(() => form.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single().PerformClick(), box =>

@@ -20,7 +20,8 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
         public UAEndpointDescriptor EndpointDescriptor { get; set; }
 
         /// <summary>
-        /// The chosen node.
+        /// The chosen node; where set before the dialog is shown with its endpoint, it is selected
+        /// first.
         /// </summary>
         [CanBeNull]
         [DefaultValue(null)]
@@ -35,7 +36,7 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
         protected override bool RunDialog(IntPtr hwndOwner)
         {
             using (var client = new EasyUAClient())
-            using (var form = new UABrowseForm(client, EndpointDescriptor))
+            using (var form = new UABrowseForm(client, EndpointDescriptor, NodeDescriptor))
             {
                 if (form.ShowDialog() != DialogResult.OK)
                     return false;

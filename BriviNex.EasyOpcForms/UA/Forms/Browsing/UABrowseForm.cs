@@ -15,7 +15,10 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
         [NotNull] private readonly TreeView _treeView;
         [NotNull] private readonly Button _okButton;
 
-        public UABrowseForm([NotNull] EasyUAClient client, [CanBeNull] UAEndpointDescriptor endpointDescriptor)
+        /// <param name="client">The client that browses.</param>
+        /// <param name="endpointDescriptor">The endpoint expanded at first, or null.</param>
+        /// <param name="nodeDescriptor">The node of that endpoint selected at first, or null.</param>
+        public UABrowseForm([NotNull] EasyUAClient client, [CanBeNull] UAEndpointDescriptor endpointDescriptor, [CanBeNull] UANodeDescriptor nodeDescriptor)
         {
             _client = client;
             Text = "Browse OPC UA";
@@ -54,8 +57,12 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
                 if (_okButton.Enabled)
                     _okButton.PerformClick();
             };
-            if (endpointDescriptor != null)
-                _treeView.Nodes[0].Expand();
+            TreeNode endpointTreeNode = _treeView.Nodes.Cast<TreeNode>().FirstOrDefault(node => endpointDescriptor != null && endpointDescriptor.Equals(node.Tag));
+            if (endpointTreeNode != null)
+            {
+                endpointTreeNode.Expand();
+                _treeView.SelectedNode = endpointTreeNode.Nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == nodeDescriptor?.NodeIdExpandedText);
+            }
         }
 
         /// <summary>

@@ -1,0 +1,91 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using JetBrains.Annotations;
+
+namespace BriviNex.EasyOpc.UA.Forms.Browsing
+{
+    /// <summary>
+    /// The window of <see cref="UAEndpointDialog"/> and <see cref="UAHostAndEndpointDialog"/>:
+    /// a host, and the endpoints that its discovery server knows, to choose one from.
+    /// </summary>
+    internal class UAEndpointForm : Form
+    {
+        [NotNull] private readonly EasyUAClient _client;
+        [NotNull] private readonly ComboBox _hostComboBox;
+        [NotNull] private readonly ListBox _endpointsListBox;
+        [NotNull] private readonly Label _errorLabel;
+        [NotNull] private readonly Button _okButton;
+
+        /// <param name="client">The client that discovers the endpoints.</param>
+        /// <param name="host">The host whose endpoints are listed first.</param>
+        /// <param name="hostEditable">Whether the user may choose another host.</param>
+        /// <param name="endpointDescriptor">The endpoint selected at first, where it is listed.</param>
+        public UAEndpointForm([NotNull] EasyUAClient client, [NotNull] string host, bool hostEditable, [CanBeNull] UAEndpointDescriptor endpointDescriptor)
+        {
+            _client = client;
+            Text = hostEditable ? "Choose OPC UA Host and Endpoint" : "Choose OPC UA Endpoint";
+            ClientSize = new Size(420, 300);
+            StartPosition = FormStartPosition.CenterParent;
+            _hostComboBox = new ComboBox { Dock = DockStyle.Fill, Enabled = hostEditable, Text = host };
+            _hostComboBox.Items.AddRange(new[] { "localhost", Environment.MachineName }.Distinct().Cast<object>().ToArray());
+            var discoverButton = new Button { Text = "&Discover", Dock = DockStyle.Right, Visible = hostEditable };
+            var hostPanel = new Panel { Dock = DockStyle.Top, Height = 28, Padding = new Padding(3) };
+            hostPanel.Controls.Add(_hostComboBox);
+            hostPanel.Controls.Add(discoverButton);
+            hostPanel.Controls.Add(new Label { Text = "&Host:", Dock = DockStyle.Left, Width = 40, TextAlign = ContentAlignment.MiddleLeft });
+            _endpointsListBox = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
+            _errorLabel = new Label { Dock = DockStyle.Fill, ForeColor = Color.Red, TextAlign = ContentAlignment.MiddleLeft };
+            _okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Enabled = false, Dock = DockStyle.Right };
+            var cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+            var bottomPanel = new Panel { Dock = DockStyle.Bottom, Height = 30 };
+            bottomPanel.Controls.Add(_errorLabel);
+            bottomPanel.Controls.Add(_okButton);
+            bottomPanel.Controls.Add(cancelButton);
+            Controls.Add(_endpointsListBox);
+            Controls.Add(hostPanel);
+            Controls.Add(bottomPanel);
+            AcceptButton = _okButton;
+            CancelButton = cancelButton;
+
+            discoverButton.Click += (sender, e) => Discover();
+            _hostComboBox.SelectedIndexChanged += (sender, e) => Discover();
+            _endpointsListBox.SelectedIndexChanged += (sender, e) =>
+            {
+                EndpointDescriptor = _endpointsListBox.SelectedItem as UAEndpointDescriptor;
+                _okButton.Enabled = EndpointDescriptor != null;
+            };
+            _endpointsListBox.DoubleClick += (sender, e) =>
+            {
+                if (_okButton.Enabled)
+                    _okButton.PerformClick();
+            };
+            Discover();
+            _endpointsListBox.SelectedItem = endpointDescriptor;
+        }
+
+        /// <summary>
+        /// The chosen endpoint.
+        /// </summary>
+        [CanBeNull]
+        public UAEndpointDescriptor EndpointDescriptor { get; private set; }
+
+        /// <summary>
+        /// Lists the endpoints that the discovery server of the host knows, or why there are none.
+        /// </summary>
+        private void Discover()
+        {
+            _endpointsListBox.Items.Clear();
+            _errorLabel.Text = "";
+            try
+            {
+                _endpointsListBox.Items.AddRange(_client.DiscoverEndpoints(_hostComboBox.Text).Cast<object>().ToArray());
+            }
+            catch (UAException exception)
+            {
+                _errorLabel.Text = exception.Message;
+            }
+        }
+    }
+}
