@@ -14,7 +14,7 @@ namespace BriviNex.BaseLib.Presentation.Design
 /// <summary>
 /// Converts <see cref="System.Drawing.Image" /> to <see cref="BitmapSource" />.
 /// </summary>
-[Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
+[BaseLib.Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
 [ValueConversion(typeof(System.Drawing.Image), typeof(BitmapSource))]
 internal class ImageToBitmapSourceConverter: IValueConverter
 {

@@ -10,7 +10,7 @@ using Microsoft.Windows.Design.Interaction;
 namespace BriviNex.BaseLib.Presentation.Design
 {
 
-[Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
+[BaseLib.Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
 public class MenuActionSetupElementConverter: IMultiValueConverter
 {
 [CanBeNull]

@@ -37,8 +37,7 @@ namespace BriviNex.BaseLib.Presentation.Design
                         var connectivityAssemblyName = typeof(IConnectivity).Assembly.GetName();
                         var commonAssemblyName = typeof(ComponentBag).Assembly.GetName();
                         builder.AddTable(MetadataManager.CreateAttributeTableFor(
-                            connectivityAssemblyName,
-                            commonAssemblyName));
+                            new[] { connectivityAssemblyName, commonAssemblyName }));
                     }
                 }
                 // A new builder runs on every read, so each access creates the tables anew.

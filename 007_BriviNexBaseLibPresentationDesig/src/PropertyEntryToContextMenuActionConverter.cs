@@ -17,7 +17,7 @@ namespace BriviNex.BaseLib.Presentation.Design
 /// <summary>
 /// Converts a <see cref="PropertyEntry" /> to a collection of <see cref="MenuAction" />.
 /// </summary>
-[Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
+[BaseLib.Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
 internal class PropertyEntryToContextMenuActionConverter: IValueConverter
 {
 

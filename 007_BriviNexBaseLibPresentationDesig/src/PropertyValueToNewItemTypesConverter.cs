@@ -14,7 +14,7 @@ namespace BriviNex.BaseLib.Presentation.Design
 /// <summary>
 /// Value converter that converts the NewItemType attribute on a PropertyValue to an enumerable of type object.
 /// </summary>
-[Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
+[BaseLib.Testing.Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
 internal class PropertyValueToNewItemTypesConverter: IValueConverter
 {
 

@@ -16,6 +16,19 @@ namespace BriviNex.BaseLib.Diagnostics
                 throw new ArgumentNullException(parameterName);
         }
 
+        /// <summary>
+        /// Checks an argument where only an expression fits, e.g. one passed on to a base
+        /// constructor.
+        /// </summary>
+        /// <returns>The argument.</returns>
+        /// <exception cref="ArgumentNullException">The argument is null.</exception>
+        [NotNull]
+        public static T PassThroughNonNull<T>([CanBeNull] T argument, [NotNull] string parameterName)
+        {
+            RequiresNotNull(argument, parameterName);
+            return argument;
+        }
+
         /// <exception cref="ArgumentException">The condition on the argument does not hold.</exception>
         [ContractAnnotation("condition: false => halt")]
         public static void Requires(bool condition, [NotNull] string parameterName)

@@ -7,7 +7,7 @@ namespace BriviNex.BaseLib.LiveBinding
     /// <summary>
     /// Brings the bindings of its kind online while its binding extender is online.
     /// </summary>
-    public abstract class AbstractBinder : Component
+    public abstract class AbstractBinder : Component, IBindingProvider
     {
         [CanBeNull] private BindingExtender _bindingExtender;
 

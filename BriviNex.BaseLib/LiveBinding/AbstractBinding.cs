@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using JetBrains.Annotations;
+using BriviNex.BaseLib.Data;
 
 namespace BriviNex.BaseLib.LiveBinding
 {
@@ -21,5 +22,12 @@ namespace BriviNex.BaseLib.LiveBinding
         [NotNull]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ValueTarget ValueTarget { get; } = new ValueTarget();
+
+        /// <summary>
+        /// Converts the values before they go into the target; none where null.
+        /// </summary>
+        [CanBeNull]
+        [DefaultValue(null)]
+        public IDataConverter Converter { get; set; }
     }
 }

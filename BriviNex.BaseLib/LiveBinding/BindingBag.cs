@@ -14,5 +14,19 @@ namespace BriviNex.BaseLib.LiveBinding
 
         [NotNull]
         public IAbstractBinding[] Bindings { get; }
+
+        public override string ToString()
+        {
+            return DescribeCount(Bindings.Length);
+        }
+
+        /// <summary>
+        /// E.g. "2 bindings".
+        /// </summary>
+        [NotNull]
+        public static string DescribeCount(int count)
+        {
+            return count == 1 ? "1 binding" : count + " bindings";
+        }
     }
 }

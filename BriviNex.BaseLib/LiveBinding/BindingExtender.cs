@@ -17,6 +17,7 @@ namespace BriviNex.BaseLib.LiveBinding
         [NotNull] private readonly Dictionary<object, BindingBag> _bindingBags = new Dictionary<object, BindingBag>();
         [NotNull] private readonly List<AbstractBinder> _binders = new List<AbstractBinder>();
         private bool _online;
+        private bool _onlineDesign;
 
         public BindingExtender()
         {
@@ -66,6 +67,40 @@ namespace BriviNex.BaseLib.LiveBinding
         }
 
         /// <summary>
+        /// Whether the bindings are online in a visual designer, which shows their values at design
+        /// time; it sets <see cref="Online"/>.
+        /// </summary>
+        [Browsable(false)]
+        [DesignOnly(true)]
+        [DefaultValue(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public bool OnlineDesign
+        {
+            get { return _onlineDesign; }
+            set
+            {
+                _onlineDesign = value;
+                Online = value;
+            }
+        }
+
+        /// <summary>
+        /// One bag of the bindings of all the bags.
+        /// </summary>
+        [NotNull]
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public BindingBag ComposedBindingBag => new BindingBag(Bindings.ToArray());
+
+        /// <summary>
+        /// The binders through which the bindings go online.
+        /// </summary>
+        [NotNull, ItemNotNull]
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public IEnumerable<IBindingProvider> BindingProviders => _binders;
+
+        /// <summary>
         /// The bindings of all the bags.
         /// </summary>
         [NotNull]
@@ -109,6 +144,16 @@ namespace BriviNex.BaseLib.LiveBinding
             _binders.Add(binder);
             if (Online)
                 binder.BindOnline(Bindings);
+        }
+
+        /// <summary>
+        /// Takes the binder out of this extender's binders (taking its bindings offline); the
+        /// binder still names this extender.
+        /// </summary>
+        public void UnregisterBindingProvider([NotNull] IBindingProvider bindingProvider)
+        {
+            if (bindingProvider is AbstractBinder binder)
+                RemoveBinder(binder);
         }
 
         internal void RemoveBinder([NotNull] AbstractBinder binder)

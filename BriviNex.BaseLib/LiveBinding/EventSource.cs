@@ -1,12 +1,15 @@
 using System;
+using System.ComponentModel;
 using System.Reflection;
 using JetBrains.Annotations;
+using BriviNex.BaseLib.ComponentModel.Internal;
 
 namespace BriviNex.BaseLib.LiveBinding
 {
     /// <summary>
     /// An event of a component, named by its path: e.g. the "Shown" event of a form.
     /// </summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
     public class EventSource
     {
         private static readonly MethodInfo RaiseMethod = typeof(EventSource).GetMethod(nameof(Raise), BindingFlags.Instance | BindingFlags.NonPublic);
@@ -27,6 +30,22 @@ namespace BriviNex.BaseLib.LiveBinding
         /// </summary>
         [CanBeNull]
         public string SourcePath { get; set; }
+
+        /// <summary>
+        /// The provider that gives the component the event, where it is not the component's own.
+        /// </summary>
+        [CanBeNull]
+        public IExtenderEventProvider ExtenderEventProvider { get; set; }
+
+        /// <summary>
+        /// Makes the other source name the same event.
+        /// </summary>
+        public void CopyTo([NotNull] EventSource other)
+        {
+            other.SourceComponent = SourceComponent;
+            other.SourcePath = SourcePath;
+            other.ExtenderEventProvider = ExtenderEventProvider;
+        }
 
         /// <summary>
         /// Calls the handler whenever the event is raised, until detached. Without a component or

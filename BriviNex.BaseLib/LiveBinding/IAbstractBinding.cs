@@ -1,3 +1,5 @@
+using JetBrains.Annotations;
+
 namespace BriviNex.BaseLib.LiveBinding
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace BriviNex.BaseLib.LiveBinding
     /// </summary>
     public interface IAbstractBinding
     {
+        /// <summary>
+        /// Where the binding puts the values.
+        /// </summary>
+        [NotNull]
+        ValueTarget ValueTarget { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using JetBrains.Annotations;
@@ -12,18 +13,27 @@ namespace BriviNex.BaseLib.LiveBinding
     /// Brings point bindings online: it subscribes their points through its connectivity.
     /// </summary>
     [ToolboxItem("BriviNex.BaseLib.Toolbox.BinderBaseToolboxItem, " + AssemblyNames.BaseLibVSToolbox)]
-    public class PointBinder : AbstractBinder
+    public class PointBinder : BinderBase
     {
         [NotNull] private readonly List<IDisposable> _subscriptions = new List<IDisposable>();
 
         public PointBinder()
         {
+            DefaultBindingGroup = new PointBindingGroup();
         }
 
         public PointBinder([NotNull] IContainer container)
             : base(container)
         {
+            DefaultBindingGroup = new PointBindingGroup();
         }
+
+        /// <summary>
+        /// The groups that the bindings of this binder may be put in.
+        /// </summary>
+        [NotNull]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public Collection<PointBindingGroup> BindingGroups { get; } = new Collection<PointBindingGroup>();
 
         /// <summary>
         /// The connectivity that the points are subscribed through.

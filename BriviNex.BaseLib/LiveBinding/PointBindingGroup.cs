@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.Serialization;
 using JetBrains.Annotations;
 
 namespace BriviNex.BaseLib.LiveBinding
@@ -7,8 +8,17 @@ namespace BriviNex.BaseLib.LiveBinding
     /// A group of point bindings that are read or written together, e.g. on a button's click,
     /// named by its event sources.
     /// </summary>
-    public class PointBindingGroup : Component
+    public class PointBindingGroup : AbstractBindingGroup
     {
+        public PointBindingGroup()
+        {
+        }
+
+        protected PointBindingGroup([NotNull] SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         /// <summary>
         /// The event on which the bindings of the group read their points.
         /// </summary>
@@ -22,5 +32,16 @@ namespace BriviNex.BaseLib.LiveBinding
         [NotNull]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public EventSource WriteEventSource { get; } = new EventSource();
+
+        /// <summary>
+        /// A group, not sited, that names the same events.
+        /// </summary>
+        public override object Clone()
+        {
+            var clone = new PointBindingGroup();
+            ReadEventSource.CopyTo(clone.ReadEventSource);
+            WriteEventSource.CopyTo(clone.WriteEventSource);
+            return clone;
+        }
     }
 }

@@ -15,6 +15,11 @@ namespace BriviNex.BaseLib.Testing
             TesterTypeName = testerTypeName;
         }
 
+        public TesterAttribute([NotNull] Type testerType)
+            : this(testerType.AssemblyQualifiedName)
+        {
+        }
+
         /// <summary>
         /// Assembly-qualified name of the tester type.
         /// </summary>

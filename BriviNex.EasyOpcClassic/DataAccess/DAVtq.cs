@@ -23,6 +23,11 @@ namespace BriviNex.EasyOpc.DataAccess
         /// </summary>
         public DateTime Timestamp { get; }
 
+        /// <summary>
+        /// When the value was taken, in local time.
+        /// </summary>
+        public DateTime TimestampLocal => Timestamp.ToLocalTime();
+
         [NotNull]
         public DAQuality Quality { get; }
     }

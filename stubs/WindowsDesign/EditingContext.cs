@@ -2,6 +2,7 @@
 // which no registry serves): the context items (e.g. the selection) and the services that the
 // designer hands to its extensions.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.Windows.Design
@@ -11,9 +12,28 @@ namespace Microsoft.Windows.Design
     /// </summary>
     public class EditingContext
     {
-        public ContextItemManager Items { get; } = new ContextItemManager();
+        private ContextItemManager _items;
+        private ServiceManager _services;
 
-        public ServiceManager Services { get; } = new ServiceManager();
+        public ContextItemManager Items => _items ?? (_items = CreateContextItemManager());
+
+        public ServiceManager Services => _services ?? (_services = CreateServiceManager());
+
+        /// <summary>
+        /// Makes the context items, once, on their first use; a subclass may give others.
+        /// </summary>
+        protected virtual ContextItemManager CreateContextItemManager()
+        {
+            return new ContextItemManager();
+        }
+
+        /// <summary>
+        /// Makes the services, once, on their first use; a subclass may share another context's.
+        /// </summary>
+        protected virtual ServiceManager CreateServiceManager()
+        {
+            return new ServiceManager();
+        }
     }
 
     /// <summary>
@@ -21,12 +41,16 @@ namespace Microsoft.Windows.Design
     /// </summary>
     public abstract class ContextItem
     {
+        /// <summary>
+        /// The type under which the context keeps the item.
+        /// </summary>
+        public abstract Type ItemType { get; }
     }
 
     /// <summary>
     /// The context items, one of each type.
     /// </summary>
-    public class ContextItemManager
+    public class ContextItemManager : IEnumerable<ContextItem>
     {
         private readonly Dictionary<Type, ContextItem> _items = new Dictionary<Type, ContextItem>();
 
@@ -38,9 +62,22 @@ namespace Microsoft.Windows.Design
             return (T)item;
         }
 
-        internal void SetValue(ContextItem item)
+        /// <summary>
+        /// Puts the item in place of the one of its type.
+        /// </summary>
+        public void SetValue(ContextItem item)
         {
-            _items[item.GetType()] = item;
+            _items[item.ItemType] = item;
+        }
+
+        public IEnumerator<ContextItem> GetEnumerator()
+        {
+            return _items.Values.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the interaction part of the Visual Studio WPF designer API
 // (Microsoft.Windows.Design.Interaction, which no registry serves): the selection of the designer.
+using System;
 using System.Linq;
 using Microsoft.Windows.Design.Model;
 
@@ -26,6 +27,8 @@ namespace Microsoft.Windows.Design.Interaction
         /// The first item selected; null when nothing is.
         /// </summary>
         public ModelItem PrimarySelection => _selectedObjects.FirstOrDefault();
+
+        public override Type ItemType => typeof(Selection);
 
         internal ModelItem[] SelectedObjects => _selectedObjects;
     }

@@ -26,6 +26,14 @@ namespace Microsoft.Windows.Design.Metadata
                 _attributes.Add(new KeyValuePair<string, Attribute>(ownerType.FullName + "." + memberName, attribute));
         }
 
+        /// <summary>
+        /// Adds the attributes of another table, e.g. one that a part of the extension built.
+        /// </summary>
+        public void AddTable(AttributeTable table)
+        {
+            _attributes.AddRange(table.Attributes);
+        }
+
         public AttributeTable CreateTable()
         {
             return new AttributeTable(_attributes);
@@ -49,6 +57,31 @@ namespace Microsoft.Windows.Design.Metadata
     }
 
     /// <summary>
+    /// What gives the designer an extension's attribute table.
+    /// </summary>
+    public interface IProvideAttributeTable
+    {
+        AttributeTable AttributeTable { get; }
+    }
+
+    /// <summary>
+    /// Names the class of an assembly that gives the designer its attribute table.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ProvideMetadataAttribute : Attribute
+    {
+        public ProvideMetadataAttribute(Type metadataProviderType)
+        {
+            MetadataProviderType = metadataProviderType;
+        }
+
+        /// <summary>
+        /// A class with a public parameterless constructor that implements IProvideAttributeTable.
+        /// </summary>
+        public Type MetadataProviderType { get; }
+    }
+
+    /// <summary>
     /// Names a property by its owner type and name, e.g. an attached property.
     /// </summary>
     public struct PropertyIdentifier
@@ -61,5 +94,9 @@ namespace Microsoft.Windows.Design.Metadata
             _ownerType = ownerType;
             _name = name;
         }
+
+        public Type DeclaringType => _ownerType;
+
+        public string Name => _name;
     }
 }

@@ -136,6 +136,9 @@ namespace Microsoft.Windows.Design.Model
         /// <returns>The property; null when the item has none of the name.</returns>
         public abstract ModelProperty Find(string name);
 
+        /// <exception cref="ArgumentException">The item has no property of the name.</exception>
+        public ModelProperty this[string name] => Find(name) ?? throw new ArgumentException("No property \"" + name + "\".", nameof(name));
+
         /// <returns>The property, e.g. an attached one; null when the item has none.</returns>
         public abstract ModelProperty Find(PropertyIdentifier identifier);
     }
@@ -147,7 +150,29 @@ namespace Microsoft.Windows.Design.Model
     {
         public abstract void Complete();
 
+        /// <summary>
+        /// Shows the changes made so far in the designer, without ending the scope.
+        /// </summary>
+        public virtual void Update()
+        {
+        }
+
         public abstract void Dispose();
+    }
+
+    /// <summary>
+    /// Sets up a new item that the user dropped from the toolbox, e.g. its default values.
+    /// </summary>
+    public class DefaultInitializer : Features.FeatureProvider
+    {
+        public virtual void InitializeDefaults(ModelItem item)
+        {
+        }
+
+        public virtual void InitializeDefaults(ModelItem item, EditingContext context)
+        {
+            InitializeDefaults(item);
+        }
     }
 
     /// <summary>

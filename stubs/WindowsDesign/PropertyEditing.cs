@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Microsoft.Windows.Design.Metadata;
 using Microsoft.Windows.Design.Model;
 
@@ -70,7 +71,20 @@ namespace Microsoft.Windows.Design.PropertyEditing
 
         public PropertyEntry ParentProperty { get; }
 
-        public object Value => GetValueCore();
+        public object Value
+        {
+            get => GetValueCore();
+            set => SetValueCore(value);
+        }
+
+        /// <summary>
+        /// The value as the property window shows it.
+        /// </summary>
+        public string StringValue
+        {
+            get => ConvertValueToString(Value);
+            set => Value = ConvertStringToValue(value);
+        }
 
         public abstract bool CanConvertFromString { get; }
 
@@ -145,13 +159,46 @@ namespace Microsoft.Windows.Design.PropertyEditing
     /// </summary>
     public class PropertyValueEditor
     {
-        public DataTemplate InlineEditorTemplate { get; set; }
+        // Kept as an object: Mono, which has no WPF, cannot load a class with a field of a WPF type.
+        private object _inlineEditorTemplate;
+
+        public DataTemplate InlineEditorTemplate
+        {
+            get => (DataTemplate)_inlineEditorTemplate;
+            set => _inlineEditorTemplate = value;
+        }
 
         /// <returns>The attribute that gives a property or type the editor.</returns>
         public static EditorAttribute CreateEditorAttribute(Type editorType)
         {
             return new EditorAttribute(editorType, typeof(PropertyValueEditor));
         }
+    }
+
+    /// <summary>
+    /// An editor that has a button in the row of the property window, which opens a dialog.
+    /// </summary>
+    public class DialogPropertyValueEditor : PropertyValueEditor
+    {
+        public DataTemplate DialogEditorTemplate { get; set; }
+
+        /// <summary>
+        /// Opens the dialog; called when the row's button is clicked.
+        /// </summary>
+        public virtual void ShowDialog(PropertyValue propertyValue, IInputElement commandSource)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The commands that the editors' templates give the property window.
+    /// </summary>
+    public static class PropertyValueEditorCommands
+    {
+        /// <summary>
+        /// Opens the dialog of the row's DialogPropertyValueEditor.
+        /// </summary>
+        public static RoutedCommand ShowDialogEditor { get; } = new RoutedCommand("ShowDialogEditor", typeof(PropertyValueEditorCommands));
     }
 
     /// <summary>

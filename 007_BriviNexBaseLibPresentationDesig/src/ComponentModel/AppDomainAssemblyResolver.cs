@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using JetBrains.Annotations;
 
-namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
+namespace BriviNex.BaseLib.Presentation.Design
 {
     /// <summary>
     /// While it lives, finds the assemblies that the current domain cannot find in the search
@@ -18,8 +19,8 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
             AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += OnReflectionOnlyAssemblyResolve;
         }
 
-        [NotNull]
-        public string[] SearchDirectories { get; set; } = new string[0];
+        [CanBeNull, ItemCanBeNull]
+        public IEnumerable<string> SearchDirectories { get; set; }
 
         public void Dispose()
         {
@@ -57,7 +58,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
         private string Find([NotNull] string assemblyName)
         {
             string fileName = new AssemblyName(assemblyName).Name + ".dll";
-            return SearchDirectories.Where(directory => directory != null)
+            return (SearchDirectories ?? Enumerable.Empty<string>()).Where(directory => directory != null)
                 .Select(directory => Path.Combine(directory, fileName))
                 .FirstOrDefault(File.Exists);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using JetBrains.Annotations;
 
 namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
@@ -16,7 +17,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
         [NotNull]
         public string[] SearchDirectories
         {
-            get { return _resolver.SearchDirectories; }
+            get { return _resolver.SearchDirectories?.ToArray() ?? new string[0]; }
             set { _resolver.SearchDirectories = value; }
         }
 

@@ -17,5 +17,10 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
         HidePropertyContainerIfNullValue = 4,
         /// <summary>Shows the row again.</summary>
         UnHidePropertyContainer = 8,
+
+        /// <summary>Shows the row (NullValueToHidePropertyContainerCommandConverter).</summary>
+        SetVisible = UnHidePropertyContainer,
+        /// <summary>Hides the row (NullValueToHidePropertyContainerCommandConverter).</summary>
+        SetHidden = HidePropertyContainerIfNullValue,
     }
 }

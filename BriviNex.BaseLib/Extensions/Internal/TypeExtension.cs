@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using JetBrains.Annotations;
@@ -26,6 +28,33 @@ namespace BriviNex.BaseLib.Extensions.Internal
                     return property;
             }
             return null;
+        }
+
+        /// <summary>
+        /// The attribute declared nearest to the type itself: on the type, or (when inherit) on
+        /// the nearest base type that has one.
+        /// </summary>
+        [CanBeNull]
+        public static T GetCustomAttributeOnNearestLevel<T>([NotNull] this Type type, bool inherit)
+            where T : Attribute
+        {
+            for (Type level = type; level != null; level = inherit ? level.BaseType : null)
+            {
+                if (Attribute.GetCustomAttribute(level, typeof(T), false) is T attribute)
+                    return attribute;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The image that represents the type, e.g. in a toolbox: the one its ToolboxBitmap
+        /// attribute names, or the default component image.
+        /// </summary>
+        [CanBeNull]
+        public static Image GetImageOf([NotNull] this Type type)
+        {
+            var attribute = (ToolboxBitmapAttribute)TypeDescriptor.GetAttributes(type)[typeof(ToolboxBitmapAttribute)];
+            return (attribute ?? ToolboxBitmapAttribute.Default).GetImage(type);
         }
 
         public static bool IsSameOrSubclassOf([NotNull] this Type type, [NotNull] Type baseType)

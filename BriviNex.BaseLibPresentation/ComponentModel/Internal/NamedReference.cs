@@ -39,7 +39,7 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
     [Designer("System.ComponentModel.Design.ComponentDesigner, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [Designer("BriviNex.BaseLib.Presentation.Design.ComponentModel.ReferenceRootDesigner, BriviNex.BaseLibPresentation.Design",
         "System.ComponentModel.Design.IRootDesigner, System, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089")]
-    public class NamedReference : IComponent, INamedReference, IObjectProxy
+    public class NamedReference : IComponent, INamedReference, IObjectProxy, ICloneable
     {
         [CanBeNull] private object _reference;
 
@@ -52,6 +52,23 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
             : this(name)
         {
             _reference = reference;
+        }
+
+        /// <summary>
+        /// A copy: the same name, object and context.
+        /// </summary>
+        public NamedReference([NotNull] NamedReference namedReference)
+            : this(namedReference.Name, namedReference._reference)
+        {
+            PresentationContext = namedReference.PresentationContext;
+        }
+
+        /// <summary>
+        /// A reference of the same name to the object that the other reference names now.
+        /// </summary>
+        public NamedReference([NotNull] INamedReference namedReference)
+            : this(namedReference.GetReferenceName(), namedReference.GetCurrentReference())
+        {
         }
 
         [NotNull]
@@ -78,6 +95,11 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
         public string GetReferenceName()
         {
             return Name;
+        }
+
+        public virtual object Clone()
+        {
+            return new NamedReference(this);
         }
 
         public void Dispose()

@@ -9,29 +9,50 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
     /// </summary>
     public interface IPresentationContext
     {
-        bool IsValid { get; }
+        bool IsValid { get; set; }
+
+        /// <summary>
+        /// The object whose property is being worked on, e.g. by a XAML markup extension.
+        /// </summary>
+        [CanBeNull]
+        object TargetObject { get; set; }
+
+        [CanBeNull]
+        object TargetProperty { get; set; }
 
         /// <summary>
         /// Resolves names to objects; when null, the root's name scope does.
         /// </summary>
         [CanBeNull]
-        IXamlNameResolver NameResolver { get; }
+        IXamlNameResolver NameResolver { get; set; }
+
+        /// <summary>
+        /// Gives the names of objects.
+        /// </summary>
+        [CanBeNull]
+        IXamlNameProvider NameProvider { get; set; }
 
         [CanBeNull]
-        IRootObjectProvider RootObjectProvider { get; }
+        IRootObjectProvider RootObjectProvider { get; set; }
 
         /// <summary>
         /// The element being worked on, e.g. the target of a binding being edited.
         /// </summary>
         [CanBeNull]
-        NamedReference TargetElement { get; }
+        NamedReference TargetElement { get; set; }
     }
 
     public class PresentationContext : IPresentationContext
     {
         public bool IsValid { get; set; }
 
+        public object TargetObject { get; set; }
+
+        public object TargetProperty { get; set; }
+
         public IXamlNameResolver NameResolver { get; set; }
+
+        public IXamlNameProvider NameProvider { get; set; }
 
         public IRootObjectProvider RootObjectProvider { get; set; }
 
@@ -44,24 +65,11 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
     public interface IPresentationContextProvider
     {
         [CanBeNull]
-        IPresentationContext PresentationContext { get; }
+        IPresentationContext PresentationContext { get; set; }
     }
 
     public class PresentationContextProvider : IPresentationContextProvider
     {
         public IPresentationContext PresentationContext { get; set; }
-    }
-
-    /// <summary>
-    /// Gives the root object of a XAML tree.
-    /// </summary>
-    public class RootObjectProvider : IRootObjectProvider
-    {
-        public RootObjectProvider([CanBeNull] object rootObject)
-        {
-            RootObject = rootObject;
-        }
-
-        public object RootObject { get; }
     }
 }

@@ -16,10 +16,24 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
     public class WpfReferenceService : IReferenceService
     {
         [NotNull] private readonly INamedReferenceProvider _provider;
+        private readonly bool _returnNamedReferenceForAll;
+        private readonly bool _returnNamedReferenceForFrameworkElements;
 
         public WpfReferenceService([NotNull] INamedReferenceProvider provider)
         {
             _provider = provider;
+        }
+
+        /// <param name="returnNamedReferenceForAll">Whether the references given out are the named
+        /// references rather than the objects that they name.</param>
+        /// <param name="returnNamedReferenceForFrameworkElements">The same for the objects that are
+        /// XAML elements only.</param>
+        public WpfReferenceService([NotNull] WpfNamedReferenceProvider provider, bool returnNamedReferenceForAll,
+            bool returnNamedReferenceForFrameworkElements)
+            : this(provider)
+        {
+            _returnNamedReferenceForAll = returnNamedReferenceForAll;
+            _returnNamedReferenceForFrameworkElements = returnNamedReferenceForFrameworkElements;
         }
 
         /// <returns>The component that names the object.</returns>
@@ -28,8 +42,11 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
             return Entries().FirstOrDefault(entry => ReferenceEquals(entry.Value, reference)).Key;
         }
 
+        /// <returns>The name of the component that names the object; a named reference's own name.</returns>
         public string GetName(object reference)
         {
+            if (reference is INamedReference namedReference)
+                return namedReference.GetReferenceName();
             IComponent component = GetComponent(reference);
             return component == null ? null : PresentationComponentModelUtilities.GetObjectName(component);
         }
@@ -44,9 +61,11 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
             return Entries().Select(entry => entry.Value).ToArray();
         }
 
+        /// <returns>The references whose objects are of the type.</returns>
         public object[] GetReferences(Type baseType)
         {
-            return GetReferences().Where(baseType.IsInstanceOfType).ToArray();
+            return Entries().Where(entry => baseType.IsInstanceOfType(Named(entry.Key) ?? entry.Value))
+                .Select(entry => entry.Value).ToArray();
         }
 
         /// <returns>Each named component and the object that it stands for.</returns>
@@ -54,7 +73,18 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal
         private IEnumerable<KeyValuePair<IComponent, object>> Entries()
         {
             return _provider.NamedReferences.OfType<IComponent>().Select(component =>
-                new KeyValuePair<IComponent, object>(component, (component as IObjectProxy)?.ProxiedObject ?? component));
+            {
+                object named = Named(component);
+                bool giveReference = named != null && (_returnNamedReferenceForAll
+                    || (_returnNamedReferenceForFrameworkElements && PresentationComponentModelUtilities.IsFrameworkElement(named)));
+                return new KeyValuePair<IComponent, object>(component, giveReference ? component : named ?? component);
+            });
+        }
+
+        [CanBeNull]
+        private static object Named([NotNull] IComponent component)
+        {
+            return (component as IObjectProxy)?.ProxiedObject;
         }
     }
 }

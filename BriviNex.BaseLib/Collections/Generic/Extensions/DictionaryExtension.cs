@@ -19,5 +19,14 @@ namespace BriviNex.BaseLib.Collections.Generic.Extensions
             dictionary.Add(key, value);
             return true;
         }
+
+        /// <summary>
+        /// Removes the entries of the keys.
+        /// </summary>
+        public static void RemoveRange<TKey, TValue>([NotNull] this IDictionary<TKey, TValue> dictionary, [NotNull] IEnumerable<TKey> keys)
+        {
+            foreach (TKey key in keys)
+                dictionary.Remove(key);
+        }
     }
 }

@@ -16,5 +16,17 @@ namespace BriviNex.BaseLib.Collections.Generic.Extensions
             foreach (T item in items)
                 collection.Add(item);
         }
+
+        /// <summary>
+        /// Adds the item unless the collection contains it already.
+        /// </summary>
+        /// <returns>Whether the item was added.</returns>
+        public static bool TryAddNew<T>([NotNull] this ICollection<T> collection, T item)
+        {
+            if (collection.Contains(item))
+                return false;
+            collection.Add(item);
+            return true;
+        }
     }
 }

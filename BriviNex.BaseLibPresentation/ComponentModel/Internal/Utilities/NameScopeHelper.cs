@@ -76,6 +76,24 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal.Utilities
         }
 
         /// <summary>
+        /// The object of the name in the context: as its name resolver resolves it, or else in its
+        /// root's name scope.
+        /// </summary>
+        /// <returns>Null when the name names nothing (and not throwIfNotFound).</returns>
+        /// <exception cref="InvalidOperationException">The name names nothing, and throwIfNotFound.</exception>
+        [CanBeNull]
+        public static object FindObject([NotNull] string name, [CanBeNull] IPresentationContextProvider presentationContextProvider,
+            bool throwIfNotFound)
+        {
+            IPresentationContext context = presentationContextProvider?.PresentationContext;
+            object found = context?.NameResolver?.Resolve(name)
+                ?? GetNameScopeNames(context?.RootObjectProvider?.RootObject).FirstOrDefault(pair => pair.Key == name).Value;
+            if (found == null && throwIfNotFound)
+                throw new InvalidOperationException($"No object is named \"{name}\".");
+            return found;
+        }
+
+        /// <summary>
         /// The path within a "Type(path)" text, which names an unnamed element by its place; other
         /// texts are names, returned as they are.
         /// </summary>

@@ -24,6 +24,21 @@ namespace BriviNex.BaseLib.Presentation.ComponentModel.Internal.Utilities
             return null;
         }
 
+        /// <summary>
+        /// Whether the object is a XAML element (a FrameworkElement).
+        /// </summary>
+        public static bool IsFrameworkElement([CanBeNull] object value)
+        {
+            return value is DependencyObject && IsFrameworkElementCore(value);
+        }
+
+        // Apart, so that only objects of WPF load its framework.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool IsFrameworkElementCore([NotNull] object value)
+        {
+            return value is FrameworkElement;
+        }
+
         // Apart, so that only objects of WPF load its framework.
         [MethodImpl(MethodImplOptions.NoInlining)]
         [CanBeNull]
