@@ -2,3 +2,4 @@
 // using directives compile.
 namespace BriviNex.BaseLib.Collections.ObjectModel { }
 namespace BriviNex.BaseLib.ComponentModel.Internal { }
+namespace BriviNex.EasyOpc.Design.Properties { }

@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 namespace BriviNex.EasyOpc.DataAccess
 {
     /// <summary>
-    /// Describes a node (a branch or an item) of an OPC DA server's address space by its id.
+    /// Describes a node of an OPC DA server's address space (an item or a branch) by its id.
     /// </summary>
     [Serializable]
     public class DANodeDescriptor
@@ -12,6 +12,14 @@ namespace BriviNex.EasyOpc.DataAccess
         public DANodeDescriptor([NotNull] string itemId)
         {
             ItemId = itemId;
+        }
+
+        /// <summary>
+        /// A copy of the node descriptor.
+        /// </summary>
+        public DANodeDescriptor([NotNull] DANodeDescriptor nodeDescriptor)
+            : this(nodeDescriptor.ItemId)
+        {
         }
 
         [NotNull]

@@ -101,6 +101,19 @@ namespace BriviNex.EasyOpc.DataAccess
         }
 
         /// <summary>
+        /// The properties of an item, with their values as they are now.
+        /// </summary>
+        /// <exception cref="COMException">The server does not answer, or has no such item.</exception>
+        [NotNull]
+        public DAPropertyElement[] BrowseProperties([NotNull] ServerDescriptor serverDescriptor, [NotNull] DANodeDescriptor nodeDescriptor)
+        {
+            int result = FindServer(serverDescriptor).GetItemProperties(nodeDescriptor.ItemId, out int[] propertyIds, out string[] descriptions, out object[] values);
+            if (result != 0)
+                throw ItemError(nodeDescriptor.ItemId, result);
+            return propertyIds.Select((propertyId, i) => new DAPropertyElement(new DAPropertyId(propertyId), descriptions[i], values[i])).ToArray();
+        }
+
+        /// <summary>
         /// Unsubscribes an item; its callback is not called after this.
         /// </summary>
         public void UnsubscribeItem(int handle)
@@ -132,9 +145,9 @@ namespace BriviNex.EasyOpc.DataAccess
         [NotNull]
         private static DAServer FindServer([NotNull] ServerDescriptor serverDescriptor)
         {
-            DAServer server = serverDescriptor.MachineName.Length == 0 ? DAServer.Find(serverDescriptor.ServerClass) : null;
+            DAServer server = serverDescriptor.IsLocal ? DAServer.Find(serverDescriptor.ServerClass) : null;
             return server ?? throw new COMException(
-                $"No server \"{serverDescriptor.ServerClass}\" answers on \"{serverDescriptor.MachineName}\".", NoConnection);
+                $"No server \"{serverDescriptor.ServerClass}\" answers on {(serverDescriptor.Location.Length == 0 ? "this machine" : "\"" + serverDescriptor.Location + "\"")}.", NoConnection);
         }
 
         [NotNull]

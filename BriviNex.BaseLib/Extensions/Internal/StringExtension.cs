@@ -10,5 +10,10 @@ namespace BriviNex.BaseLib.Extensions.Internal
         {
             return text.Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ');
         }
+
+        public static bool IsEmpty([NotNull] this string text)
+        {
+            return text.Length == 0;
+        }
     }
 }

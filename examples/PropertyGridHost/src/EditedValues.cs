@@ -60,6 +60,14 @@ namespace PropertyGridHost
         [NotNull]
         public UAMonitoredItemArgumentsCollection MonitoredItems { get; set; } = new UAMonitoredItemArgumentsCollection();
 
+        [NotNull]
+        [TypeConverter(typeof(ExpandableObjectConverter))]
+        public DAValues DataAccess { get; set; } = new DAValues();
+
+        [NotNull]
+        [TypeConverter(typeof(ExpandableObjectConverter))]
+        public AEValues AlarmsAndEvents { get; set; } = new AEValues();
+
         /// <summary>
         /// Shows a set as the grid shows a list: "(Collection)".
         /// </summary>

@@ -22,6 +22,7 @@ using BriviNex.EasyOpc.UA.Forms.Browsing;
 using BriviNex.EasyOpc.UA.OperationModel;
 using PropertyGridHost;
 using Xunit;
+using RecentValues = BriviNex.EasyOpc.UA.Design.RecentValues;
 
 namespace BriviNex.Tests.Design
 {
@@ -31,14 +32,14 @@ namespace BriviNex.Tests.Design
     /// </summary>
     public class EditorTests
     {
-        private static IEnumerable<Control> All(Control control) =>
+        internal static IEnumerable<Control> All(Control control) =>
             control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
 
-        private static IEnumerable<GridItem> Items(GridItem item) =>
+        internal static IEnumerable<GridItem> Items(GridItem item) =>
             item.GridItems.Cast<GridItem>().SelectMany(child => new[] { child }.Concat(Items(child)));
 
         /// <returns>The value that the editor of the property gives, as its grid button starts it.</returns>
-        private static object Edit(PropertyGrid grid, string propertyName, IWindowsFormsEditorService editorService = null)
+        internal static object Edit(PropertyGrid grid, string propertyName, IWindowsFormsEditorService editorService = null)
         {
             GridItem root = grid.SelectedGridItem;
             while (root.Parent != null)
@@ -50,7 +51,7 @@ namespace BriviNex.Tests.Design
             return editor.EditValue(context, provider, grid.SelectedGridItem.Value);
         }
 
-        private static void InGrid(object selectedObject, Action<PropertyGrid> action)
+        internal static void InGrid(object selectedObject, Action<PropertyGrid> action)
         {
             using (var form = new Form { Controls = { new PropertyGrid { SelectedObject = selectedObject } } })
             {
@@ -59,9 +60,9 @@ namespace BriviNex.Tests.Design
             }
         }
 
-        private static void Click(Form box, string text) => All(box).OfType<Button>().Single(button => button.Text == text).PerformClick();
+        internal static void Click(Form box, string text) => All(box).OfType<Button>().Single(button => button.Text == text).PerformClick();
 
-        private static void Key(Control control, Keys key) =>
+        internal static void Key(Control control, Keys key) =>
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(key) });
 
         /// <summary>

@@ -2,7 +2,9 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using BriviNex.EasyOpc.AlarmsAndEvents.Forms.Browsing;
 using BriviNex.EasyOpc.DataAccess;
+using BriviNex.EasyOpc.DataAccess.Forms.Browsing;
 using BriviNex.EasyOpc.UA.Forms.Browsing;
 using BriviNex.EasyOpcFormsTestApp;
 using Xunit;
@@ -64,8 +66,10 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                     try
                     {
                         var typesListBox = form.Controls.OfType<ListBox>().Single();
-                        Assert.Equal(new[] { typeof(UABrowseDialog), typeof(UADataDialog), typeof(UAEndpointDialog), typeof(UAHostAndEndpointDialog) },
+                        Assert.Equal(new[] { typeof(AEAreaOrSourceDialog), typeof(AEAttributeDialog), typeof(AECategoryConditionDialog), typeof(AECategoryDialog),
+                                typeof(DAPropertyDialog), typeof(UABrowseDialog), typeof(UADataDialog), typeof(UAEndpointDialog), typeof(UAHostAndEndpointDialog) },
                             typesListBox.Items.Cast<object>());
+                        typesListBox.SelectedItem = typeof(UABrowseDialog);
 
                         string chosen = null;
                         ModalBoxes.Run(() => form.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single().PerformClick(), box =>

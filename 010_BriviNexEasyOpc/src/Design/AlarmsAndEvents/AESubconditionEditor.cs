@@ -55,12 +55,12 @@ namespace BriviNex.EasyOpc.Design.AlarmsAndEvents
 
             if (_editorService == null)
             {
-                return base.EditValue(provider, value);
+                return value;
             }
 
             // Each lookup starts from the value last chosen in any editor and is replaced by a
             // sibling property of the same name when the context has one.
-            ServerDescriptor serverDescriptor = RecentValues.ServerDescriptor;
+            ServerDescriptor serverDescriptor = BriviNex.EasyOpc.Design.RecentValues.ServerDescriptor;
             provider.FindPropertyValueInContext("ServerDescriptor", ref serverDescriptor);
             if (serverDescriptor == null)
             {
@@ -106,6 +106,13 @@ namespace BriviNex.EasyOpc.Design.AlarmsAndEvents
                 listBox.HorizontalScrollbar = false;
                 // Closing on the first selection makes one click commit the choice.
                 listBox.SelectedIndexChanged += new EventHandler(ListBox_ItemSelected);
+                // Mono: its PropertyGrid's drop-down does not close on Escape (its loop handles only
+                // clicks, and hands keys to the list), so the list closes itself.
+                listBox.KeyDown += (sender, e) =>
+                {
+                    if (e.KeyCode == Keys.Escape)
+                        _editorService.CloseDropDown();
+                };
 
                 listBox.Items.AddRange(element.SubconditionNames);
 

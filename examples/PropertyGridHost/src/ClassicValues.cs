@@ -1,0 +1,77 @@
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Globalization;
+using JetBrains.Annotations;
+using BriviNex.EasyOpc;
+using BriviNex.EasyOpc.AlarmsAndEvents;
+using BriviNex.EasyOpc.DataAccess;
+using BriviNex.EasyOpc.Design.AlarmsAndEvents;
+
+namespace PropertyGridHost
+{
+    /// <summary>
+    /// A property of an OPC DA item, with the server and the item whose properties its editor lists.
+    /// </summary>
+    public class DAValues
+    {
+        [NotNull]
+        [TypeConverter(typeof(TextConverter<ServerDescriptor>))]
+        public ServerDescriptor ServerDescriptor { get; set; } = new ServerDescriptor("opcda:BriviNex.KitServer.2");
+
+        [NotNull]
+        [TypeConverter(typeof(TextConverter<DANodeDescriptor>))]
+        public DANodeDescriptor NodeDescriptor { get; set; } = new DANodeDescriptor("Demo.Ramp");
+
+        [CanBeNull]
+        public DAPropertyId PropertyId { get; set; }
+
+        public override string ToString() => "";
+    }
+
+    /// <summary>
+    /// The values of an OPC Alarms and Events server that its editors choose: the condition and
+    /// attribute editors list those of the category, the subcondition editor those of the condition.
+    /// </summary>
+    public class AEValues
+    {
+        [NotNull]
+        [TypeConverter(typeof(TextConverter<ServerDescriptor>))]
+        public ServerDescriptor ServerDescriptor { get; set; } = new ServerDescriptor("opcae:BriviNex.KitEventServer.2");
+
+        [Editor(typeof(AECategoryEditor), typeof(UITypeEditor))]
+        public long CategoryId { get; set; }
+
+        [NotNull]
+        [Editor(typeof(AEConditionEditor), typeof(UITypeEditor))]
+        public string ConditionName { get; set; } = "";
+
+        [NotNull]
+        [Editor(typeof(AESubconditionEditor), typeof(UITypeEditor))]
+        public string SubconditionName { get; set; } = "";
+
+        [Editor(typeof(AEAttributeEditor), typeof(UITypeEditor))]
+        public long AttributeId { get; set; }
+
+        [NotNull]
+        public AENodeDescriptor NodeDescriptor { get; set; } = new AENodeDescriptor("");
+
+        public override string ToString() => "";
+    }
+
+    /// <summary>
+    /// Shows a descriptor as its text, and makes one of the text typed, with its constructor from a string.
+    /// </summary>
+    public class TextConverter<T> : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            return value is string text ? Activator.CreateInstance(typeof(T), text) : base.ConvertFrom(context, culture, value);
+        }
+    }
+}
