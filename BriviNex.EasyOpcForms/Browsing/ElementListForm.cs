@@ -38,18 +38,9 @@ namespace BriviNex.EasyOpc.Forms.Browsing
             foreach (string column in columns)
                 _listView.Columns.Add(column);
             _listView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
-            _errorLabel = new Label { Dock = DockStyle.Fill, ForeColor = Color.Red, TextAlign = ContentAlignment.MiddleLeft };
-            _okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Enabled = false, Dock = DockStyle.Right };
-            var cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            var bottomPanel = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-            bottomPanel.Controls.Add(_errorLabel);
-            bottomPanel.Controls.Add(_okButton);
-            bottomPanel.Controls.Add(cancelButton);
             Controls.Add(_listView);
             Controls.Add(_choicePanel);
-            Controls.Add(bottomPanel);
-            AcceptButton = _okButton;
-            CancelButton = cancelButton;
+            _okButton = ChooseFormButtons.Add(this, out _errorLabel);
 
             _listView.SelectedIndexChanged += (sender, e) => _okButton.Enabled = _listView.SelectedItems.Count != 0;
             _listView.DoubleClick += (sender, e) =>

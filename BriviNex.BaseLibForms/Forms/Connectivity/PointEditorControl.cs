@@ -27,7 +27,6 @@ namespace BriviNex.BaseLib.Forms.Connectivity
         [NotNull] private readonly Label _errorLabel;
         [NotNull] private readonly Dictionary<PropertyInfo, TextBox> _fieldTextBoxes = new Dictionary<PropertyInfo, TextBox>();
         [CanBeNull] private IConnectivity _connectivity;
-        [CanBeNull] private IBrowsePointService _browsePointService;
         [CanBeNull] private object _point;
         [CanBeNull] private ToolStripItem _acceptMenuItem;
 
@@ -99,11 +98,11 @@ namespace BriviNex.BaseLib.Forms.Connectivity
                 if (value == _connectivity)
                     return;
                 _connectivity = value;
-                _browsePointService = value?.GetService(typeof(IBrowsePointService)) as IBrowsePointService;
-                Type[] pointTypes = _browsePointService?.PointTypes.ToArray() ?? Type.EmptyTypes;
+                var browsePointService = value?.GetService(typeof(IBrowsePointService)) as IBrowsePointService;
+                Type[] pointTypes = browsePointService?.PointTypes.ToArray() ?? Type.EmptyTypes;
                 _pointTypeComboBox.Items.Clear();
                 _pointTypeComboBox.Items.AddRange(pointTypes.Cast<object>().ToArray());
-                _browseTreeView.BrowsePointService = _browsePointService;
+                _browseTreeView.BrowsePointService = browsePointService;
                 Point = pointTypes.Contains(PointType) ? _point
                     : pointTypes.Length == 0 ? null : Activator.CreateInstance(pointTypes[0]);
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using JetBrains.Annotations;
+using BriviNex.EasyOpc.Forms.Browsing;
 using BriviNex.EasyOpc.AlarmsAndEvents.AddressSpace;
 
 namespace BriviNex.EasyOpc.AlarmsAndEvents.Forms.Browsing
@@ -30,17 +31,8 @@ namespace BriviNex.EasyOpc.AlarmsAndEvents.Forms.Browsing
             ClientSize = new Size(420, 360);
             StartPosition = FormStartPosition.CenterParent;
             _treeView = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
-            _errorLabel = new Label { Dock = DockStyle.Fill, ForeColor = Color.Red, TextAlign = ContentAlignment.MiddleLeft };
-            _okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Enabled = false, Dock = DockStyle.Right };
-            var cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            var bottomPanel = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-            bottomPanel.Controls.Add(_errorLabel);
-            bottomPanel.Controls.Add(_okButton);
-            bottomPanel.Controls.Add(cancelButton);
             Controls.Add(_treeView);
-            Controls.Add(bottomPanel);
-            AcceptButton = _okButton;
-            CancelButton = cancelButton;
+            _okButton = ChooseFormButtons.Add(this, out _errorLabel);
 
             AddNodes(_treeView.Nodes, "");
             _treeView.BeforeExpand += (sender, e) =>

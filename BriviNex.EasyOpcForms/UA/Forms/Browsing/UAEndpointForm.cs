@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using JetBrains.Annotations;
+using BriviNex.EasyOpc.Forms.Browsing;
 
 namespace BriviNex.EasyOpc.UA.Forms.Browsing
 {
@@ -36,18 +37,9 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
             hostPanel.Controls.Add(discoverButton);
             hostPanel.Controls.Add(new Label { Text = "&Host:", Dock = DockStyle.Left, Width = 40, TextAlign = ContentAlignment.MiddleLeft });
             _endpointsListBox = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
-            _errorLabel = new Label { Dock = DockStyle.Fill, ForeColor = Color.Red, TextAlign = ContentAlignment.MiddleLeft };
-            _okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Enabled = false, Dock = DockStyle.Right };
-            var cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            var bottomPanel = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-            bottomPanel.Controls.Add(_errorLabel);
-            bottomPanel.Controls.Add(_okButton);
-            bottomPanel.Controls.Add(cancelButton);
             Controls.Add(_endpointsListBox);
             Controls.Add(hostPanel);
-            Controls.Add(bottomPanel);
-            AcceptButton = _okButton;
-            CancelButton = cancelButton;
+            _okButton = ChooseFormButtons.Add(this, out _errorLabel);
 
             discoverButton.Click += (sender, e) => Discover();
             _hostComboBox.SelectedIndexChanged += (sender, e) => Discover();
