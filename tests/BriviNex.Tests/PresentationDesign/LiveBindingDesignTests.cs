@@ -53,7 +53,9 @@ namespace BriviNex.Tests.PresentationDesign
         [Fact]
         public void TheEasyOpcTable_GivesTheTimesTheXamlConverter_AndRegistersItsAssemblyForTesting()
         {
-            List<KeyValuePair<string, Attribute>> table = TableOf(Assembly.Load("BriviNex.EasyOpcClassic.Design"));
+            // Building a table makes WinForms controls, as on the designer's UI thread.
+            List<KeyValuePair<string, Attribute>> table = null;
+            UIThread.Run(() => table = TableOf(Assembly.Load("BriviNex.EasyOpcClassic.Design")));
             string[] converted = table.Where(pair => (pair.Value as TypeConverterAttribute)?.ConverterTypeName == typeof(WpfDateTimeConverter).AssemblyQualifiedName)
                 .Select(pair => pair.Key).ToArray();
             Assert.Equal(new[] { "Time", "TimeLocal", "ActiveTime", "ActiveTimeLocal" }.Select(name => typeof(AEEventData).FullName + "." + name)
@@ -67,7 +69,8 @@ namespace BriviNex.Tests.PresentationDesign
         [Fact]
         public void TheBaseLibTable_GivesContentPropertiesTheirDefaults()
         {
-            List<KeyValuePair<string, Attribute>> table = MetadataManager.CreateAttributeTableFor(new[] { typeof(IConnectivity).Assembly.GetName() }).Attributes;
+            List<KeyValuePair<string, Attribute>> table = null;
+            UIThread.Run(() => table = MetadataManager.CreateAttributeTableFor(new[] { typeof(IConnectivity).Assembly.GetName() }).Attributes);
             Assert.Contains(table, pair => pair.Key == typeof(BindingExtender).FullName + ".OnlineEventSource" && pair.Value is DefaultValueAttribute);
         }
 
