@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using System.Collections;
 using System.Linq;
 using System.Reflection;
+using System.Resources;
 using Xunit;
 
 namespace BriviNex.Tests.WpfLiveBindingDemo
@@ -30,6 +32,20 @@ namespace BriviNex.Tests.WpfLiveBindingDemo
             string[] texts = names.Select(name => (string)resources.GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).ToArray();
             Assert.All(texts, text => Assert.False(string.IsNullOrWhiteSpace(text)));
             Assert.Equal(12, texts.Distinct().Count());
+        }
+
+        /// <summary>
+        /// WPF resolves a program's StartupUri against its root, so the page that App.xaml names
+        /// must be compiled there, or the program stops before its window opens.
+        /// </summary>
+        [Theory]
+        [InlineData("WpfLiveBindingDemo", "mainwindow.baml")]
+        [InlineData("OpcDAQualityDecoder", "window1.baml")]
+        public void ThePageThatStartupUriNames_IsAtTheRootOfTheProgramsResources(string program, string startupPage)
+        {
+            Assembly assembly = Assembly.Load(program);
+            using (var reader = new ResourceReader(assembly.GetManifestResourceStream(program + ".g.resources")))
+                Assert.Contains(startupPage, reader.Cast<DictionaryEntry>().Select(entry => (string)entry.Key));
         }
     }
 }
