@@ -166,7 +166,7 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
         private IEnumerable<NamedObjectMenuAction> AddGroup([NotNull] string groupName, [NotNull] string displayName, [NotNull] string actionFormat,
             [NotNull] string singleActionFormat, [NotNull] string[] objectNames, [NotNull] EventHandler<MenuActionEventArgs> execute)
         {
-            MenuGroup group = objectNames.Length == 1 ? _liveBindingGroup : new MenuGroup(groupName, displayName);
+            MenuGroup group = objectNames.Length == 1 ? _liveBindingGroup : new MenuGroup(groupName, displayName) { HasDropDown = true };
             var actions = objectNames.Select(name => new NamedObjectMenuAction(objectNames.Length == 1 ? singleActionFormat : actionFormat, name)).ToArray();
             foreach (NamedObjectMenuAction action in actions)
             {

@@ -80,7 +80,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
                 PointBindingTestingAdjustment result = new PointBindingTestingAdjustment(bindingGroup?.GetValue(value));
 
                 // Detach it so that it is not published. This is not necessary in VS2012 but maybe for VS2013+
-                if (_bindingGroup != null)
+                if (result._bindingGroup != null)
                 {
                     bindingGroup?.SetValue(value, null);
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Globalization;
@@ -10,6 +11,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using BriviNex.BaseLib.Connectivity;
 using BriviNex.BaseLib.Data;
+using BriviNex.BaseLib.Design;
+using BriviNex.BaseLib.Forms.Browsing.Parts;
 using BriviNex.BaseLib.LiveBinding;
 using BriviNex.BaseLib.Presentation.ComponentModel;
 using BriviNex.BaseLib.Presentation.ComponentModel.Internal;
@@ -17,6 +20,7 @@ using BriviNex.BaseLib.Presentation.ComponentModel.Internal.Utilities;
 using BriviNex.BaseLib.Presentation.Design;
 using BriviNex.BaseLib.Presentation.Design.ComponentModel;
 using BriviNex.BaseLib.Presentation.Design.LiveBinding;
+using BriviNex.BaseLib.Presentation.Design.LiveBinding.Toolbox;
 using BriviNex.BaseLib.Presentation.Design.Testing;
 using BriviNex.BaseLib.Presentation.LiveBinding;
 using BriviNex.EasyOpc.AlarmsAndEvents;
@@ -24,6 +28,7 @@ using BriviNex.EasyOpc.DataAccess;
 using BriviNex.EasyOpc.DataAccess.Connectivity;
 using Microsoft.Windows.Design.Metadata;
 using Microsoft.Windows.Design.Model;
+using Microsoft.Windows.Design.PropertyEditing;
 using Moq;
 using Xunit;
 
@@ -196,6 +201,39 @@ namespace BriviNex.Tests.PresentationDesign
         }
 
         [Fact]
+        public void TheComponentBagsEditor_OffersSelectFromToolbox_WhoseNewItemOpensTheToolboxBrowser()
+        {
+            // As Edit Live Component Bag hands the property's attributes to the collection editor.
+            var components = new AttributedPropertyDescriptor(TypeDescriptor.GetProperties(typeof(ComponentBag))[nameof(ComponentBag.Components)],
+                new Attribute[] { new NewItemTypesAttribute(typeof(SelectComponentBagItemFromToolbox)) });
+            var context = new EditorTypeDescriptorContext(components, null, null, Host());
+            string offered = null;
+            System.Windows.Forms.Form editorForm = null, shown = null;
+            UIThread.Run(() => ModalBoxes.Run(
+                () => new NewItemTypesCollectionEditor(typeof(Collection<IComponent>)).EditValue(context, new EditorServiceProvider(new WindowsFormsEditorService()), new IComponent[0]),
+                form =>
+                {
+                    if (editorForm == null)
+                    {
+                        editorForm = form;
+                        offered = form.Controls.OfType<System.Windows.Forms.ComboBox>().Single().Text;
+                        // Clicked after the tick, so that the box that Add shows is handled too.
+                        form.BeginInvoke((Action)form.Controls.OfType<System.Windows.Forms.Button>().Single(button => button.Text == "Add").PerformClick);
+                    }
+                    else if (form != editorForm)
+                    {
+                        shown = form;
+                        form.Close();
+                    }
+                    else if (shown != null)
+                        form.Close();
+                }));
+            Assert.Equal(nameof(SelectComponentBagItemFromToolbox), offered);
+            // The toolbox browser that the new item's type description provider opens.
+            Assert.IsType<BrowseNodesForm>(shown);
+        }
+
+        [Fact]
         public void TheTestingRegistry_KeepsEachAssemblyOnce_AndAPointBindingGetsItsGroupBackAfterTheRoundTrip()
         {
             Type testing = typeof(TestingManager).Assembly.GetCustomAttributes<ProvideMetadataAttribute>()
@@ -209,6 +247,8 @@ namespace BriviNex.Tests.PresentationDesign
             var binding = new PointBinding { BindingGroup = group };
             IAfterReadTestingAdjustment after = TestingManager.GetAfterReadTestingAdjustment(binding, out object toSave);
             Assert.Same(binding, toSave);
+            // Detached for the save, and put back on the object read.
+            Assert.Null(binding.BindingGroup);
             var read = new PointBinding();
             Assert.Same(read, after.AdjustAfterRead(read));
             Assert.Same(group, read.BindingGroup);

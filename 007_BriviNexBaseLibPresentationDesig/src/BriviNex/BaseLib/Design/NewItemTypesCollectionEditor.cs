@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JetBrains.Annotations;
+using Microsoft.Windows.Design.PropertyEditing;
 using BriviNex.BaseLib.Drawing;
 
 namespace BriviNex.BaseLib.Design
@@ -64,6 +65,9 @@ namespace BriviNex.BaseLib.Design
         /// </summary>
         protected override CollectionForm CreateCollectionForm()
         {
+            // Mono's editor takes its new item types in its constructor, before it has the
+            // context whose property gives them.
+            typeof(CollectionEditor).GetField("newItemTypes", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(this, CreateNewItemTypes());
             CollectionForm form = base.CreateCollectionForm();
             ChangesCanceled = false;
             form.Size = new Size((int)(form.Width * _sizeFactor.Width), (int)(form.Height * _sizeFactor.Height));
@@ -76,6 +80,16 @@ namespace BriviNex.BaseLib.Design
                 DrawImages(list, ItemPresentation);
             form.FormClosed += (sender, e) => ChangesCanceled = form.DialogResult != DialogResult.OK;
             return form;
+        }
+
+        /// <summary>
+        /// The types of the property's NewItemTypesAttribute where it has one, else the
+        /// collection's item type.
+        /// </summary>
+        protected override Type[] CreateNewItemTypes()
+        {
+            var attribute = Context?.PropertyDescriptor?.Attributes[typeof(NewItemTypesAttribute)] as NewItemTypesAttribute;
+            return attribute?.Types.ToArray() ?? base.CreateNewItemTypes();
         }
 
         protected override void DestroyInstance(object instance)
