@@ -90,8 +90,9 @@ namespace BriviNex.BaseLib.Forms.Common
                 if (AllowDisabling && _disabledCheckBox.Checked)
                     return DisabledValue;
                 double milliseconds = 0;
+                // The typed text: Mono's NumericUpDown loses a first keystroke into a box whose text was set unchanged.
                 for (var i = 0; i < UnitNames.Length; i++)
-                    milliseconds += (double)_unitInputs[i].Value * UnitMilliseconds[i];
+                    milliseconds += (double)(decimal.TryParse(_unitInputs[i].Text, out decimal typed) ? typed : _unitInputs[i].Value) * UnitMilliseconds[i];
                 return Math.Max(MinValue, Math.Min(MaxValue, milliseconds));
             }
             set

@@ -121,6 +121,13 @@ namespace BriviNex.Tests.Design
         }
 
         [Fact]
+        public void Milliseconds_TypedIntoTheUnits_CountAtTheFirstKeystroke()
+        {
+            UIThread.Run(() => InGrid(new EditedValues(), grid =>
+                Assert.Equal(90000, EditTime(grid, "Timeout", (input, units) => { units[2].Text = "1"; units[3].Text = "30"; Key(units[3], Keys.Enter); }))));
+        }
+
+        [Fact]
         public void TimeSpanInput_SplitsAndAddsUpUnits_KeepsTheRange_AndRoundsTheLastUnit()
         {
             UIThread.Run(() =>
