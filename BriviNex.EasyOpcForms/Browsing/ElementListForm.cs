@@ -104,6 +104,8 @@ namespace BriviNex.EasyOpc.Forms.Browsing
                     _listView.Items.Add(new ListViewItem(texts(element)) { Tag = element }).Selected = isSelected(element);
             });
             _listView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
+            // Mono's ListView raises no SelectedIndexChanged when it is cleared.
+            _okButton.Enabled = _listView.SelectedItems.Count != 0;
         }
 
         /// <summary>

@@ -113,6 +113,23 @@ namespace BriviNex.Tests.Design
         }
 
         [Fact]
+        public void TheConditionEditor_AnotherCategoryWithoutTheSelectedRow_DisablesOK()
+        {
+            UIThread.Run(() => InGrid(new AEValues { CategoryId = 5, ConditionName = "Valve Position" }, grid =>
+            {
+                bool okEnabled = true;
+                ModalBoxes.Run(() => Assert.Equal("Valve Position", Edit(grid, "ConditionName")), box =>
+                {
+                    ComboBox categories = All(box).OfType<ComboBox>().Single();
+                    categories.SelectedItem = categories.Items.Cast<AECategoryElement>().Single(category => category.Description == "Deviation");
+                    okEnabled = All(box).OfType<Button>().Single(button => button.Text == "OK").Enabled;
+                    Click(box, "Cancel");
+                });
+                Assert.False(okEnabled);
+            }));
+        }
+
+        [Fact]
         public void TheSubconditionDropDown_ListsTheConditions_OneClickChoosesAndEscapeKeepsTheOldValue()
         {
             var dropDown = new DropDown();
