@@ -199,6 +199,24 @@ namespace BriviNex.Tests.Design
         }
 
         [Fact]
+        public void TheEndpointEditor_DiscoverOnAnUnknownHost_DisablesOK_AndCancelKeepsTheOldEndpoint()
+        {
+            UIThread.Run(() => InGrid(new UAMonitoredItemArguments { EndpointDescriptor = "opc.tcp://localhost:4840" }, grid =>
+            {
+                var item = (UAMonitoredItemArguments)grid.SelectedObject;
+                bool okEnabled = true;
+                ModalBoxes.Run(() => Assert.Same(item.EndpointDescriptor, Edit(grid, "EndpointDescriptor")), box =>
+                {
+                    All(box).OfType<ComboBox>().Single().Text = "nosuchhost";
+                    Click(box, "&Discover");
+                    okEnabled = All(box).OfType<Button>().Single(button => button.Text == "OK").Enabled;
+                    Click(box, "Cancel");
+                });
+                Assert.False(okEnabled);
+            }));
+        }
+
+        [Fact]
         public void TheHost_GetsAnEndpointUrl_AndAddsAndRemovesNodeIdsAndMonitoredItems_InItsOwnCollections()
         {
             UIThread.Run(() => InGrid(new EditedValues(), grid =>

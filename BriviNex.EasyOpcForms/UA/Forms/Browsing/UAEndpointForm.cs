@@ -69,6 +69,9 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
         private void Discover()
         {
             _endpointsListBox.Items.Clear();
+            // Mono's ListBox raises no SelectedIndexChanged when it is cleared: nothing is chosen.
+            EndpointDescriptor = null;
+            _okButton.Enabled = false;
             _errorLabel.Text = "";
             try
             {
