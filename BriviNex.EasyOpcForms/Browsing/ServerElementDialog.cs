@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows.Forms;
 using JetBrains.Annotations;
 
@@ -15,6 +16,7 @@ namespace BriviNex.EasyOpc.Forms.Browsing
         /// gives that copy, which may be changed in place.
         /// </summary>
         [NotNull]
+        [TypeConverter(typeof(TextConverter<ServerDescriptor>))]
         public ServerDescriptor ServerDescriptor
         {
             get => _serverDescriptor;

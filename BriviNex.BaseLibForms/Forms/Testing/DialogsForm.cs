@@ -10,8 +10,8 @@ using JetBrains.Annotations;
 namespace BriviNex.BaseLib.Forms.Testing
 {
     /// <summary>
-    /// Tries dialogs out: it lists dialog types, shows the one chosen, and then shows the dialog's
-    /// result and properties.
+    /// Tries dialogs out: it lists dialog types, makes the one chosen and shows its properties to
+    /// be set, shows it, and then shows the dialog's result and properties.
     /// </summary>
     public class DialogsForm : Form
     {
@@ -23,7 +23,7 @@ namespace BriviNex.BaseLib.Forms.Testing
         {
             Text = "Dialogs";
             ClientSize = new Size(640, 400);
-            _typesListBox = new ListBox { Dock = DockStyle.Left, Width = 240, DisplayMember = nameof(Type.FullName) };
+            _typesListBox = new ListBox { Dock = DockStyle.Left, Width = 240, DisplayMember = nameof(Type.Name) };
             _propertyGrid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
             _resultLabel = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft };
             var showButton = new Button { Text = "&Show", Dock = DockStyle.Left };
@@ -36,6 +36,8 @@ namespace BriviNex.BaseLib.Forms.Testing
             AcceptButton = showButton;
             showButton.Click += (sender, e) => ShowChosenDialog();
             _typesListBox.DoubleClick += (sender, e) => ShowChosenDialog();
+            _typesListBox.SelectedIndexChanged += (sender, e) =>
+                _propertyGrid.SelectedObject = _typesListBox.SelectedItem is Type type ? Activator.CreateInstance(type) : null;
         }
 
         /// <summary>
@@ -66,14 +68,11 @@ namespace BriviNex.BaseLib.Forms.Testing
 
         private void ShowChosenDialog()
         {
-            if (!(_typesListBox.SelectedItem is Type type))
+            if (!(_propertyGrid.SelectedObject is CommonDialog dialog))
                 return;
-            using (var dialog = (CommonDialog)Activator.CreateInstance(type))
-            {
-                DialogResult result = dialog.ShowDialog(this);
-                _resultLabel.Text = type.Name + ": " + result;
-                _propertyGrid.SelectedObject = dialog;
-            }
+            DialogResult result = dialog.ShowDialog(this);
+            _resultLabel.Text = dialog.GetType().Name + ": " + result;
+            _propertyGrid.Refresh();
         }
     }
 }

@@ -1,12 +1,11 @@
-using System;
 using System.ComponentModel;
 using System.Drawing.Design;
-using System.Globalization;
 using JetBrains.Annotations;
 using BriviNex.EasyOpc;
 using BriviNex.EasyOpc.AlarmsAndEvents;
 using BriviNex.EasyOpc.DataAccess;
 using BriviNex.EasyOpc.Design.AlarmsAndEvents;
+using BriviNex.EasyOpc.Forms.Browsing;
 
 namespace PropertyGridHost
 {
@@ -57,21 +56,5 @@ namespace PropertyGridHost
         public AENodeDescriptor NodeDescriptor { get; set; } = new AENodeDescriptor("");
 
         public override string ToString() => "";
-    }
-
-    /// <summary>
-    /// Shows a descriptor as its text, and makes one of the text typed, with its constructor from a string.
-    /// </summary>
-    public class TextConverter<T> : TypeConverter
-    {
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
-        {
-            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
-        }
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            return value is string text ? Activator.CreateInstance(typeof(T), text) : base.ConvertFrom(context, culture, value);
-        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -54,6 +55,31 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
             });
         }
 
+        /// <summary>
+        /// Shows the dialog of the grid; of the ids that its list gives, the one given is picked.
+        /// </summary>
+        private static string[] ShowAndPick(Form form, string id)
+        {
+            string[] rows = null;
+            ModalBoxes.Run(() => form.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single().PerformClick(), box =>
+            {
+                ListView list = box.Controls.OfType<ListView>().Single();
+                rows = list.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
+                list.Items.Cast<ListViewItem>().Single(item => item.Text == id).Selected = true;
+                ((Button)box.AcceptButton).PerformClick();
+            });
+            return rows;
+        }
+
+        /// <summary>
+        /// Types the text into the property of the grid's object, as a user does.
+        /// </summary>
+        private static void SetInGrid(PropertyGrid grid, string name, string text)
+        {
+            PropertyDescriptor property = TypeDescriptor.GetProperties(grid.SelectedObject)[name];
+            property.SetValue(grid.SelectedObject, property.Converter.ConvertFromString(text));
+        }
+
         [Fact]
         public void Dialogs_ListsUABrowseDialog_WhichBrowsesAServerAndGivesTheChosenNode()
         {
@@ -86,6 +112,22 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                         Assert.Equal("ns=4;s=GVL_dynamic.dyn_BOOL", chosen);
                         Assert.Equal(chosen, dialog.NodeDescriptor.NodeIdExpandedText);
                         Assert.Equal("opc.tcp://localhost:4841", dialog.EndpointDescriptor.UrlString);
+
+                        // The names are whole in the list; a chosen type's dialog is in the grid, its inputs set there before it is shown.
+                        Assert.All(typesListBox.Items.Cast<object>(), type =>
+                            Assert.InRange(TextRenderer.MeasureText(typesListBox.GetItemText(type), typesListBox.Font).Width, 1, typesListBox.ClientSize.Width));
+                        var grid = form.Controls.OfType<PropertyGrid>().Single();
+                        typesListBox.SelectedItem = typeof(AECategoryDialog);
+                        Assert.IsType<AECategoryDialog>(grid.SelectedObject);
+                        SetInGrid(grid, "ServerDescriptor", "opcae:BriviNex.KitEventServer.2");
+                        Assert.Equal(new[] { "1", "2", "3", "4", "5" }, ShowAndPick(form, "4"));
+                        Assert.Equal(4L, ((AECategoryDialog)grid.SelectedObject).CategoryId);
+
+                        typesListBox.SelectedItem = typeof(DAPropertyDialog);
+                        SetInGrid(grid, "ServerDescriptor", "opcda:BriviNex.KitServer.2");
+                        SetInGrid(grid, "NodeDescriptor", "Demo.Ramp");
+                        Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "100", "101" }, ShowAndPick(form, "101"));
+                        Assert.Equal(101, ((DAPropertyDialog)grid.SelectedObject).PropertyDescriptor.PropertyId.InternalValue);
                     }
                     finally
                     {

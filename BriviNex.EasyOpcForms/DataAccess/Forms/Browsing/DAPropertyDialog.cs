@@ -17,6 +17,7 @@ namespace BriviNex.EasyOpc.DataAccess.Forms.Browsing
         /// </summary>
         [CanBeNull]
         [DefaultValue(null)]
+        [TypeConverter(typeof(TextConverter<DANodeDescriptor>))]
         public DANodeDescriptor NodeDescriptor { get; set; }
 
         /// <summary>
