@@ -22,5 +22,10 @@ namespace BriviNex.EasyOpc.DataAccess
 
         [CanBeNull]
         public object Value { get; }
+
+        public override string ToString()
+        {
+            return $"{PropertyId} {Description}: {Value}";
+        }
     }
 }

@@ -30,5 +30,10 @@ namespace BriviNex.EasyOpc.DataAccess
 
         [NotNull]
         public DAQuality Quality { get; }
+
+        public override string ToString()
+        {
+            return $"{Value} @ {Timestamp:u}, {Quality.StatusChoice}";
+        }
     }
 }

@@ -87,6 +87,25 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
 
                         Assert.Equal(new[] { "Ramp\r\nCounter\r\nRegister", "System.Runtime.InteropServices.COMException: The server has no branch \"Demo.Nothing\"." },
                             results.Select(text => text.Replace(System.Environment.NewLine, "\r\n")));
+
+                        // A value written is read back with its timestamp and quality; properties show their id, description and value.
+                        var arguments = new Dictionary<string, string> { ["serverDescriptor"] = "opcda:BriviNex.KitServer.2", ["itemDescriptor"] = "Demo.Register",
+                            ["nodeDescriptor"] = "Demo.Register", ["value"] = "4242", ["valueAge"] = "0" };
+                        results.Clear();
+                        foreach (string method in new[] { nameof(EasyDAClient.WriteItemValue), nameof(EasyDAClient.ReadItem), nameof(EasyDAClient.BrowseProperties) })
+                        {
+                            methods.SelectedItem = typeof(EasyDAClient).GetMethod(method);
+                            foreach (KeyValuePair<string, string> argument in arguments)
+                                foreach (Control textBox in form.Controls.Find(argument.Key, true))
+                                    textBox.Text = argument.Value;
+                            Find<Button>(form, "executeButton").PerformClick();
+                            results.Add(result.Text);
+                        }
+                        Assert.Equal("Done.", results[0]);
+                        Assert.Matches(@"^4242 @ \d{4}-\d\d-\d\d \d\d:\d\d:\d\dZ, GoodNonspecific$", results[1]);
+                        Assert.Contains("2 Item Value: 4242", result.Lines);
+                        // The register gets back the number that other tests read first.
+                        new EasyDAClient().WriteItemValue(new BriviNex.EasyOpc.ServerDescriptor(arguments["serverDescriptor"]), new DAItemDescriptor("Demo.Register"), 0);
                         form.Close();
                     }
                 }
