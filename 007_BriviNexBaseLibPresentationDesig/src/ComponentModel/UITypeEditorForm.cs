@@ -33,7 +33,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 relatedControlRectangle,
                 new Size(Width - this.ClientSize.Width, Height - this.ClientSize.Height));
 
-            // Size is passed by ref because the height may be trimmed to fit the screen.
+            // Size is passed by ref because the width and height may be trimmed to fit the screen.
             var position = CalculatePosition(relatedControlRectangle, ref size);
 
             // An empty point means there is no related rectangle, and the default start position

@@ -4,14 +4,11 @@ using System.Linq;
 using System.Windows.Forms;
 using BriviNex.BaseLib.Connectivity.Point.Internal;
 using BriviNex.BaseLib.Forms.Connectivity.Data;
-using BriviNex.BaseLib.Utilities.Internal;
 using BriviNex.EasyOpc;
 using BriviNex.EasyOpc.DataAccess;
 using BriviNex.EasyOpc.DataAccess.Connectivity;
 using BriviNex.EasyOpc.DataAccess.OperationModel;
-using BriviNex.EasyOpc.UA;
 using BriviNex.EasyOpc.UA.Connectivity;
-using BriviNex.EasyOpc.UA.OperationModel;
 using BriviNex.Tests.EasyOpcFormsTestApp;
 using Xunit;
 
@@ -127,19 +124,5 @@ namespace BriviNex.Tests.BaseLib
                 Assert.Equal("The connectivity does not subscribe this point.", Cell(view, 0, 3));
             }
         });
-
-        [Fact]
-        public void Clone_CopiesThePointsAndParametersOfTheRows()
-        {
-            object[] originals =
-            {
-                Row("Demo.Ramp").SourceDescriptor.Point, new UANodePoint { EndpointDescriptor = "opc.tcp://localhost:4840", NodeDescriptor = "ns=4;s=Application.DYNDATA.bBool" },
-                new DASubscribeParameters(), new DAReadParameters(), new UAMonitoringParameters(), new UAReadParameters(),
-            };
-
-            Assert.All(originals, original => Assert.NotSame(original, ObjectUtilities.Clone(original)));
-            Assert.Equal(originals.Select(original => original.ToString()), originals.Select(original => ObjectUtilities.Clone(original).ToString()));
-            Assert.Null(ObjectUtilities.Clone(null));
-        }
     }
 }

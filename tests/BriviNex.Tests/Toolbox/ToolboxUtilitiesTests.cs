@@ -61,7 +61,7 @@ namespace BriviNex.Tests.Toolbox
             var bag = new BindingBag(new IAbstractBinding[0]);
             ToolboxUtilities.ConfigureExtenderProperty(binder, extender, "BindingBag", bag);
             Assert.Same(bag, extender.GetBindingBag(binder));
-            ToolboxUtilities.ConfigureExtenderProperty(binder, extender, "Missing", bag);
+            Assert.Null(Record.Exception(() => ToolboxUtilities.ConfigureExtenderProperty(binder, extender, "Missing", bag)));
         }
     }
 }
