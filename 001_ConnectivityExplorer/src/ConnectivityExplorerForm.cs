@@ -89,7 +89,7 @@ namespace ConnectivityExplorer
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
 
-            _connectivityComboBox.SelectedIndex = 0;
+            _connectivityComboBox.SelectedIndex = Settings.Default.ActiveConnectivityIndex;
             _projectPage = new ConnectivityExplorerProjectPage("Project", this);
             _projectPagesNavigator.Pages.Add(_projectPage);
             // The states of the commands follow the pages as they open and close: they are refreshed
@@ -188,6 +188,7 @@ namespace ConnectivityExplorer
             using (XmlWriter xmlWriter = XmlWriter.Create(text))
                 _projectPage.SaveLayout(xmlWriter);
             Settings.Default.ProjectPageLayout = text.ToString();
+            Settings.Default.ActiveConnectivityIndex = _connectivityComboBox.SelectedIndex;
             Settings.Default.Save();
             base.OnFormClosed(e);
         }

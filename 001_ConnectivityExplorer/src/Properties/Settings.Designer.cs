@@ -43,5 +43,16 @@ namespace ConnectivityExplorer.Properties
             get { return (string)this[nameof(ProjectPageLayout)]; }
             set { this[nameof(ProjectPageLayout)] = value; }
         }
+
+        /// <summary>
+        /// The active connectivity's index (OPC DA, OPC UA), chosen before the layout loads; OPC DA at first.
+        /// </summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("0")]
+        public int ActiveConnectivityIndex
+        {
+            get { return (int)this[nameof(ActiveConnectivityIndex)]; }
+            set { this[nameof(ActiveConnectivityIndex)] = value; }
+        }
     }
 }

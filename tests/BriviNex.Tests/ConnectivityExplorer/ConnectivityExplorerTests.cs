@@ -22,6 +22,7 @@ namespace BriviNex.Tests.ConnectivityExplorer
     public class ConnectivityExplorerTests
     {
         private const string KitServer = "opcda:BriviNex.KitServer.2";
+        private const string UASimulation = "opc.tcp://localhost:53530/OPCUA/SimulationServer";
 
         private static T Ancestor<T>(Control control) where T : Control
         {
@@ -99,6 +100,14 @@ namespace BriviNex.Tests.ConnectivityExplorer
                     Assert.NotSame(form, All<EventsPropertyGridPanel>(form).Single().FindForm());
                     Assert.IsType<KryptonDockableWorkspace>(Ancestor<KryptonDockableWorkspace>(All<BrowseAddressSpaceControl>(form).Single()));
                     Assert.Single(All<LivePointDataView>(form));
+                    form.Controls.OfType<ToolStrip>().SelectMany(s => s.Items.OfType<ToolStripComboBox>()).Single().SelectedIndex = 1;
+                    TestAppMenu.SelectNode(All<PointEditorControl>(form).Single().Controls.OfType<PointBrowseControl>().Single(), UASimulation, "ns=4;s=Register");
+                });
+                Run(false, form =>
+                {
+                    Assert.IsType<UAConnectivity>(form.ActiveConnectivity);
+                    var point = (UANodePoint)All<PointEditorControl>(form).Single().Point;
+                    Assert.Equal((UASimulation, "ns=4;s=Register"), (point.EndpointDescriptor.UrlString, point.NodeDescriptor.NodeIdExpandedText));
                 });
             });
         }

@@ -23,6 +23,7 @@ namespace BriviNex.Tests.ConnectivityExplorer
                 PropertyInfo settings = typeof(ConnectivityExplorerForm).Assembly.GetType("ConnectivityExplorer.Properties.Settings")
                     .GetProperty("Default", BindingFlags.Static | BindingFlags.NonPublic);
                 ((System.Configuration.ApplicationSettingsBase)settings.GetValue(null))["ProjectPageLayout"] = "";
+                ((System.Configuration.ApplicationSettingsBase)settings.GetValue(null))["ActiveConnectivityIndex"] = 0;
             }
             using (var form = new ConnectivityExplorerForm())
             {
