@@ -42,7 +42,7 @@ namespace BriviNex.EasyOpc.Forms.Browsing
             Controls.Add(_choicePanel);
             _okButton = ChooseFormButtons.Add(this, out _errorLabel);
 
-            _listView.SelectedIndexChanged += (sender, e) => _okButton.Enabled = _listView.SelectedItems.Count != 0;
+            _listView.SelectedIndexChanged += (sender, e) => FollowSelection();
             _listView.DoubleClick += (sender, e) =>
             {
                 if (_okButton.Enabled)
@@ -105,6 +105,14 @@ namespace BriviNex.EasyOpc.Forms.Browsing
             });
             _listView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
             // Mono's ListView raises no SelectedIndexChanged when it is cleared.
+            FollowSelection();
+        }
+
+        /// <summary>
+        /// OK follows the list's selection.
+        /// </summary>
+        private void FollowSelection()
+        {
             _okButton.Enabled = _listView.SelectedItems.Count != 0;
         }
 

@@ -43,11 +43,7 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
 
             discoverButton.Click += (sender, e) => Discover();
             _hostComboBox.SelectedIndexChanged += (sender, e) => Discover();
-            _endpointsListBox.SelectedIndexChanged += (sender, e) =>
-            {
-                EndpointDescriptor = _endpointsListBox.SelectedItem as UAEndpointDescriptor;
-                _okButton.Enabled = EndpointDescriptor != null;
-            };
+            _endpointsListBox.SelectedIndexChanged += (sender, e) => FollowSelection();
             _endpointsListBox.DoubleClick += (sender, e) =>
             {
                 if (_okButton.Enabled)
@@ -64,14 +60,22 @@ namespace BriviNex.EasyOpc.UA.Forms.Browsing
         public UAEndpointDescriptor EndpointDescriptor { get; private set; }
 
         /// <summary>
+        /// The endpoint chosen, and OK, follow the list's selection.
+        /// </summary>
+        private void FollowSelection()
+        {
+            EndpointDescriptor = _endpointsListBox.SelectedItem as UAEndpointDescriptor;
+            _okButton.Enabled = EndpointDescriptor != null;
+        }
+
+        /// <summary>
         /// Lists the endpoints that the discovery server of the host knows, or why there are none.
         /// </summary>
         private void Discover()
         {
             _endpointsListBox.Items.Clear();
-            // Mono's ListBox raises no SelectedIndexChanged when it is cleared: nothing is chosen.
-            EndpointDescriptor = null;
-            _okButton.Enabled = false;
+            // Mono's ListBox raises no SelectedIndexChanged when it is cleared.
+            FollowSelection();
             _errorLabel.Text = "";
             try
             {
