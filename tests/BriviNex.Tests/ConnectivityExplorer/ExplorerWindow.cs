@@ -20,10 +20,10 @@ namespace BriviNex.Tests.ConnectivityExplorer
         {
             if (freshStart)
             {
-                PropertyInfo settings = typeof(ConnectivityExplorerForm).Assembly.GetType("ConnectivityExplorer.Properties.Settings")
-                    .GetProperty("Default", BindingFlags.Static | BindingFlags.NonPublic);
-                ((System.Configuration.ApplicationSettingsBase)settings.GetValue(null))["ProjectPageLayout"] = "";
-                ((System.Configuration.ApplicationSettingsBase)settings.GetValue(null))["ActiveConnectivityIndex"] = 0;
+                var settings = (System.Configuration.ApplicationSettingsBase)typeof(ConnectivityExplorerForm).Assembly.GetType("ConnectivityExplorer.Properties.Settings")
+                    .GetProperty("Default", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                settings["ProjectPageLayout"] = "";
+                settings["ActiveConnectivityIndex"] = 0;
             }
             using (var form = new ConnectivityExplorerForm())
             {

@@ -122,7 +122,7 @@ namespace BriviNex.Tests.Design
                 {
                     ComboBox categories = All(box).OfType<ComboBox>().Single();
                     categories.SelectedItem = categories.Items.Cast<AECategoryElement>().Single(category => category.Description == "Deviation");
-                    okEnabled = All(box).OfType<Button>().Single(button => button.Text == "OK").Enabled;
+                    okEnabled = ButtonOf(box, "OK").Enabled;
                     Click(box, "Cancel");
                 });
                 Assert.False(okEnabled);

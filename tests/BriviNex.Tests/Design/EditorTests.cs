@@ -60,7 +60,9 @@ namespace BriviNex.Tests.Design
             }
         }
 
-        internal static void Click(Form box, string text) => All(box).OfType<Button>().Single(button => button.Text == text).PerformClick();
+        internal static Button ButtonOf(Form box, string text) => All(box).OfType<Button>().Single(button => button.Text == text);
+
+        internal static void Click(Form box, string text) => ButtonOf(box, text).PerformClick();
 
         internal static void Key(Control control, Keys key) =>
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(key) });
@@ -209,7 +211,7 @@ namespace BriviNex.Tests.Design
                 {
                     All(box).OfType<ComboBox>().Single().Text = "nosuchhost";
                     Click(box, "&Discover");
-                    okEnabled = All(box).OfType<Button>().Single(button => button.Text == "OK").Enabled;
+                    okEnabled = ButtonOf(box, "OK").Enabled;
                     Click(box, "Cancel");
                 });
                 Assert.False(okEnabled);
