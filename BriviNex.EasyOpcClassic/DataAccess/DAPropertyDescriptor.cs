@@ -38,5 +38,10 @@ namespace BriviNex.EasyOpc.DataAccess
         {
             return new DAPropertyDescriptor(propertyId);
         }
+
+        public override string ToString()
+        {
+            return PropertyId?.ToString() ?? "";
+        }
     }
 }

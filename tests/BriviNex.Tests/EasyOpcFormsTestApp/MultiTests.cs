@@ -126,8 +126,9 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                         typesListBox.SelectedItem = typeof(DAPropertyDialog);
                         SetInGrid(grid, "ServerDescriptor", "opcda:BriviNex.KitServer.2");
                         SetInGrid(grid, "NodeDescriptor", "Demo.Ramp");
-                        Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "100", "101" }, ShowAndPick(form, "101"));
-                        Assert.Equal(101, ((DAPropertyDialog)grid.SelectedObject).PropertyDescriptor.PropertyId.InternalValue);
+                        Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "100", "101" }, ShowAndPick(form, "2"));
+                        PropertyDescriptor picked = TypeDescriptor.GetProperties(grid.SelectedObject)["PropertyDescriptor"];
+                        Assert.Equal("2", picked.Converter.ConvertToString(picked.GetValue(grid.SelectedObject)));
                     }
                     finally
                     {
