@@ -254,9 +254,15 @@ namespace ConnectivityExplorer
             kryptonPage.UniqueName = "EventRecords";
 
             // The panel is created once in InitializeEventRecords and reused. Reopening the page
-            // therefore shows the records gathered so far, rather than a fresh list.
+            // therefore shows the records gathered so far, rather than a fresh list. A closed page
+            // is disposed with its controls after its window is gone, so the panel leaves it then.
             var eventsPropertyGridPanel = _eventsPropertyGridPanel;
             kryptonPage.Controls.Add(eventsPropertyGridPanel);
+            kryptonPage.HandleDestroyed += (sender, args) =>
+            {
+                if (!kryptonPage.RecreatingHandle)
+                    kryptonPage.Controls.Remove(eventsPropertyGridPanel);
+            };
             kryptonPage.Disposed += (sender, args) => { EventRecordsPageControl = null; };
 
             EventRecordsPageControl = eventsPropertyGridPanel;
@@ -348,7 +354,7 @@ namespace ConnectivityExplorer
                 Connectivity = ConnectivityExplorerForm.ActiveConnectivity
             };
             // The accept item's enabled state follows the "AddRow" command. A new UpdateUI handler
-            // is added each time the point editor asks for this item.
+            // is added each time the point editor asks for this item, and removed with the editor.
             pointEditorControl.CreateAcceptMenuItem += (sender, args) =>
             {
                 var menuItem = new ToolStripMenuItem("&Add Live Data Row");
@@ -356,7 +362,9 @@ namespace ConnectivityExplorer
                 menuItem.Click += pointEditorControl_PressAccept;
                 args.Result = menuItem;
 
-                _uiCommandTarget.UpdateUI += (o, eventArgs) => _uiCommandTarget.Router.UpdateToolStripItem(menuItem, "AddRow");
+                EventHandler updateUI = (o, eventArgs) => _uiCommandTarget.Router.UpdateToolStripItem(menuItem, "AddRow");
+                _uiCommandTarget.UpdateUI += updateUI;
+                pointEditorControl.Disposed += (o, eventArgs) => _uiCommandTarget.UpdateUI -= updateUI;
             };
             pointEditorControl.CreateBrowseCommandMenuItems += (sender, args) =>
             {

@@ -79,6 +79,15 @@ namespace BriviNex.Tests.ConnectivityExplorer
                 Assert.Equal(new[] { "#1 ActiveConnectivityChanged: System.EventArgs", "#2 LogEntry: Information: The active connectivity is OPC UA." },
                     records.Items.Cast<ListViewItem>().Select(item => item.Text));
                 Assert.True(records.Items[1].ImageIndex >= 0);
+
+                // Closed by its close button, then by its window's, the page comes back with its records.
+                CloseButton(Ancestor<KryptonNavigator>(panel));
+                Click(form, "View", "Event Records");
+                panel.FindForm().Close();
+                Click(form, "View", "Event Records");
+                Assert.Same(panel, All<EventsPropertyGridPanel>(form).Single());
+                Assert.False(panel.IsDisposed);
+                Assert.Equal(2, records.Items.Count);
             }));
         }
 
