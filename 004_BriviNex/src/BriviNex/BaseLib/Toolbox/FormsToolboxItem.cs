@@ -37,8 +37,8 @@ namespace BriviNex.BaseLib.Toolbox
         protected FormsToolboxItem([NotNull] SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            // The base constructor has already restored the item's state from info.
             Trace.Assert(info != null);
-            Deserialize(info, context);
         }
 
         #endregion
