@@ -84,7 +84,7 @@ namespace BriviNex.BaseLib.Presentation.Design
 
             ModelProperty modelProperty = propertyValue.GetModelProperty();
 
-            if ((modelProperty?.Collection) == null)
+            if (modelProperty == null)
                 throw new InvalidOperationException(Resource1.NamedValueCollectionEditor_ModelPropertyCollectionNotFoundText);
 
             FrameworkElement frameworkElement = primarySelection.Root?.GetCurrentValue() as FrameworkElement;

@@ -62,8 +62,8 @@ namespace BriviNex.BaseLib.Presentation.Design
         [Description("Raises the ComponentChanging event.")]
         public bool OnComponentChanging()
         {
-            // Returning false reports that the change may not proceed.
-            return false;
+            // The change may proceed.
+            return true;
         }
 
         [Description("Raises the ComponentChanged event.")]

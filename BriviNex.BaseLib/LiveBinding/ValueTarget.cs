@@ -33,13 +33,6 @@ namespace BriviNex.BaseLib.LiveBinding
         public IExtenderProvider ExtenderProvider { get; set; }
 
         /// <summary>
-        /// The provider of the events that the target raises, where they are not the component's
-        /// own.
-        /// </summary>
-        [CanBeNull]
-        public IExtenderEventProvider ExtenderEventProvider { get; set; }
-
-        /// <summary>
         /// The object whose property it is: the component, or the object that it stands for.
         /// </summary>
         [CanBeNull]

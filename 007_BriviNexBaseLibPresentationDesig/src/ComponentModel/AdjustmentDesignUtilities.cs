@@ -233,12 +233,11 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 var element = propertyInfo.GetValue(value);
                 if (element != null)
                 {
-                    // A single value is named only when the property exposes a non-empty
-                    // Collection, and then through its first entry. Dictionary properties are
-                    // never handled.
-                    if (itemProperty.Collection?.Count > 0)
+                    // A single value is named through the property's model item. Dictionary
+                    // properties are never handled.
+                    if (itemProperty.Value != null)
                     {
-                        var itemModelItem = itemProperty.Collection?[0];
+                        var itemModelItem = itemProperty.Value;
 
                         if (itemModelItem != null)
                         {

@@ -126,7 +126,9 @@ public static void SaveSetExtendedProperty(
 {
     var extensionsModelItemCollection = GetExtensionsModelItemCollection(extensionsModelProperty,
         extensionsPropertyName);
-    SaveSetExtendedProperty(extensionsModelItemCollection, setExtendedProperty, presentationContext, false);
+    // The root component bag (no property name) holds the settings of every component, so there
+    // the extendee is compared too.
+    SaveSetExtendedProperty(extensionsModelItemCollection, setExtendedProperty, presentationContext, extensionsPropertyName == null);
     // Clear the property once the collection is empty, so no empty extensions object is left set
     // in the model.
     if (!extensionsModelItemCollection.Any())

@@ -51,6 +51,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 				#region Trackables
 
 				object value = property.GetValue(obj);
+				bool takenFromOriginal = false;
 
 				//--- CloneableFromOriginal
 				if ((behaviors & PropertyBehaviors.CloneableFromOriginal) != 0 && clones != null)
@@ -86,6 +87,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 								}
 							}
 							value = originalValue;
+							takenFromOriginal = true;
 							break;
 						}
 					}
@@ -156,7 +158,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 				#endregion
 
 				//--- The rest
-				if (AdjustValue(presentationContext, clones, behaviors, property, ref value))
+				if (AdjustValue(presentationContext, clones, behaviors, property, ref value) || takenFromOriginal)
 					property.SetValue(obj, value);
 			}
 		}
@@ -513,6 +515,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 						{
 							// We cannot even deduce (in the standard way) the type of this object - just convert it to reference type and hope for the best.
 							value = ConvertNameToReferenceType(property.PropertyType, name);
+							changed = true;
 						}
 					}
 					else

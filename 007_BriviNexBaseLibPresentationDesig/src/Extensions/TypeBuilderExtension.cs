@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 using JetBrains.Annotations;
 
@@ -208,7 +209,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
                 // Only raw values are taken; the arguments' types come from the constructor
                 // signature.
                 var constructorArguments =
-                    customAttribute.ConstructorArguments.Select(a => a.Value).ToArray();
+                    customAttribute.ConstructorArguments.Select(GetArgumentValue).ToArray();
 
                 // Names and values are split by member kind with the same filter and order, so
                 // index i of the info array matches index i of the value array.
@@ -216,14 +217,14 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
                     customAttribute.NamedArguments.Select(a => a.MemberInfo).OfType<PropertyInfo>().ToArray();
                 var customAttributePropertyValues =
                     customAttribute.NamedArguments.Where(a => a.MemberInfo is PropertyInfo).
-                        Select(a => a.TypedValue.Value).ToArray();
+                        Select(a => GetArgumentValue(a.TypedValue)).ToArray();
 
                 var customAttributeFieldInfos =
                     customAttribute.NamedArguments.Select(a => a.MemberInfo).OfType<FieldInfo>().ToArray();
 
                 var customAttributeFieldValues =
                     customAttribute.NamedArguments.Where(a => a.MemberInfo is FieldInfo).
-                        Select(a => a.TypedValue.Value).ToArray();
+                        Select(a => GetArgumentValue(a.TypedValue)).ToArray();
 
                 // The builder constructor throws on mismatched or invalid arguments; that
                 // exception is not caught here.
@@ -235,6 +236,22 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
 
             // Empty input gives an empty array, never null.
             return customAttributeBuilders.ToArray();
+        }
+
+        /// <summary>
+        /// The value of an attribute argument as the builder takes it: reflection gives an array
+        /// argument as a collection of typed arguments, which is made an array of their values.
+        /// </summary>
+        [CanBeNull]
+        private static object GetArgumentValue(CustomAttributeTypedArgument argument)
+        {
+            var elements = argument.Value as ReadOnlyCollection<CustomAttributeTypedArgument>;
+            if (elements == null)
+                return argument.Value;
+            var array = Array.CreateInstance(argument.ArgumentType.GetElementType(), elements.Count);
+            for (int i = 0; i < elements.Count; i++)
+                array.SetValue(GetArgumentValue(elements[i]), i);
+            return array;
         }
 
     }

@@ -55,7 +55,7 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
 		{
 			// An explicit name wins over the site's name; the copy constructor passes null so the
 			// source site's name is used.
-			Site = new NamedSite(this, name ?? site.Name ?? "");
+			Site = new NamedSite(this, name ?? site?.Name ?? "");
 			_reference = reference;
 		}
 

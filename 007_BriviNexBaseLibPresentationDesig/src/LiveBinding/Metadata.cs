@@ -186,7 +186,7 @@ internal class Metadata: IProvideAttributeTable
                     builder.AddCustomAttributes(typeof(ValueTarget), nameof(ValueTarget.TargetComponent), new DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden));
                     builder.AddCustomAttributes(typeof(ValueTarget), nameof(ValueTarget.ExtenderProvider), PropertyValueEditor.CreateEditorAttribute(typeof(ReferenceStandardValuesEditor)));
                     builder.AddCustomAttributes(typeof(EventSource), nameof(EventSource.SourceComponent), PropertyValueEditor.CreateEditorAttribute(typeof(ReferenceStandardValuesEditor)));
-                    builder.AddCustomAttributes(typeof(ValueTarget), nameof(ValueTarget.ExtenderEventProvider), PropertyValueEditor.CreateEditorAttribute(typeof(ReferenceStandardValuesEditor)));
+                    builder.AddCustomAttributes(typeof(EventSource), nameof(EventSource.ExtenderEventProvider), PropertyValueEditor.CreateEditorAttribute(typeof(ReferenceStandardValuesEditor)));
 
                     // WithBindings
                     builder.AddCustomAttributes(typeof(SetBindingBag), PropertyValueEditor.CreateEditorAttribute(typeof(SetBindingBagEditor)));

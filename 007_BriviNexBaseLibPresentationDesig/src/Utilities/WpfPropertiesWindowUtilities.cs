@@ -59,9 +59,10 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
                     {
                         // The Visibility check makes repeated hiding a no-op, and Tag is written
                         // only while empty, so the first real height survives. Heights within 0.5
-                        // of zero count as already collapsed and are not stored.
+                        // of zero count as already collapsed and are not stored; an automatic
+                        // (NaN) height is.
                         propertyContainer.Visibility = Visibility.Hidden;
-                        if (propertyContainer.Tag == null && System.Math.Abs(propertyContainer.Height) > 0.5)
+                        if (propertyContainer.Tag == null && (double.IsNaN(propertyContainer.Height) || System.Math.Abs(propertyContainer.Height) > 0.5))
                         {
                             propertyContainer.Tag = propertyContainer.Height;
                         }

@@ -4,9 +4,14 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using BriviNex.BaseLib.Presentation.ComponentModel;
 using BriviNex.BaseLib.Presentation.ComponentModel.Internal;
 using BriviNex.BaseLib.Presentation.Design.ComponentModel;
+using BriviNex.BaseLib.Presentation.Design.Extensions;
+using Microsoft.Windows.Design.Model;
+using Moq;
 using Xunit;
 
 namespace BriviNex.Tests.PresentationDesign
@@ -30,6 +35,7 @@ namespace BriviNex.Tests.PresentationDesign
         public interface ISource { }
         public class Source : Component, ISource { }
         public class Binder { public ISource Source { get; set; } }
+        public class Holder { public Source Value { get; set; } }
         public class Labelled : Component { public string Name { get; set; } = "own"; }
 
         public class SourceReference : NamedReference, ISource
@@ -42,6 +48,7 @@ namespace BriviNex.Tests.PresentationDesign
         {
             PresentationAdjustment.AddProperty(typeof(Binder), new PropertyAdjustment("Source", PropertyBehaviors.ReferenceBehaviors));
             PresentationAdjustment.AddReferenceType(typeof(ISource), typeof(SourceReference), false);
+            PresentationAdjustment.AddProperty(typeof(Holder), new PropertyAdjustment("Value", PropertyBehaviors.SaveName | PropertyBehaviors.CloneableFromOriginal));
         }
 
         /// <returns>A host whose root stands for the XAML root, as ComponentModelDesignInstances fills it.</returns>
@@ -118,6 +125,47 @@ namespace BriviNex.Tests.PresentationDesign
             // When the component is removed, the references to it are cleared.
             PresentationAdjustmentUtilities.AdjustObject(binder, PropertyBehaviors.ResetReference, null, new Dictionary<object, object> { { clone, null } });
             Assert.Null(binder.Source);
+            // A value whose name does not resolve is edited as a reference of that name.
+            var unresolved = new Source();
+            CreateHost().Add(unresolved, "elsewhere");
+            binder.Source = unresolved;
+            PresentationAdjustmentUtilities.AdjustObject(binder, PropertyBehaviors.EditAsValueInWinForms, null, null);
+            Assert.Equal("elsewhere", Assert.IsType<SourceReference>(binder.Source).Name);
+
+            // A single value's model item is named after its site, and a clone takes its original's value.
+            var holder = new Holder { Value = clone };
+            var valueItem = new Mock<ModelItem>();
+            valueItem.SetupProperty(i => i.Name);
+            var holderItem = new Mock<ModelItem>();
+            holderItem.Setup(i => i.Properties.Find("Value").Value).Returns(valueItem.Object);
+            AdjustmentDesignUtilities.SaveNames(holderItem.Object, holder);
+            Assert.Equal("source1", valueItem.Object.Name);
+            var holderClone = new Holder();
+            PresentationAdjustmentUtilities.AdjustObject(holderClone, PropertyBehaviors.CloneableFromOriginal, null, new Dictionary<object, object> { { holder, holderClone } });
+            Assert.Same(clone, holderClone.Value);
+        }
+
+        public class TagsAttribute : Attribute
+        {
+            public TagsAttribute(string[] tags) => Tags = tags;
+            public string[] Tags { get; }
+            public int[] Codes { get; set; }
+        }
+
+        public class Tagged
+        {
+            [Tags(new[] { "a", "b" }, Codes = new[] { 1, 2 })]
+            public Tagged(string name) { }
+        }
+
+        [Fact]
+        public void APassThroughConstructor_CarriesTheBaseConstructorsAttributes_WithTheirArrays()
+        {
+            TypeBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PassThrough"), AssemblyBuilderAccess.Run)
+                .DefineDynamicModule("PassThrough").DefineType("PassThroughTagged", TypeAttributes.Public, typeof(Tagged));
+            builder.CreatePassThroughConstructors(typeof(Tagged));
+            var tags = (TagsAttribute)builder.CreateType().GetConstructor(new[] { typeof(string) }).GetCustomAttributes(typeof(TagsAttribute), false).Single();
+            Assert.Equal(new object[] { "a", "b", 1, 2 }, tags.Tags.Cast<object>().Concat(tags.Codes.Cast<object>()));
         }
 
         [Fact]

@@ -133,6 +133,23 @@ namespace BriviNex.Tests.PresentationDesign
                 .BeforeClonesAdjustment(extender, new Dictionary<object, object> { { binder, new PointBinder() } });
             Assert.Empty(extender.BindingProviders);
             Assert.Same(extender, binder.BindingExtender);
+
+            // A component's binding bag, saved among the root bag's settings, replaces its own alone.
+            ModelItem[] entries = new[] { "label1", "label2" }.Select(extendee =>
+            {
+                var entry = new Mock<ModelItem>();
+                entry.Setup(i => i.GetCurrentValue()).Returns(new SetBindingBag { Provider = new NamedReference("bindingExtender1"), Extendee = new NamedReference(extendee) });
+                return entry.Object;
+            }).ToArray();
+            var settings = new Mock<ModelItemCollection>();
+            settings.Setup(c => c.GetEnumerator()).Returns(() => ((IEnumerable<ModelItem>)entries).GetEnumerator());
+            var extensions = new Mock<ModelProperty>();
+            extensions.Setup(p => p.Collection).Returns(settings.Object);
+            extensions.Setup(p => p.Value.GetCurrentValue()).Returns(settings.Object);
+            LiveBindingDesignUtilities.SaveSetComponentBindingBag(extensions.Object, "label2", "bindingExtender1", new IAbstractBinding[] { new PointBinding() }, null);
+            settings.Verify(c => c.Remove(entries[1]));
+            settings.Verify(c => c.Remove(entries[0]), Times.Never);
+            settings.Verify(c => c.Add(It.IsAny<SetBindingBag>()));
         }
 
         [Fact]
@@ -198,6 +215,9 @@ namespace BriviNex.Tests.PresentationDesign
                 Assert.Equal(group, formatter.Deserialize(stream));
             }
             Assert.IsType<PointBindingGroup>(((BindingGroupNamedReference)group.Clone()).ProxiedObject);
+            // One that has left its site clones without a name.
+            group.Site = null;
+            Assert.Equal("", ((BindingGroupNamedReference)group.Clone()).Name);
         }
 
         [Fact]

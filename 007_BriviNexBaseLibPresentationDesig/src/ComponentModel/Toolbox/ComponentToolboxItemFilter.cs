@@ -52,12 +52,12 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
             if (mustAssumeVisible)
             {
                 // Reflection-only types cannot create attribute instances, so the attribute is
-                // read as raw attribute data; a missing attribute, or one given a false argument,
-                // rejects the type.
+                // read as raw attribute data; a missing attribute is assumed visible, one given a
+                // false argument rejects the type.
                 var toolboxItemAttribute = itemType.GetCustomAttributeData<System.ComponentModel.ToolboxItemAttribute>();
                 if (toolboxItemAttribute == null)
                 {
-                    return false;
+                    return true;
                 }
                 if (toolboxItemAttribute.HasFalseParameter())
                 {
