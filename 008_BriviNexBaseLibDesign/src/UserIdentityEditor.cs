@@ -16,7 +16,7 @@ namespace BriviNex.BaseLib.Design
     /// Provides a user interface editor for UserIdentity type.
     /// </summary>
     [CLSCompliant(false)]
-    [Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.53.405.1, Culture=neutral, PublicKeyToken=6faddca41dacb409")]
+    [Tester("BriviNex.UnitTestLib.Testers.DefaultCtorTester, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff")]
     public class UserIdentityEditor : CommonUITypeEditor, IDisposable
     {
         private bool _disposed;
@@ -58,7 +58,7 @@ namespace BriviNex.BaseLib.Design
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             if (provider == null)
-                return null;
+                return value;
 
             // Obtain dialog - delay its creation until it is really needed.
             var dialog = _userIdentityDialog;

@@ -105,6 +105,8 @@ namespace BriviNex.Tests.Design
 
                 ((EditedValues)grid.SelectedObject).UserIdentity = (UserIdentity)identity;
                 ModalBoxes.Run(() => Assert.Same(identity, Edit(grid, "UserIdentity")), box => Click(box, "Cancel"));
+                // Without a service provider there is nothing to edit with, and the value stays.
+                Assert.Same(identity, new BriviNex.BaseLib.Design.UserIdentityEditor().EditValue(null, identity));
             }));
         }
 

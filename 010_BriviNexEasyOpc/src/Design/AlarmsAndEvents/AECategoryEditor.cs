@@ -71,7 +71,7 @@ public class AECategoryEditor: CommonUITypeEditor, IDisposable
 	{
 		// Parameter checks
 		if (provider == null)
-			return null; // Design-time user interface is unavailable.
+			return value; // Design-time user interface is unavailable.
 
 		// Get the dialog, if we already have it; create if we don't
 		if (_aeCategoryDialog == null)

@@ -48,7 +48,7 @@ namespace BriviNex.EasyOpc.Design.AlarmsAndEvents
             // Without a service provider there is no property grid to show a drop-down in.
             if (provider == null)
             {
-                return null;
+                return value;
             }
 
             _editorService = provider.GetService<IWindowsFormsEditorService>();

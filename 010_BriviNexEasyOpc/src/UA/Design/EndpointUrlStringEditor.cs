@@ -71,7 +71,7 @@ namespace BriviNex.EasyOpc.UA.Design
         {
             // Only handling design-time here
             if (provider == null)
-                return null;
+                return value;
 
             // Create dialog if needed
             if (_endpointDialog == null)
