@@ -97,8 +97,9 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
         {
             // An int times a uint is evaluated as long; the cast keeps only the low 32 bits.
             hashCode = (int) (hashCode * 2654435761);
-            // unchecked is required because the constant 0xff000000 does not fit in an int.
-            return Color.FromArgb(hashCode | unchecked((int) 0xff000000) | (hashCode >> 24));
+            // unchecked is required because the constant 0xff000000 does not fit in an int. The
+            // top byte is folded into blue alone, without the sign that the shift carries down.
+            return Color.FromArgb(hashCode | unchecked((int) 0xff000000) | ((hashCode >> 24) & 0xff));
         }
 
         /// <summary>
@@ -370,6 +371,7 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
         private void OnElementCountChanged(int oldValue)
         {
             RecalculateGeometry();
+            panel1.Invalidate();
         }
 
         private void PaintElement(int elementIndex, [NotNull] Graphics graphics)
@@ -387,7 +389,7 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
         {
             var element = _elementArray[elementIndex];
 
-            graphics.DrawRectangle(new Pen(Color.Black), elementRectangle.X, elementRectangle.Y,
+            graphics.DrawRectangle(Pens.Black, elementRectangle.X, elementRectangle.Y,
                 elementRectangle.Width - 1, elementRectangle.Height - 1);
 
             var innerRectangle = elementRectangle;
@@ -396,8 +398,8 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
             // A horizontal grey hatch means no notification has arrived for this item.
             if (element == null)
             {
-                graphics.FillRectangle(
-                    new HatchBrush(HatchStyle.Horizontal, Color.DarkGray), innerRectangle);
+                using (var brush = new HatchBrush(HatchStyle.Horizontal, Color.DarkGray))
+                    graphics.FillRectangle(brush, innerRectangle);
                 return;
             }
 
@@ -408,7 +410,8 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
             {
                 var hashCode = eventArgs.Exception.GetHashCode();
                 var color = ColorFromHashCode(hashCode);
-                graphics.FillRectangle(new HatchBrush(HatchStyle.Vertical, color), innerRectangle);
+                using (var brush = new HatchBrush(HatchStyle.Vertical, color))
+                    graphics.FillRectangle(brush, innerRectangle);
                 return;
             }
 
@@ -420,14 +423,15 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
             {
                 var hashCode = (int) uaAttributeData.StatusCode.InternalValue;
                 var color = ColorFromHashCode(hashCode);
-                graphics.FillRectangle(
-                    new HatchBrush(HatchStyle.LightUpwardDiagonal, color), innerRectangle);
+                using (var brush = new HatchBrush(HatchStyle.LightUpwardDiagonal, color))
+                    graphics.FillRectangle(brush, innerRectangle);
                 return;
             }
 
             // A solid fill shows a value. Equal values of the same type share a colour, so the
             // cell changes colour when its value changes, except when two hash codes collide.
-            graphics.FillRectangle(new SolidBrush(ColorFromHashCode(value.GetHashCode())), innerRectangle);
+            using (var brush = new SolidBrush(ColorFromHashCode(value.GetHashCode())))
+                graphics.FillRectangle(brush, innerRectangle);
         }
 
         /// <summary>
@@ -436,8 +440,8 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
         private void PaintUnused(int elementIndex, [NotNull] Graphics graphics)
         {
             var elementRectangle = ComputeElementRectangle(elementIndex);
-            var brush = new HatchBrush(HatchStyle.DiagonalCross, Color.DarkGray);
-            graphics.FillRectangle(brush, elementRectangle);
+            using (var brush = new HatchBrush(HatchStyle.DiagonalCross, Color.DarkGray))
+                graphics.FillRectangle(brush, elementRectangle);
         }
 
         /// <summary>

@@ -48,6 +48,10 @@ namespace BriviNex.Tests.EasyOpcFormsTestApp
                         TestAppMenu.PumpWhile(() => cells().SequenceEqual(first), 10000);
                         Assert.False(cells().SequenceEqual(first), "the values change");
 
+                        // A hash whose product is negative spreads as the others do (its sign stays out of red and green).
+                        var color = (System.Drawing.Color)form.GetType().GetMethod("ColorFromHashCode", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { 1 });
+                        Assert.Equal(unchecked((int)0xff3779bf), color.ToArgb());
+
                         ((Button)form.Controls.Find("stopButton", true).Single()).PerformClick();
                         object[] stopped = cells().ToArray();
                         TestAppMenu.PumpWhile(() => true, 2500);
