@@ -41,7 +41,11 @@ checkBox.Content = menuAction.DisplayName ?? menuAction.Name;
 // Only enabled actions get a click handler; disabled ones are grayed out but still show their
 // text.
 if (menuAction.Enabled)
+{
+// Taken off first, so a repeated conversion does not add it again.
+checkBox.Click -= CheckBox_Click;
 checkBox.Click += CheckBox_Click;
+}
 else
 checkBox.Foreground = SystemColors.GrayTextBrush;
 // The click handler reads the action back from Tag, so Tag must be set before any click can
@@ -68,8 +72,8 @@ if (TextDecorations.Underline != null)
 textBlock.TextDecorations?.Add(TextDecorations.Underline);
 if (menuAction.Enabled)
 {
-// Handlers are attached each time Convert runs, so a repeated conversion on the same element adds
-// them again.
+// Taken off first, so a repeated conversion on the same element does not add it again.
+textBlock.MouseDown -= TextBlock_MouseDown;
 textBlock.MouseDown += TextBlock_MouseDown;
 textBlock.Cursor = Cursors.Hand;
 }

@@ -76,11 +76,16 @@ namespace BriviNex.BaseLib.Presentation.Design
         public string DisplayNameTextFormat => _displayNameTextFormat;
 
         /// <summary>
-        /// Replaces the delegates without unsubscribing any earlier monitoring. If a handler is
-        /// already attached, the old subscription stays active until the last handler is removed.
+        /// Replaces the delegates. If a handler is already attached, the subscription moves from
+        /// the earlier monitoring to this one.
         /// </summary>
         public void AddChangedMonitoring([NotNull] IChangedMonitoring changedMonitoring)
         {
+            if (_subscribedToChangedMonitoring)
+            {
+                _unsubscribeFromChangedMonitoring?.Invoke();
+                changedMonitoring.SubscribeToChangedMonitoring();
+            }
             _subscribeToChangedMonitoring = changedMonitoring.SubscribeToChangedMonitoring;
             _unsubscribeFromChangedMonitoring = changedMonitoring.UnsubscribeFromChangedMonitoring;
         }

@@ -81,6 +81,13 @@ internal class PropertyValueToOnlineDesignConverter : IMultiValueConverter
                     {
                         LiveBindingDesignInstances.Current.OnlineChanged -= onlineChangedHandler;
                     };
+                    // Loaded again, it follows the online state again.
+                    checkBox.Loaded += delegate
+                    {
+                        LiveBindingDesignInstances.Current.OnlineChanged -= onlineChangedHandler;
+                        LiveBindingDesignInstances.Current.OnlineChanged += onlineChangedHandler;
+                        onlineChangedHandler(checkBox, EventArgs.Empty);
+                    };
                 }
             }
 

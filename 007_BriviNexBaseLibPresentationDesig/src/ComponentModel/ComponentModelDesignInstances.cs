@@ -615,7 +615,8 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 return;
 
             // Teardown comes before the fields are set, because Reset clears _rootModelItem and
-            // _root.
+            // _root. The root is let go first, as Reset keeps it while content is blocked.
+            RemoveRoot();
             Reset();
 
             _rootModelItem = rootModelItem;

@@ -104,7 +104,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 {
                     throw new ArgumentException(
                         String.Format(CultureInfo.CurrentCulture, Resource1.ThereIsAlreadyComponentWithnameInContainerTextFormat,
-                        _component?.ToString() ?? value));
+                        value));
                 }
 
                 string oldName = _name;

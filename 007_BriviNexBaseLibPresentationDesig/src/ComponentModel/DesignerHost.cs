@@ -427,10 +427,13 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
             }
             catch
             {
-                // On any failure the designer, if one was created, is disposed and the original
-                // exception is rethrown. The component is then never entered in _components and
-                // ComponentAdded is not raised.
+                // On any failure the designer, if one was created, is disposed, the component is
+                // unsited (and is not the root), and the original exception is rethrown. The
+                // component is then never entered in _components and ComponentAdded is not raised.
                 designer?.Dispose();
+                component.Site = null;
+                if (_rootComponent == component)
+                    _rootComponent = null;
                 throw;
             }
 

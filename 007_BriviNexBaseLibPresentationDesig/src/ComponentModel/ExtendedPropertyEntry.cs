@@ -61,11 +61,11 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
         }
 
         /// <summary>
-        /// Reports editable whatever the descriptor's IsReadOnly says.
+        /// Read-only where the descriptor is.
         /// </summary>
         public override bool IsReadOnly
         {
-            get { return false; }
+            get { return _modelProperty.IsReadOnly; }
         }
 
         public override IEnumerable<ModelProperty> ModelProperties

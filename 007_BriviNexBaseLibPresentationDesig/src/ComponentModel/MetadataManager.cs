@@ -188,6 +188,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                     {
                     }
                 }
+                (instanceOfType as IDisposable)?.Dispose();
             }
         }
 

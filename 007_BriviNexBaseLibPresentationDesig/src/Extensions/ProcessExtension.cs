@@ -21,8 +21,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
             if (myProcessName == null)
                 return -1;
 
-            // Throws if the parent process has already exited, because GetProcessById fails for a
-            // missing ID.
+            // Also -1 when the parent process has already exited.
             return FindPidFromIndexedProcessNameId(myProcessName);
         }
 
@@ -56,9 +55,8 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
                 }
             }
 
-            // With no match this returns the last name tried, not null; null comes back only when
-            // the list is empty.
-            return processIndexdName;
+            // With no match this returns null.
+            return null;
         }
 
         /// <summary>
@@ -74,7 +72,14 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
             // The counter value is read as a float and truncated to an int process ID.
             using (var parentId = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName))
             {
-                return Process.GetProcessById((int)parentId.NextValue()).Id;
+                try
+                {
+                    return Process.GetProcessById((int)parentId.NextValue()).Id;
+                }
+                catch (System.ArgumentException)
+                {
+                    return -1;
+                }
             }
         }
     }

@@ -186,6 +186,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
                             break;
                     }
                     // Type without instances
+                    if (showError != false)
                     {
                         // Instances are created again here; a type with none is counted as a
                         // warning rather than as a failure.

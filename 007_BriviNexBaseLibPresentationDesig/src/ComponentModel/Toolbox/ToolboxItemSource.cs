@@ -57,7 +57,8 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
 
                 if (_toolboxItems == null)
                 {
-                    _toolboxItems = new Dictionary<string, ToolboxItem>();
+                    // The cache is set once the scan has ended, so a scan that throws is run again.
+                    var toolboxItems = new Dictionary<string, ToolboxItem>();
 
                     // Get toolbox directories
                     IEnumerable<string> toolboxDirectories = GetToolboxDirectories(_frameworkVersion);
@@ -106,7 +107,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                                             .Where(type => (type != null))
                                             .Where(IsToolboxItemType);
                                         // Construct the tool box items
-                                        AddToolboxItems(_toolboxItems, additionalToolboxItemTypes, toolboxFile);
+                                        AddToolboxItems(toolboxItems, additionalToolboxItemTypes, toolboxFile);
                                     }
                                     catch
                                     {
@@ -115,6 +116,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                             }
                         }
                     }
+                    _toolboxItems = toolboxItems;
                 }
 
                 // Returns a copy, so callers cannot change the cache.

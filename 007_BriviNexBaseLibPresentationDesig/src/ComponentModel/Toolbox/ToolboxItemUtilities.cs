@@ -24,18 +24,15 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                 // are to be ordered...
 
                 // First, we try to create the instance through the activator, passing in the itemType,
-                var toolboxItem = (ToolboxItem)Activator.CreateInstance(toolboxItemType, new object[] { itemType });
+                var toolboxItem = toolboxItemType.GetConstructor(new[] { typeof(Type) }) == null
+                    ? null
+                    : (ToolboxItem)Activator.CreateInstance(toolboxItemType, new object[] { itemType });
 
-                // If not possible, then we try the constructor with itemType
+                // If not possible, then we try the parameterless constructor, and initialize the item with itemType
                 if (toolboxItem == null)
                 {
-                    // Reached only if the activator returned null; the public constructor taking a
-                    // Type is then tried directly.
-                    var constructor = toolboxItemType.GetConstructor(new[] { typeof(Type) });
-                    if (constructor != null)
-                    {
-                        toolboxItem = constructor.Invoke(new object[] { itemType }) as ToolboxItem;
-                    }
+                    toolboxItem = Activator.CreateInstance(toolboxItemType) as ToolboxItem;
+                    toolboxItem?.Initialize(itemType);
                 }
 
                 return toolboxItem;
