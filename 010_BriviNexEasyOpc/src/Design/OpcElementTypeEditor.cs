@@ -127,13 +127,16 @@ namespace BriviNex.EasyOpc.Design
 
             bitmap.MakeTransparent();
             // Without a Graphics there is nothing to draw on, so base painting handles the value.
+            // The bitmap is made anew for each paint, and disposed after it.
             if (e.Graphics == null)
             {
                 // Standard painting
+                bitmap.Dispose();
                 base.PaintValue(e);
                 return;
             }
             e.Graphics.DrawImage(bitmap, rect);
+            bitmap.Dispose();
         }
 
         /// <summary>

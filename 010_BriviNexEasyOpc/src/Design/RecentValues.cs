@@ -41,8 +41,7 @@ namespace BriviNex.EasyOpc.Design
         [CanBeNull]
         public static string ObjectId
         {
-            // Clearing the descriptor does not move its ObjectId into _objectId. After clearing,
-            // this returns whatever _objectId held before.
+            // Clearing the descriptor moves its ObjectId into _objectId.
             get { return (_serverDescriptor != null) ? _serverDescriptor.ObjectId : _objectId; }
             set
             {
@@ -98,9 +97,8 @@ namespace BriviNex.EasyOpc.Design
                 // When removing the descriptor, preserve to the keepers...
                 if ((value == null) && (_serverDescriptor != null))
                 {
-                    // Only Location and ServerClass survive clearing the descriptor; ObjectId does
-                    // not.
                     LocationKeeper = _serverDescriptor.Location;
+                    _objectId = _serverDescriptor.ObjectId;
                     _serverClass = _serverDescriptor.ServerClass;
                 }
                 // Stores a new descriptor built from the value rather than the caller's instance.

@@ -98,15 +98,19 @@ public class IDANodeEditor: CommonUITypeEditor
 		}
 
 		// If the value is not recognized node type, do the default painting (draws an empty rectangle)
+		// The bitmap is made anew for each paint, and disposed after it.
 		if (!(e.Value is INode eNode))
 		{
+			bitmap.Dispose();
 			base.PaintValue(e);
 			return;
 		}
 		// A node without a name is drawn in gray, using the same icon as a named node of its kind.
 		if (string.IsNullOrEmpty(eNode.Name))
 		{
+			Bitmap colorBitmap = bitmap;
 			bitmap = bitmap.MakeGrayscale3();
+			colorBitmap.Dispose();
 		}
 
 		// Make the bitmap square
@@ -124,10 +128,12 @@ public class IDANodeEditor: CommonUITypeEditor
 		// Paint
 		if (e.Graphics == null)
 		{
+			bitmap.Dispose();
 			base.PaintValue(e);
 			return;
 		}
 		e.Graphics.DrawImage(bitmap, rectangle);
+		bitmap.Dispose();
 	}
 	#endregion
 }
