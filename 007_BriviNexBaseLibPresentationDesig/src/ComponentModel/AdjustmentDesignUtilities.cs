@@ -235,21 +235,18 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 {
                     // A single value is named through the property's model item. Dictionary
                     // properties are never handled.
-                    if (itemProperty.Value != null)
+                    var itemModelItem = itemProperty.Value;
+
+                    if (itemModelItem != null)
                     {
-                        var itemModelItem = itemProperty.Value;
-
-                        if (itemModelItem != null)
+                        if (setNames)
                         {
-                            if (setNames)
-                            {
-                                // Setting property's name.
-                                itemModelItem.Name = (element as IComponent)?.Site?.Name;
-                            }
-
-                            if (recursive)
-                                SaveNames(itemModelItem, element);
+                            // Setting property's name.
+                            itemModelItem.Name = (element as IComponent)?.Site?.Name;
                         }
+
+                        if (recursive)
+                            SaveNames(itemModelItem, element);
                     }
                 }
             }

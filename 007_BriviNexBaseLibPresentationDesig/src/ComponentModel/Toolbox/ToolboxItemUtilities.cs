@@ -23,10 +23,9 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                 // This is made somewhat difficult, because there seem to be no standard convention on how the constructors
                 // are to be ordered...
 
-                // First, we try to create the instance through the activator, passing in the itemType,
-                var toolboxItem = toolboxItemType.GetConstructor(new[] { typeof(Type) }) == null
-                    ? null
-                    : (ToolboxItem)Activator.CreateInstance(toolboxItemType, new object[] { itemType });
+                // First, we try the constructor with itemType,
+                var constructor = toolboxItemType.GetConstructor(new[] { typeof(Type) });
+                var toolboxItem = constructor?.Invoke(new object[] { itemType }) as ToolboxItem;
 
                 // If not possible, then we try the parameterless constructor, and initialize the item with itemType
                 if (toolboxItem == null)
