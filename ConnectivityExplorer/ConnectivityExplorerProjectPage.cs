@@ -728,7 +728,7 @@ namespace ConnectivityExplorer
         /// </summary>
         private void InitializeEventRecords()
         {
-            var eventsPropertyGridPanel = new EventsPropertyGridPanel
+            _eventsPropertyGridPanel = new EventsPropertyGridPanel
             {
                 DisplayNameFormat = "#{0} {1}{2}",
                 Dock = DockStyle.Fill,
@@ -740,8 +740,6 @@ namespace ConnectivityExplorer
                 ThisInstance = ConnectivityExplorerForm.EventObject,
                 TypeNameFormatInfo = { TypeNameFormat = TypeNameFormat.NamespaceAndClassName }
             };
-
-            _eventsPropertyGridPanel = eventsPropertyGridPanel;
         }
 
         /// <summary>
@@ -784,7 +782,7 @@ namespace ConnectivityExplorer
                         // FirstOrDefault.
                         var eventsPropertyGridPanel = (EventsPropertyGridPanel)
                             kryptonPage.Controls.Cast<Control>().First(
-                                control => ((Control)control) is EventsPropertyGridPanel);
+                                control => control is EventsPropertyGridPanel);
 
                         // The element name must match the one written in
                         // kryptonDockingManager_PageSaving, or a saved layout will not load back.
@@ -796,7 +794,7 @@ namespace ConnectivityExplorer
                     {
                         var pointEditorControl = (PointEditorControl)
                             kryptonPage.Controls.Cast<Control>().First(
-                                control => ((Control)control) is PointEditorControl);
+                                control => control is PointEditorControl);
 
                         // The point editor reads its own settings from the reader. The format it
                         // reads must match what SaveUserSettings writes in
@@ -821,7 +819,7 @@ namespace ConnectivityExplorer
                     {
                         var eventsPropertyGridPanel = (EventsPropertyGridPanel)
                             kryptonPage.Controls.Cast<Control>().FirstOrDefault(
-                                control => ((Control)control) is EventsPropertyGridPanel);
+                                control => control is EventsPropertyGridPanel);
 
                         if (eventsPropertyGridPanel != null)
                         {
@@ -834,7 +832,7 @@ namespace ConnectivityExplorer
                     {
                         var pointEditorControl = (PointEditorControl)
                             kryptonPage.Controls.Cast<Control>().FirstOrDefault(
-                                control => ((Control)control) is PointEditorControl);
+                                control => control is PointEditorControl);
 
                         // Returning here, rather than breaking, also leaves the handler, which has
                         // the same effect because this is the last case.

@@ -28,16 +28,16 @@ namespace ConnectivityExplorer
 
         #region Connectivity
 
-        private BriviNex.BaseLib.Connectivity.Point.Internal.IBrowsePointService _browsePointService;
-        private BriviNex.BaseLib.Connectivity.IConnectivity _connectivity;
+        private IBrowsePointService _browsePointService;
+        private IConnectivity _connectivity;
 
-        [System.ComponentModel.DefaultValue(null)]
-        public BriviNex.BaseLib.Connectivity.IConnectivity Connectivity
+        [DefaultValue(null)]
+        public IConnectivity Connectivity
         {
             get { return this._connectivity; }
             set
             {
-                BriviNex.BaseLib.Connectivity.IConnectivity oldConnectivity = this._connectivity;
+                IConnectivity oldConnectivity = this._connectivity;
                 // Assigning the same instance is a no-op and does not re-enter.
                 if (value == oldConnectivity)
                     return;
@@ -49,7 +49,7 @@ namespace ConnectivityExplorer
             }
         }
 
-        private void OnConnectivityChanging(BriviNex.BaseLib.Connectivity.IConnectivity newValue)
+        private void OnConnectivityChanging(IConnectivity newValue)
         {
             if (this._connectivity != null)
             {
@@ -57,7 +57,7 @@ namespace ConnectivityExplorer
             }
         }
 
-        private void OnConnectivityChanged(BriviNex.BaseLib.Connectivity.IConnectivity oldValue)
+        private void OnConnectivityChanged(IConnectivity oldValue)
         {
             if (this._connectivity != null)
             {
@@ -180,8 +180,7 @@ namespace ConnectivityExplorer
             }
             // An empty selection adds no rows; each chosen point gets the subscribe parameters
             // current at this moment.
-            List<PointDataRowDefinition> list = this.pointBrowseDialog.SelectionPoints.Select(this.MakePointDataRowDefinition).ToList();
-            this.livePointDataView.DataRowDefinitionCollection.AddRange(list);
+            this.livePointDataView.DataRowDefinitionCollection.AddRange(this.pointBrowseDialog.SelectionPoints.Select(this.MakePointDataRowDefinition).ToList());
         }
 
         #endregion
@@ -195,7 +194,7 @@ namespace ConnectivityExplorer
             var pointCopy = ObjectUtilities.Clone(point);
             // Parameters are chosen by the point's runtime type, so points of different types in
             // one batch can get different subscribe parameters.
-            var parametersCopy =  ObjectUtilities.Clone(this.ParametersEditorPageControl.GetSubscribeParameters(point.GetType()));
+            var parametersCopy = ObjectUtilities.Clone(this.ParametersEditorPageControl.GetSubscribeParameters(point.GetType()));
             return new PointDataRowDefinition(new PointSourceDescriptor(pointCopy, parametersCopy));
         }
 
