@@ -48,7 +48,7 @@ namespace BriviNex.EasyOpcFormsTestApp.DataAccess
 
             // All EasyOpc.DataAccess types
             usableTypes.AddRange(typeof(DAQuality).Assembly.GetTypes().Concat(
-                // All faade types
+                // All façade types
                 typeof(EasyDAClient).Assembly.GetTypes().Concat(
                 typeof(EasyDAClientConfiguration).Assembly.GetTypes().Concat(
                 // All Reactive types
@@ -73,8 +73,7 @@ namespace BriviNex.EasyOpcFormsTestApp.DataAccess
             // The testbed's own instance collection is wrapped, not discarded, and the wrapper is
             // assigned back so the form works through it; the wrapping must happen after the form
             // is constructed because it reads form.Instances.
-            var instances = new DeferredInstanceInjector(form.Instances); // replacing Instances property
-            form.Instances = instances;
+            form.Instances = new DeferredInstanceInjector(form.Instances); // replacing Instances property
             // On opening, the form runs a method on the current instance rather than waiting for
             // user input.
             form.InitialAction = ObjectTestbedFormAction.ExecuteCurrentInstanceMethod;

@@ -210,68 +210,68 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
             // OPC Foundation - Reference Server (Local server)
             if (testParameters.EnableOpcFoundationLocal)
             {
-                UAEndpointDescriptor endpointDescriptor1 = "opc.tcp://localhost:51210/UA/SampleServer";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://localhost:51210/UA/SampleServer";
                 for (var i = 0; i < 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"nsu=http://samples.org/UA/memorybuffer/Instance;s=UInt32[{i}]";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor1, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
             }
 
             // Progea – Movicon Next . UaServer
             if (testParameters.EnableProgeaMoviconNext)
             {
-                UAEndpointDescriptor endpointDescriptor2 = "opc.tcp://hmi-host.example:62000/MovNextUAServer";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://hmi-host.example:62000/MovNextUAServer";
                 // D3 zero-pads the number, so the names run from Boolean001 to Boolean100.
                 for (var i = 1; i <= 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"ns=2;s=28f9ab99-04c9-45f1-9d9e-a5b1d95fa1dd?DynamicValues/Scalar/ReadWrite/Booleans/Boolean{i:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor2, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
                 for (var i = 1; i <= 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"ns=2;s=28f9ab99-04c9-45f1-9d9e-a5b1d95fa1dd?DynamicValues/Scalar/ReadWrite/Int32/Int32_{i:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor2, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
                 for (var i = 1; i <= 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"ns=2;s=28f9ab99-04c9-45f1-9d9e-a5b1d95fa1dd?DynamicValues/Scalar/ReadWrite/UInt64/UInt64_{i:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor2, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
                 for (var i = 1; i <= 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"ns=2;s=28f9ab99-04c9-45f1-9d9e-a5b1d95fa1dd?DynamicValues/Scalar/ReadWrite/Double/Double{i:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor2, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
                 for (var i = 1; i <= 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"ns=2;s=28f9ab99-04c9-45f1-9d9e-a5b1d95fa1dd?DynamicValues/Scalar/ReadWrite/String/String{i:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor2, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
             }
 
             // Prosys OPC - Java2014
             if (testParameters.EnableProsysJava2)
             {
-                UAEndpointDescriptor endpointDescriptor3 = "opc.tcp://simulation-host.example:53530/OPCUA/SimulationServer";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://simulation-host.example:53530/OPCUA/SimulationServer";
                 // D4 gives names from DataItem_0000 to DataItem_0999.
                 for (var i = 0; i < 1000; i++)
                 {
                     UANodeDescriptor nodeDescriptor = $"ns=4;s=DataItem_{i:D4}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor3, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
             }
 
             // Siemens - SIMATIC S7-400 OPC UA Server V1.7 (S7-1500)
             if (testParameters.EnableSiemensS7)
             {
-                UAEndpointDescriptor endpointDescriptor4 = "opc.tcp://plc-host.example:4845";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://plc-host.example:4845";
                 // Each pass adds four items, interleaved by type, so 100 passes fill 400
                 // consecutive cells.
                 for (var i = 0; i < 100; i++)
@@ -284,17 +284,17 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
                         $"nsu=SYM:;ns=7;s=S7_400.Dynamic.Scalar.ReadWrite.Int16{i + 1:D3}";
                     UANodeDescriptor nodeDescriptor4 =
                         $"nsu=SYM:;ns=7;s=S7_400.Dynamic.Scalar.ReadWrite.String{i + 1:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor4, nodeDescriptor1, options));
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor4, nodeDescriptor2, options));
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor4, nodeDescriptor3, options));
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor4, nodeDescriptor4, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor1, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor2, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor3, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor4, options));
                 }
             }
 
             // Siemens - SIMATIC S7-1500 (optimized access) OPC UA Server V1.7
             if (testParameters.EnableSiemensS7Opt)
             {
-                UAEndpointDescriptor endpointDescriptor5 = "opc.tcp://plc-host.example:4850";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://plc-host.example:4850";
                 for (var i = 0; i < 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor1 =
@@ -305,48 +305,48 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
                         $"nsu=SYM:;ns=7;s=S7_1500.Dynamic.Scalar.ReadWrite.Int16{i + 1:D3}";
                     UANodeDescriptor nodeDescriptor4 =
                         $"nsu=SYM:;ns=7;s=S7_1500.Dynamic.Scalar.ReadWrite.String{i + 1:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor5, nodeDescriptor1, options));
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor5, nodeDescriptor2, options));
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor5, nodeDescriptor3, options));
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor5, nodeDescriptor4, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor1, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor2, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor3, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor4, options));
                 }
             }
 
             // Softing - OPC Foundation CTT UaDemoServer
             if (testParameters.EnableSoftingLocal)
             {
-                UAEndpointDescriptor endpointDescriptor6 = "opc.tcp://localhost:51510/UA/DemoServer";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://localhost:51510/UA/DemoServer";
                 for (var i = 0; i < 100; i++)
                 {
                     UANodeDescriptor nodeDescriptor =
                         $"nsu=http://opcfoundation.org/Quickstarts/ReferenceApplications;s=/Dynamic/All Profiles/Scalar Mass/Int32/Int32{i:D3}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor6, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
             }
 
             // Softing - OPC UA .Net SDK Example Server
             if (testParameters.EnableSoftingNetSdk)
             {
-                UAEndpointDescriptor endpointDescriptor7 = "opc.tcp://sdk-host.example:62541/TestServer";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://sdk-host.example:62541/TestServer";
                 for (var i = 0; i < 1000; i++)
                 {
                     // Numeric identifiers run from 1 to 1000.
                     UANodeDescriptor nodeDescriptor = $"ns=8;i={i + 1}";
-                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor7, nodeDescriptor, options));
+                    result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                 }
             }
 
             // Softing - UADataAccessToolbox
             if (testParameters.EnableSoftingToolbox)
             {
-                UAEndpointDescriptor endpointDescriptor8 = "opc.tcp://toolbox-host.example:4880/Softing";
+                UAEndpointDescriptor endpointDescriptor = "opc.tcp://toolbox-host.example:4880/Softing";
                 // Ten namespaces, 4 to 13, each with identifiers 1 to 100, give 1000 items.
                 for (var namespaceIndex = 4; namespaceIndex <= 13; namespaceIndex++)
                 {
                     for (var i = 0; i < 100; i++)
                     {
                         UANodeDescriptor nodeDescriptor = $"ns={namespaceIndex};i={i + 1}";
-                        result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor8, nodeDescriptor, options));
+                        result.Add(new EasyUAMonitoredItemArguments(null, endpointDescriptor, nodeDescriptor, options));
                     }
                 }
             }
@@ -364,8 +364,7 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
         {
             var key = (int) e.Arguments.State;
             _elementArray[key] = e;
-            var rectangle = ComputeElementRectangle(key);
-            panel1.Invalidate(rectangle);
+            panel1.Invalidate(ComputeElementRectangle(key));
         }
 
         private void OnElementCountChanged(int oldValue)
@@ -376,8 +375,7 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
 
         private void PaintElement(int elementIndex, [NotNull] Graphics graphics)
         {
-            var elementRectangle = ComputeElementRectangle(elementIndex);
-            PaintElement(elementIndex, graphics, elementRectangle);
+            PaintElement(elementIndex, graphics, ComputeElementRectangle(elementIndex));
         }
 
         /// <summary>
@@ -512,9 +510,8 @@ namespace BriviNex.EasyOpcFormsTestApp.UA
         private void startButton_Click(object sender, EventArgs e)
         {
             easyUAClient1.IsolatedParameters.SessionParameters.CheckEndpointDomain = false;
-            var testParameters = new TestParameters();
             var monitoredItemArgumentsArray =
-                CreateMonitoredItems(testParameters).ToArray();
+                CreateMonitoredItems(new TestParameters()).ToArray();
 
             var itemCount = monitoredItemArgumentsArray.Length;
             for (var i = 0; i < itemCount; i++)
