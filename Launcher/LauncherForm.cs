@@ -104,7 +104,7 @@ namespace Launcher
             // With no argument, the subtitle stays empty and the programs folder itself is
             // browsed.
             string containedPath = "";
-            string[] args = System.Environment.GetCommandLineArgs();
+            string[] args = Environment.GetCommandLineArgs();
             if (args.Length > 1)
             {
                 // Only the first real argument counts; args[0] is the program's own path.
@@ -114,7 +114,7 @@ namespace Launcher
             TextExtra = containedPath;
 
             // Initial folder to be browsed is a combination of the common Start Menu programs folder and the contained path
-            string baseDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonPrograms);
+            string baseDirectory = Environment.GetFolderPath(Environment.SpecialFolder.CommonPrograms);
             // A whitespace-only argument is shown as the subtitle but ignored for the path. For
             // example, "Accessories" gives the programs folder plus "\Accessories". A rooted
             // argument such as "C:\Tools" replaces the base entirely.
@@ -123,8 +123,7 @@ namespace Launcher
                 baseDirectory = Path.Combine(baseDirectory, containedPath);
             }
             // The folder need not exist; RefreshGoButton disables Go if it cannot be read.
-            var directoryInfo = new DirectoryInfo(baseDirectory);
-            fileSystemBrowseControl1.InputsOutputs.CurrentInfo = directoryInfo;
+            fileSystemBrowseControl1.InputsOutputs.CurrentInfo = new DirectoryInfo(baseDirectory);
 
             // Sets the initial state; after this, each node change refreshes it.
             RefreshGoButton();
