@@ -111,15 +111,15 @@ namespace BriviNex.BaseLib.Toolbox.Utilities
             // matching constructor is missing, the result is null.
             if (container == null)
             {
-                ConstructorInfo constructorInfo1 = componentType.GetConstructor(Type.EmptyTypes);
-                if (constructorInfo1 != null)
-                    return constructorInfo1.Invoke(null) as IComponent;
+                ConstructorInfo constructorInfo = componentType.GetConstructor(Type.EmptyTypes);
+                if (constructorInfo != null)
+                    return constructorInfo.Invoke(null) as IComponent;
             }
             else
             {
-                ConstructorInfo constructorInfo2 = componentType.GetConstructor(new[] { typeof(IContainer) });
-                if (constructorInfo2 != null)
-                    return constructorInfo2.Invoke(new object[] { container }) as IComponent;
+                ConstructorInfo constructorInfo = componentType.GetConstructor(new[] { typeof(IContainer) });
+                if (constructorInfo != null)
+                    return constructorInfo.Invoke(new object[] { container }) as IComponent;
             }
             return null;
         }
