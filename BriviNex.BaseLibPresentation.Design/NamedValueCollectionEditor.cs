@@ -343,12 +343,12 @@ namespace BriviNex.BaseLib.Presentation.Design
                             IsValid = true,
                         };
 
-                        foreach (object obj in newValues)
+                        foreach (object item in newValues)
                         {
                             // Remove the swap-punning record in case we are replacing the old object
                             // with another one
 
-                            var objects = swapPunningDictionary.Where(keyPair => keyPair.Value == obj).Select(keyPair => keyPair.Key).ToList();
+                            var objects = swapPunningDictionary.Where(keyPair => keyPair.Value == item).Select(keyPair => keyPair.Key).ToList();
                             if (objects.Any())
                                 swapPunningDictionary.RemoveRange(objects);
 
@@ -356,8 +356,8 @@ namespace BriviNex.BaseLib.Presentation.Design
                             // and if this is a Component but not NamedValue, we need to call its GetName, not rely on
                             // its container.
 
-                            NamedValue namedValue = obj as NamedValue;
-                            IComponent namedValueComponent = obj as IComponent;
+                            NamedValue namedValue = item as NamedValue;
+                            IComponent namedValueComponent = item as IComponent;
                             if (namedValue != null)
                             {
                                 collectionModelProperty.Collection.SaveValue(namedValue.Value, namedValue.Name,
@@ -373,7 +373,7 @@ namespace BriviNex.BaseLib.Presentation.Design
                             else
                             {
                                 string name = namedValueComponent?.Site?.Name;
-                                collectionModelProperty.Collection.SaveValue(obj, name, rootObjectProviderContext);
+                                collectionModelProperty.Collection.SaveValue(item, name, rootObjectProviderContext);
                                 // ReSharper disable once AssignNullToNotNullAttribute -- Would be weird to have a null check here.
                                 if (!string.IsNullOrEmpty(name))
                                     componentNameList.TryAddNew(name);

@@ -40,16 +40,16 @@ try
         EditingContext context = new SelectionEditingContext(propertyEntry.Context, selection);
         if (selection.PrimarySelection != null)
         {
-            Collection<MenuAction> menuAction = null;
+            Collection<MenuAction> menuActions = null;
             // The provider is disposed as soon as its items have been copied out; the returned
             // actions must not depend on the provider staying alive.
             using (var contextMenuProvider = new BindingContextMenuProvider())
             {
                 contextMenuProvider.Update(context);
                 if (contextMenuProvider.Items != null)
-                    menuAction = ConvertMenuToMenuAction(contextMenuProvider.Items);
+                    menuActions = ConvertMenuToMenuAction(contextMenuProvider.Items);
             }
-            return menuAction;
+            return menuActions;
         }
     }
     else
@@ -58,14 +58,14 @@ try
         selection = propertyEntry?.Context?.Items?.GetValue<Selection>();
         if (selection?.PrimarySelection != null)
         {
-            Collection<MenuAction> menuAction = null;
+            Collection<MenuAction> menuActions = null;
             using (var contextMenuProvider = new BindingContextMenuProvider())
             {
                 contextMenuProvider.Update(propertyEntry.Context);
                 if (contextMenuProvider.Items != null)
-                    menuAction = ConvertMenuToMenuAction(contextMenuProvider.Items);
+                    menuActions = ConvertMenuToMenuAction(contextMenuProvider.Items);
             }
-            return menuAction;
+            return menuActions;
         }
     }
 }
@@ -88,14 +88,14 @@ return Binding.DoNothing;
 [NotNull]
 private ObservableCollection<MenuAction> ConvertMenuToMenuAction([NotNull] ObservableCollection<MenuBase> items)
 {
-var menuAction = new ObservableCollection<MenuAction>();
+var menuActions = new ObservableCollection<MenuAction>();
 foreach (var item in items)
 {
     var action = item as MenuAction;
     if (action != null)
     {
         if (action.Visible)
-            menuAction.Add(action);
+            menuActions.Add(action);
 
         continue;
     }
@@ -105,10 +105,10 @@ foreach (var item in items)
     {
         if (group.Items != null)
             foreach (var groupItem in ConvertMenuToMenuAction(group.Items))
-                menuAction.Add(groupItem);
+                menuActions.Add(groupItem);
     }
 }
-return menuAction;
+return menuActions;
 }
 
 }

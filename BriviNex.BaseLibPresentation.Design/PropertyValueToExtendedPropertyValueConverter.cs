@@ -73,9 +73,9 @@ try
             var modelItem = extendedModelProperty.SetInitialValue(setExtendedProperty);
             if (modelItem != null)
             {
-                var extendedModelProperty2 = new ExtendedModelProperty(modelItem, setExtendedProperty.PropertyDescriptor);
-                extendedModelProperty2.SetInitialValue(setExtendedProperty.Value);
-                var extendedPropertyValue = new ExtendedPropertyValue(new ExtendedPropertyEntry(extendedModelProperty2));
+                var valueModelProperty = new ExtendedModelProperty(modelItem, setExtendedProperty.PropertyDescriptor);
+                valueModelProperty.SetInitialValue(setExtendedProperty.Value);
+                var extendedPropertyValue = new ExtendedPropertyValue(new ExtendedPropertyEntry(valueModelProperty));
                 resultCollection.Add(extendedPropertyValue);
             }
         }

@@ -116,15 +116,15 @@ internal class PropertyValueToOnlineDesignConverter : IMultiValueConverter
     {
         try
         {
-            object o = (sender as CheckBox)?.Tag;
-            if (o is KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)
+            object tag = (sender as CheckBox)?.Tag;
+            if (tag is KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)
             {
-                var t = (KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)o;
-                KeyValuePair<ModelItem, ModelItem> value = t.Value;
-                ModelItem mi = value.Key;
+                var entry = (KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)tag;
+                KeyValuePair<ModelItem, ModelItem> value = entry.Value;
+                ModelItem rootModelItem = value.Key;
                 ModelItem selection = value.Value;
-                if (mi != null && t.Key != null && LiveBindingDesignInstances.Current.IsOnline(t.Key))
-                    LiveBindingDesignInstances.Current.SetOnline(mi, false, t.Key, selection);
+                if (rootModelItem != null && entry.Key != null && LiveBindingDesignInstances.Current.IsOnline(entry.Key))
+                    LiveBindingDesignInstances.Current.SetOnline(rootModelItem, false, entry.Key, selection);
             }
         }
         catch (Exception exception)
@@ -143,15 +143,15 @@ internal class PropertyValueToOnlineDesignConverter : IMultiValueConverter
     {
         try
         {
-            var o = (sender as CheckBox)?.Tag;
-            if (o is KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)
+            var tag = (sender as CheckBox)?.Tag;
+            if (tag is KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)
             {
-                var t = (KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)o;
-                KeyValuePair<ModelItem, ModelItem> value = t.Value;
-                ModelItem mi = value.Key;
+                var entry = (KeyValuePair<string, KeyValuePair<ModelItem, ModelItem>>)tag;
+                KeyValuePair<ModelItem, ModelItem> value = entry.Value;
+                ModelItem rootModelItem = value.Key;
                 ModelItem selection = value.Value;
-                if (mi != null && t.Key != null && !LiveBindingDesignInstances.Current.IsOnline(t.Key))
-                    LiveBindingDesignInstances.Current.SetOnline(mi, true, t.Key, selection);
+                if (rootModelItem != null && entry.Key != null && !LiveBindingDesignInstances.Current.IsOnline(entry.Key))
+                    LiveBindingDesignInstances.Current.SetOnline(rootModelItem, true, entry.Key, selection);
             }
         }
         catch (Exception exception)

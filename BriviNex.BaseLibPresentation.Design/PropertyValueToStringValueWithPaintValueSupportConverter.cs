@@ -40,8 +40,8 @@ internal class PropertyValueToStringValueWithPaintValueSupportConverter<T> : IMu
                 if (value is WpfPropertiesWindowCommands)
                 {
                     var command = (WpfPropertiesWindowCommands)value;
-                    var e = i + 1 < values.Length ? values[i + 1] as FrameworkElement : null;
-                    WpfPropertiesWindowUtilities.DoCommands(command, e);
+                    var nextElement = i + 1 < values.Length ? values[i + 1] as FrameworkElement : null;
+                    WpfPropertiesWindowUtilities.DoCommands(command, nextElement);
                 }
             }
             var converter = parameter as IValueConverter;

@@ -320,9 +320,9 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 if (element == null)
                     continue;
                 // A null components collection makes every element skip.
-                var xcomponent = components?.FindComponentWithElement(element);
+                var component = components?.FindComponentWithElement(element);
                 // If no component, skip.
-                if (xcomponent == null)
+                if (component == null)
                     continue;
 
                 var clone = extensionsPair.Value;
@@ -330,7 +330,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 {
                     ((IElementExtension)clone).SetOwner(null, null);
                     PresentationAdjustmentUtilities.AdjustObject(clone, PropertyBehaviors.BeforeRunInDesignTimeMask, presentationContext, clones);
-                    ((IElementExtension)clone).SetOwner(xcomponent, components);
+                    ((IElementExtension)clone).SetOwner(component, components);
                 }
             }
         }
@@ -346,10 +346,10 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
         public static void AdjustClonedExtensions([NotNull] ComponentExtensionCollection extensions, [NotNull] ComponentExtension[] clonedExtensions,
             [CanBeNull] IPresentationContext presentationContext, [CanBeNull] Dictionary<object, object> clones)
         {
-            foreach (var i in clonedExtensions)
+            foreach (var clonedExtension in clonedExtensions)
             {
                 // The same clones dictionary is passed to every call, so all adjustments share it.
-                PresentationAdjustmentUtilities.AdjustObject(i, PropertyBehaviors.BeforeRunInDesignTimeMask, presentationContext, clones);
+                PresentationAdjustmentUtilities.AdjustObject(clonedExtension, PropertyBehaviors.BeforeRunInDesignTimeMask, presentationContext, clones);
             }
         }
     }

@@ -645,7 +645,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
         {
             var rootComponentBagComponentsModelProperty = ComponentModelDesignUtilities.GetRootComponentBagComponentsModelProperty(rootModelItem);
 
-            var list = new List<IComponent>(_rootComponentBag);
+            var remainingComponents = new List<IComponent>(_rootComponentBag);
 
             if (rootComponentBagComponentsModelProperty?.Collection != null)
             {
@@ -659,16 +659,16 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                     if (_clones.TryGetValue(customComponent, out object clone))
                         customComponent = clone as IComponent;
 
-                    if (!list.ContainsReference(customComponent))
+                    if (!remainingComponents.ContainsReference(customComponent))
                     {
                         // Refresh will be called for real
                         return false;
                     }
 
-                    list.RemoveReference(customComponent);
+                    remainingComponents.RemoveReference(customComponent);
                 }
             }
-            return !list.Any();
+            return !remainingComponents.Any();
         }
 
         public void PrepareForEditing([NotNull] ModelItem rootModelItem, [NotNull] ModelProperty collectionModelProperty,

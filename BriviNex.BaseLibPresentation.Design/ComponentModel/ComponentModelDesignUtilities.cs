@@ -185,8 +185,7 @@ public static void SaveSetExtendedProperty(
     if (setExtendedProperty.ShouldSerialize())
     {
         // If the value doesn't serialize, the removal above works as a plain delete.
-        var extensionToSave = setExtendedProperty;
-        SaveValue(extensionsModelItemCollection, extensionToSave, null, presentationContext);
+        SaveValue(extensionsModelItemCollection, setExtendedProperty, null, presentationContext);
     }
 }
 
@@ -241,8 +240,8 @@ public static void SaveExtendedModelProperty([NotNull] ExtendedModelProperty val
         // A component entry lives in the shared bag, so it carries a name reference to its
         // extendee and is later matched with compareExtendee true.
         pSetExtendedProperty.Extendee =
-            (System.ComponentModel.IComponent) new NamedReference(extendeeNameIfComponent);
-        SaveSetExtendedProperty(pExtensionsModelProperty, pSetExtendedProperty, null, (string)null);
+            new NamedReference(extendeeNameIfComponent);
+        SaveSetExtendedProperty(pExtensionsModelProperty, pSetExtendedProperty, null, null);
     }
 }
 
@@ -302,15 +301,15 @@ public static void SaveElementExtensions([NotNull] this ModelItem elementModelIt
         {
             // Only element extensions are kept. Anything else returned after adjustment is
             // silently skipped.
-            var element = AdjustmentDesignUtilities.AdjustExtensionBeforeSave(componentExtension, false) as IElementExtension;
-            if (element != null)
+            var elementExtension = AdjustmentDesignUtilities.AdjustExtensionBeforeSave(componentExtension, false) as IElementExtension;
+            if (elementExtension != null)
             {
-                var setExtendedProperty = element as SetExtendedProperty;
+                var setExtendedProperty = elementExtension as SetExtendedProperty;
                 if (setExtendedProperty != null)
                     SaveSetExtendedProperty(extensionsModelItemCollection, setExtendedProperty,
                         null, false);
                 else
-                    extensionsModelItemCollection.Add(element);
+                    extensionsModelItemCollection.Add(elementExtension);
             }
         }
     }
@@ -498,36 +497,36 @@ private static object ToReferenceInternal([NotNull] Type referenceType, [NotNull
     var namedReference = value as INamedReference;
     if (namedReference != null)
     {
-        var constructorInfo = referenceType.GetConstructor(new[] { typeof(INamedReference) });
-        if (constructorInfo != null)
-            return constructorInfo.Invoke(new object[] { namedReference });
+        var namedReferenceConstructor = referenceType.GetConstructor(new[] { typeof(INamedReference) });
+        if (namedReferenceConstructor != null)
+            return namedReferenceConstructor.Invoke(new object[] { namedReference });
     }
     // NOTE: Constructor( (string), object )
-    var constructorInfo1 = referenceType.GetConstructor(new[] { typeof(string), typeof(object) });
-    if (constructorInfo1 != null)
+    var nameAndValueConstructor = referenceType.GetConstructor(new[] { typeof(string), typeof(object) });
+    if (nameAndValueConstructor != null)
     {
         if (namedReference != null)
-            return constructorInfo1.Invoke(new[] { namedReference.GetReferenceName(), namedReference.GetCurrentReference() });
+            return nameAndValueConstructor.Invoke(new[] { namedReference.GetReferenceName(), namedReference.GetCurrentReference() });
         // An unnamed value gets "" as its name rather than null.
-        return constructorInfo1.Invoke(new[] { (PresentationComponentModelUtilities.GetObjectName(value) ?? ""), value });
+        return nameAndValueConstructor.Invoke(new[] { (PresentationComponentModelUtilities.GetObjectName(value) ?? ""), value });
     }
     // NOTE: Constructor( value type )
-    var constructorInfo2 = referenceType.GetConstructor(new[] { value.GetType() });
-    if (constructorInfo2 != null)
+    var valueTypeConstructor = referenceType.GetConstructor(new[] { value.GetType() });
+    if (valueTypeConstructor != null)
     {
-        return constructorInfo2.Invoke(new object[] { value });
+        return valueTypeConstructor.Invoke(new object[] { value });
     }
     // NOTE: Constructor( (string) )
-    var constructorInfo3 = referenceType.GetConstructor(new[] { typeof(string) });
-    if (constructorInfo3 != null)
+    var nameConstructor = referenceType.GetConstructor(new[] { typeof(string) });
+    if (nameConstructor != null)
     {
-        return constructorInfo3.Invoke(new object[] { (PresentationComponentModelUtilities.GetObjectName(value) ?? "") });
+        return nameConstructor.Invoke(new object[] { (PresentationComponentModelUtilities.GetObjectName(value) ?? "") });
     }
     // NOTE: Constructor( object )
-    var constructorInfo4 = referenceType.GetConstructor(new[] { typeof(object) });
-    if (constructorInfo4 != null)
+    var objectConstructor = referenceType.GetConstructor(new[] { typeof(object) });
+    if (objectConstructor != null)
     {
-        return constructorInfo4.Invoke(new[] { value });
+        return objectConstructor.Invoke(new[] { value });
     }
     return null;
 }

@@ -101,7 +101,7 @@ public ICollection NamedReferences
                 // Unnamed container components are left out, because they can't be referenced by
                 // name.
                 if (name != null)
-                    result.Add((IComponent)(pComponent as NamedReference ?? new NamedReference(name, pComponent)));
+                    result.Add(pComponent as NamedReference ?? new NamedReference(name, pComponent));
             }
         }
 

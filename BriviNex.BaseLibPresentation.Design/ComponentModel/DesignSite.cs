@@ -113,13 +113,13 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 {
                     // A Name property descriptor is built so the change notifications carry member
                     // "Name". That makes the host also raise ComponentRename.
-                    MemberDescriptor member1 = TypeDescriptor.CreateProperty(_component.GetType(), "Name", typeof(string), new Attribute[] { });
-                    ((IComponentChangeService)_host).OnComponentChanging(_component, member1);
+                    MemberDescriptor nameMember = TypeDescriptor.CreateProperty(_component.GetType(), "Name", typeof(string), new Attribute[] { });
+                    ((IComponentChangeService)_host).OnComponentChanging(_component, nameMember);
 
                     // The name changes between the changing and changed notifications. Without
                     // both a component and a host, the name is not updated.
                     _name = value;
-                    ((IComponentChangeService)_host).OnComponentChanged(_component, member1, oldName, _name);
+                    ((IComponentChangeService)_host).OnComponentChanged(_component, nameMember, oldName, _name);
                 }
             }
         }

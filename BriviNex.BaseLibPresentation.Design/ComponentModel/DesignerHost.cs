@@ -231,7 +231,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
             // is committed even when the component belongs to another container.
             var designerTransaction = CreateTransaction(Resource1.DesignerHost_DestroyComponentTransactionText);
             // Only components sited in this host are destroyed. Others are left untouched.
-            if (component.Site?.Container == (IContainer)this)
+            if (component.Site?.Container == this)
             {
                 // Indicate intent to remove the component
                 OnComponentChanging(component, null);
@@ -340,9 +340,8 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
             if ((component.Site != null) && (component.Site.Container != this))
             {
                 // If it has another container, remove the component from it.
-                ISite stackSite = component.Site;
                 // A component moving from another container is removed from it first.
-                stackSite.Container?.Remove(component);
+                component.Site.Container?.Remove(component);
             }
 
             if (name == null)

@@ -126,11 +126,11 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                 {
                     // Bridging is registered only when a classic UITypeEditor exists and no
                     // PropertyValueEditor does, so an existing WPF editor is not overridden.
-                    object instance = TypeDescriptor.GetEditor(type, typeof(System.Drawing.Design.UITypeEditor));
-                    if (instance != null)
+                    object uiTypeEditor = TypeDescriptor.GetEditor(type, typeof(System.Drawing.Design.UITypeEditor));
+                    if (uiTypeEditor != null)
                     {
-                        object instance1 = TypeDescriptor.GetEditor(type, typeof(PropertyValueEditor));
-                        if (instance1 == null)
+                        object propertyValueEditor = TypeDescriptor.GetEditor(type, typeof(PropertyValueEditor));
+                        if (propertyValueEditor == null)
                             builder.AddWpfUITypeEditor(type, null);
                     }
                 }
@@ -151,11 +151,11 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                     try
                     {
                         // Check if there is WpfUITypeEditor defined in the class' properties
-                        object instance = propertyDescriptor?.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
-                        if (instance != null)
+                        object uiTypeEditor = propertyDescriptor?.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+                        if (uiTypeEditor != null)
                         {
-                            object instance1 = propertyDescriptor.GetEditor(typeof(PropertyValueEditor));
-                            if (instance1 == null)
+                            object propertyValueEditor = propertyDescriptor.GetEditor(typeof(PropertyValueEditor));
+                            if (propertyValueEditor == null)
                                 builder.AddWpfUITypeEditor(type, propertyDescriptor.Name);
                         }
                     }

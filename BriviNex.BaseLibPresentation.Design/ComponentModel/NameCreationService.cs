@@ -46,7 +46,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
             }
             if (container?.Components != null) // no need to check separately if we have a container or not
             {
-                Func<string, bool> nameExists = name1 => container.Components[name1] != null;
+                Func<string, bool> nameExists = candidate => container.Components[candidate] != null;
                 return NameScopeHelper.GetNewUniqueName(name, nameExists);
             }
 

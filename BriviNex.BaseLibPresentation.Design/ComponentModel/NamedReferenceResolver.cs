@@ -100,11 +100,11 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 			get
 			{
 				var list = new List<IComponent>();
-				foreach (var obj in _namedReferenceProvider.NamedReferences)
+				foreach (var item in _namedReferenceProvider.NamedReferences)
 				{
-					var name = (obj as IComponent)?.Site?.Name;
+					var name = (item as IComponent)?.Site?.Name;
 					if (name != null)
-						list.Add((obj as NamedReference) ?? new NamedReference(name, obj));
+						list.Add((item as NamedReference) ?? new NamedReference(name, item));
 				}
 				return list;
 			}

@@ -120,10 +120,10 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 					{
 						// Add and Remove are looked up on the owning object, not on the
 						// collection, with the collection's element type as the single parameter.
-						MethodInfo addDelegate = objType.GetMethod("Add", new Type[] {enumerableType});
-						MethodInfo removeDelegate = objType.GetMethod("Remove", new Type[] {enumerableType});
+						MethodInfo addMethod = objType.GetMethod("Add", new Type[] {enumerableType});
+						MethodInfo removeMethod = objType.GetMethod("Remove", new Type[] {enumerableType});
 
-						if (addDelegate != null && removeDelegate != null)
+						if (addMethod != null && removeMethod != null)
 						{
 							var valueEnumerable = value as IEnumerable;
 							if (valueEnumerable != null)
@@ -131,20 +131,20 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 								// Items are snapshotted first because Remove and Add modify the
 								// collection during the loop.
 								var items = valueEnumerable.Cast<object>().ToList();
-								bool termToSet = false;
+								bool collectionChanged = false;
 
 								foreach (var item in items)
 								{
 									object newValue = item;
 									if (AdjustValue(presentationContext, clones, PropertyBehaviors.Cloneable, property, ref newValue))
 									{
-										removeDelegate.Invoke(obj, new object[] { item });
-										addDelegate.Invoke(obj, new object[] { newValue });
-										termToSet = true;
+										removeMethod.Invoke(obj, new object[] { item });
+										addMethod.Invoke(obj, new object[] { newValue });
+										collectionChanged = true;
 									}
 								}
 
-								if (termToSet)
+								if (collectionChanged)
 								{
 									// Re-read so the final AdjustValue step works on the rebuilt
 									// collection.
@@ -467,9 +467,9 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 						if (namedReferenceProvider != null)
 						{
 							// Reference identity check only; the name itself is not compared here.
-							foreach (object obj in namedReferenceProvider.NamedReferences)
+							foreach (object reference in namedReferenceProvider.NamedReferences)
 							{
-								if (obj == value)
+								if (reference == value)
 								{
 									valueFromName = value;
 									break;

@@ -24,8 +24,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
 		public DialogResult ShowDialog(Form dialog)
 		{
 			// A null dialog yields DialogResult.None.
-			var result = dialog?.ShowDialog() ?? DialogResult.None;
-			return result;
+			return dialog?.ShowDialog() ?? DialogResult.None;
 		}
 
 		#endregion

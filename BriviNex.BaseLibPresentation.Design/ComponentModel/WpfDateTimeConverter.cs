@@ -68,8 +68,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel
                     // through to the base conversion rather than being returned.
                     if (newValue is System.DateTime)
                     {
-                        System.DateTime dateTime = (System.DateTime)newValue;
-                        return dateTime;
+                        return (System.DateTime)newValue;
                     }
                 }
                 catch

@@ -43,8 +43,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
         {
             // When several objects are selected, ModelProperties holds one entry per object; only
             // the first is used.
-            var modelProperties = propertyEntry.ModelProperties;
-            return modelProperties?.FirstOrDefault();
+            return propertyEntry.ModelProperties?.FirstOrDefault();
         }
 
         #endregion
@@ -59,8 +58,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Extensions
         public static ModelItem GetModelItem([NotNull] this PropertyEntry propertyEntry)
         {
             // Null propagates: no model property means no model item.
-            var modelProperty = GetModelProperty(propertyEntry);
-            return modelProperty?.GetModelItem();
+            return GetModelProperty(propertyEntry)?.GetModelItem();
         }
 
         #endregion

@@ -33,8 +33,7 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
         {
             // The template comes from shared editor resources; a missing key leaves a null inline
             // template.
-            var template = this._editorResources["ComposedBindingBagEditorTemplate"] as System.Windows.DataTemplate;
-            this.InlineEditorTemplate = template;
+            this.InlineEditorTemplate = this._editorResources["ComposedBindingBagEditorTemplate"] as System.Windows.DataTemplate;
         }
 
         #region DialogPropertyValueEditor Members

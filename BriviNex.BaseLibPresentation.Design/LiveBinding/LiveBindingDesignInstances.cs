@@ -110,18 +110,18 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
         [CanBeNull]
         private BindingExtender FindBindingExtenderInComponentBag([NotNull] string extenderOrBinderName)
         {
-            object obj = _instances.FindObjectInComponentBag(extenderOrBinderName);
+            object foundObject = _instances.FindObjectInComponentBag(extenderOrBinderName);
 
-            if (obj is BindingExtender extender)
+            if (foundObject is BindingExtender extender)
                 return extender;
 
-            var binder = obj as PointBinder;
+            var binder = foundObject as PointBinder;
             var nameOfExtenderOfBinder = PresentationComponentModelUtilities.GetObjectName(binder?.BindingExtender);
             if (nameOfExtenderOfBinder != null)
             {
-                var extenderOfBinder = _instances.FindObjectInComponentBag(nameOfExtenderOfBinder);
-                if (extenderOfBinder is BindingExtender extenderOfBinder2)
-                    return extenderOfBinder2;
+                var extenderObject = _instances.FindObjectInComponentBag(nameOfExtenderOfBinder);
+                if (extenderObject is BindingExtender extenderOfBinder)
+                    return extenderOfBinder;
             }
 
             return binder?.BindingExtender;

@@ -10,9 +10,7 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
         {
             // The key must match a DataTemplate in the editor resources, otherwise no inline
             // editor is shown.
-            var templateKey = "OnlineDesignEditorTemplate";
-            var template = this._editorResources[templateKey] as System.Windows.DataTemplate;
-            this.InlineEditorTemplate = template;
+            this.InlineEditorTemplate = this._editorResources["OnlineDesignEditorTemplate"] as System.Windows.DataTemplate;
         }
 
         #region Private Fields

@@ -26,8 +26,7 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
     {
         public SetBindingBagEditor()
         {
-            var editorTemplate = this._editorResources["SetBindingBagEditorTemplate"] as DataTemplate;
-            this.InlineEditorTemplate = editorTemplate;
+            this.InlineEditorTemplate = this._editorResources["SetBindingBagEditorTemplate"] as DataTemplate;
         }
 
         public override void ShowDialog(PropertyValue? propertyValue, IInputElement? commandSource)

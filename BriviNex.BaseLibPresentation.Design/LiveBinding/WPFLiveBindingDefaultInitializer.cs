@@ -21,15 +21,15 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
         [SuppressMessage("ReSharper", "ConditionIsAlwaysTrueOrFalse")]
         public override void InitializeDefaults(ModelItem item, EditingContext context)
         {
-            var mi = item?.Parent;
-            if (mi == null)
+            var parent = item?.Parent;
+            if (parent == null)
                 return;
 
-            using (var scope = mi.BeginEdit(Resource1.WPFLiveBindingDefaultInitializer_EditingScope_RemoveWPFLiveBindingControlText))
+            using (var scope = parent.BeginEdit(Resource1.WPFLiveBindingDefaultInitializer_EditingScope_RemoveWPFLiveBindingControlText))
             {
                 // If the parent has no content collection, nothing is removed, but the scope is
                 // still completed.
-                mi.Content?.Collection?.Remove(item);
+                parent.Content?.Collection?.Remove(item);
                 scope?.Complete();
             }
 

@@ -79,12 +79,12 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding
         {
             var bindingGroups = new INamedReference[bindings.Count];
             var index = 0;
-            foreach (var iabstractBinding in bindings)
+            foreach (var binding in bindings)
             {
                 // Every slot starts as null, so bindings that are not BindingBase, or whose group
                 // is not a named reference, leave no group to restore.
                 bindingGroups[index] = default!;
-                if (iabstractBinding is BindingBase bindingBase)
+                if (binding is BindingBase bindingBase)
                 {
                     if (bindingBase.BindingGroup is INamedReference namedReference)
                     {

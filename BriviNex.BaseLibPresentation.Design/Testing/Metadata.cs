@@ -25,14 +25,14 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
         static Metadata()
         {
             // Register assemblies for Test/Regression Testing
-            var assens = new[]
+            var assemblies = new[]
             {
                 typeof(IConnectivity).Assembly,
                 typeof(ComponentBag).Assembly,
             };
-            foreach (var assemblyName in assens)
+            foreach (var assembly in assemblies)
             {
-                TestingManager.RegisterAssembly(assemblyName);
+                TestingManager.RegisterAssembly(assembly);
             }
 
             TestingManager.AddTestingAdjustment(typeof(PointBinding), new PointBindingTestingAdjustment());

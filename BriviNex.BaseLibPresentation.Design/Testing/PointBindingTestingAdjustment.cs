@@ -48,10 +48,10 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
             {
                 // Copied back by reflection onto the read object; types without a public
                 // BindingGroup property are left unchanged.
-                PropertyInfo bindingGroup = value.GetType().GetProperty("BindingGroup");
+                PropertyInfo bindingGroupProperty = value.GetType().GetProperty("BindingGroup");
                 if (_bindingGroup != null)
                 {
-                    bindingGroup?.SetValue(value, _bindingGroup);
+                    bindingGroupProperty?.SetValue(value, _bindingGroup);
                 }
             }
 
@@ -74,15 +74,15 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
             // qualifies. The value itself is always saved unchanged through valueToSave.
             if (string.Equals(type.Name, "PointBinding"))
             {
-                PropertyInfo bindingGroup = type.GetProperty("BindingGroup");
+                PropertyInfo bindingGroupProperty = type.GetProperty("BindingGroup");
                 // The BindingGroup is captured first so the returned adjustment can restore it
                 // after the value is read back.
-                PointBindingTestingAdjustment result = new PointBindingTestingAdjustment(bindingGroup?.GetValue(value));
+                PointBindingTestingAdjustment result = new PointBindingTestingAdjustment(bindingGroupProperty?.GetValue(value));
 
                 // Detach it so that it is not published. This is not necessary in VS2012 but maybe for VS2013+
                 if (result._bindingGroup != null)
                 {
-                    bindingGroup?.SetValue(value, null);
+                    bindingGroupProperty?.SetValue(value, null);
                 }
 
                 return result;

@@ -273,10 +273,10 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
                 if (showError == false)
                     break;
             }
-            var message2 = string.Format(CultureInfo.CurrentCulture, "  Passed: {0} Invalid: {1} Exception: {2} Warnings: {3}", passedCount, invalidObjectCount, exceptionCount, warningCount);
+            var summaryMessage = string.Format(CultureInfo.CurrentCulture, "  Passed: {0} Invalid: {1} Exception: {2} Warnings: {3}", passedCount, invalidObjectCount, exceptionCount, warningCount);
             // The summary goes at index 0, above the per-item lines, because the counts are known
             // only after every test has run.
-            resultList.Insert(0, message2);
+            resultList.Insert(0, summaryMessage);
             ShowResults(string.Format(CultureInfo.CurrentCulture, "Tested: {0}", canTestAll ? "all assemblies" : testItemName), resultList);
         }
 

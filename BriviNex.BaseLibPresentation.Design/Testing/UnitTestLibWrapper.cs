@@ -53,11 +53,11 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
             using var assemblyResolver = new AppDomainAssemblyResolver();
             assemblyResolver.SearchDirectories = TestDllDirectories;
 
-            var ts = Type.GetType("BriviNex.UnitTestLib.TestSuite, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff", false);
+            var testSuiteType = Type.GetType("BriviNex.UnitTestLib.TestSuite, BriviNex.UnitTestLib, Version=5.55.433.1, Culture=neutral, PublicKeyToken=c45dd07c296c13ff", false);
 
             // A missing TestSuite type, method or field produces empty lists rather than an
             // exception, so the type is then simply not tested.
-            var typeRecord = ts?.GetMethod("GetTypeRecord", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)?.Invoke(null, new Object[] { typeUnderTest });
+            var typeRecord = testSuiteType?.GetMethod("GetTypeRecord", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)?.Invoke(null, new Object[] { typeUnderTest });
             var typeRecordType = typeRecord?.GetType();
             return new()
             {
@@ -123,11 +123,11 @@ namespace BriviNex.BaseLib.Presentation.Design.Testing
                                 var directory = pendingDirectories[pendingNameIndex];
                                 if (System.IO.Directory.GetFiles(directory, "*.dll").Any())
                                     directories.TryAddNew(directory);
-                                var files = System.IO.Directory.GetDirectories(directory);
-                                foreach (var file in files)
+                                var subdirectories = System.IO.Directory.GetDirectories(directory);
+                                foreach (var subdirectory in subdirectories)
                                 {
-                                    if (file != null)
-                                        pendingDirectories.TryAddNew(file);
+                                    if (subdirectory != null)
+                                        pendingDirectories.TryAddNew(subdirectory);
                                 }
                             }
                             _testDllDirectories = directories;

@@ -134,8 +134,8 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
                         {
                             // The first instance matching either process id wins; the cast throws
                             // InvalidCastException if the registered object is not a DTE2.
-                            runningObjectTable.GetObject(monikers[0], out object obj);
-                            return (DTE2) obj;
+                            runningObjectTable.GetObject(monikers[0], out object runningObject);
+                            return (DTE2) runningObject;
                         }
                     }
                 }
@@ -366,8 +366,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
         /// </summary>
         public static bool CompareReferences([NotNull] Reference reference, [NotNull] Assembly assembly)
         {
-            AssemblyName assemblyName = assembly.GetName();
-            return CompareReferences(reference, assemblyName);
+            return CompareReferences(reference, assembly.GetName());
         }
 
         /// <summary>

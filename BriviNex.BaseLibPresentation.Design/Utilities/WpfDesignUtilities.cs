@@ -61,8 +61,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
             if (parentValueValue != null)
                 return parentValueValue;
 
-            var results = property.Context?.Items?.GetValue<Selection>()?.PrimarySelection?.GetCurrentValue();
-            return results;
+            return property.Context?.Items?.GetValue<Selection>()?.PrimarySelection?.GetCurrentValue();
         }
 
 

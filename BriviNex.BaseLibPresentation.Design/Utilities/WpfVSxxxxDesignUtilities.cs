@@ -51,7 +51,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
 
             // Stays null when the store or the matching GetAttributes overload is missing; the
             // "as" cast below then yields null too.
-            object obj;
+            object storeResult;
             Type metadataStoreType = globalMetadataStore?.GetType();
 
             // A null member name selects the type-level overload, so class attributes and member
@@ -60,7 +60,7 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
             {
                 MethodInfo method = metadataStoreType
                     ?.GetMethod("GetAttributes", new[] {typeof (Type), typeof(string)});
-                obj = method?.Invoke(globalMetadataStore, new object[] {
+                storeResult = method?.Invoke(globalMetadataStore, new object[] {
                     type,
                     memberName});
             }
@@ -68,13 +68,13 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
             {
                 MethodInfo method = metadataStoreType
                     ?.GetMethod("GetAttributes", new[] {typeof(Type)});
-                obj = method?.Invoke(globalMetadataStore, new object[] {
+                storeResult = method?.Invoke(globalMetadataStore, new object[] {
                     type});
             }
 
             // Any return value that is not an IEnumerable<Attribute> is treated the same as no
             // attributes.
-            var result = obj as IEnumerable<Attribute>;
+            var result = storeResult as IEnumerable<Attribute>;
             // Recursion walks the whole base chain up to System.Object, whose BaseType is null and
             // ends it; own attributes come before base attributes.
             if (inherit)
@@ -230,10 +230,10 @@ namespace BriviNex.BaseLib.Presentation.Design.Utilities
                     // also null.
                     if (String.Equals(name, collectionPropertyName))
                     {
-                        var attributeCollection2 = property?.GetType().GetProperty("Attributes")?.GetValue(property) as AttributeCollection;
+                        var metadataAttributeCollection = property?.GetType().GetProperty("Attributes")?.GetValue(property) as AttributeCollection;
                         // A matching metadata entry replaces the direct attributes, even when it
                         // resolves to null.
-                        attributes = attributeCollection2?.Cast<Attribute>().ToArray();
+                        attributes = metadataAttributeCollection?.Cast<Attribute>().ToArray();
                         if (attributes == null)
                         {
                             var allAttributeCollection = property?.GetType().GetMethod("GetAllAttributes")?.Invoke(property, new object[] { true }) as AttributeCollection;

@@ -54,24 +54,24 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                 // Reflection-only types cannot create attribute instances, so the attribute is
                 // read as raw attribute data; a missing attribute is assumed visible, one given a
                 // false argument rejects the type.
-                var toolboxItemAttribute = itemType.GetCustomAttributeData<System.ComponentModel.ToolboxItemAttribute>();
-                if (toolboxItemAttribute == null)
+                var toolboxItemAttributeData = itemType.GetCustomAttributeData<System.ComponentModel.ToolboxItemAttribute>();
+                if (toolboxItemAttributeData == null)
                 {
                     return true;
                 }
-                if (toolboxItemAttribute.HasFalseParameter())
+                if (toolboxItemAttributeData.HasFalseParameter())
                 {
                     return false;
                 }
                 return true;
             }
 
-            var toolboxItemAttribute2 = itemType.SelectSingleCustomAttribute<System.ComponentModel.ToolboxItemAttribute>(false);
-            var wpfToolboxItemAttribute = toolboxItemAttribute2 as BriviNex.BaseLib.Presentation.ComponentModel.Internal.WpfToolboxItemAttribute;
+            var toolboxItemAttribute = itemType.SelectSingleCustomAttribute<System.ComponentModel.ToolboxItemAttribute>(false);
+            var wpfToolboxItemAttribute = toolboxItemAttribute as BriviNex.BaseLib.Presentation.ComponentModel.Internal.WpfToolboxItemAttribute;
             // A toolbox attribute with no item type name is still accepted when it is the WPF
             // variant carrying a WPF item type name; with no attribute at all both checks see null
             // and the type is rejected.
-            if (string.IsNullOrEmpty(toolboxItemAttribute2?.ToolboxItemTypeName))
+            if (string.IsNullOrEmpty(toolboxItemAttribute?.ToolboxItemTypeName))
             {
                 return !string.IsNullOrEmpty(wpfToolboxItemAttribute?.ToolboxItemTypeNameForWpf);
             }

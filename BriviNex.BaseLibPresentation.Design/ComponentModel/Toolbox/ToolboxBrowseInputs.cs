@@ -88,8 +88,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                 // Hashes the sequence object itself, matching Equals, which compares sequences
                 // with object.Equals rather than item by item. The hash changes when ToolboxItems
                 // is reassigned.
-                var result = ToolboxItems.GetHashCode();
-                return result;
+                return ToolboxItems.GetHashCode();
             }
         }
 

@@ -70,8 +70,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
             {
                 // A missing item hashes to 0, which is consistent with two null items comparing
                 // equal.
-                var result = CurrentToolboxItem?.GetHashCode() ?? 0;
-                return result;
+                return CurrentToolboxItem?.GetHashCode() ?? 0;
             }
         }
 

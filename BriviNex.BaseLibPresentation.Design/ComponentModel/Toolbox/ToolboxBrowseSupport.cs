@@ -65,14 +65,13 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
         {
             // Materialized once, so the stored path is a fixed snapshot that is not enumerated
             // again lazily.
-            object[] paths = nodePath.ToArray();
-            object lastElement = paths.LastOrDefault();
-            ToolboxItemNode toolboxItemNode = lastElement as ToolboxItemNode;
+            object[] path = nodePath.ToArray();
+            ToolboxItemNode toolboxItemNode = path.LastOrDefault() as ToolboxItemNode;
             // Null when the path is empty or ends at the root or a category node. The path is
             // remembered either way.
             toolboxItem = toolboxItemNode?.ToolboxItem;
             // Remember the last current path
-            _lastCurrentPath = paths;
+            _lastCurrentPath = path;
         }
         #endregion // Example-Specific Members
 

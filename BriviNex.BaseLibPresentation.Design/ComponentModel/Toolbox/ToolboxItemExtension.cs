@@ -71,10 +71,10 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
         /// <summary>
         /// Sets the assembly location to associate with this toolbox item.
         /// </summary>
-        public static void SetItemTypeOriginalAssemblyLocation([NotNull] this ToolboxItem toolboxItem, [CanBeNull] string itemTypeNamespace)
+        public static void SetItemTypeOriginalAssemblyLocation([NotNull] this ToolboxItem toolboxItem, [CanBeNull] string assemblyLocation)
         {
             toolboxItem.Properties[ItemTypeOriginalAssemblyLocationPropertyName] =
-                itemTypeNamespace;
+                assemblyLocation;
         }
     }
 }

@@ -270,8 +270,7 @@ namespace BriviNex.BaseLib.Presentation.Design.ComponentModel.Toolbox
                     return false;
 
                 // Loop through to find a toolbox item type
-                bool result = assembly.GetExportedTypes().Where(type => (type != null)).Any(IsToolboxItemType);
-                return result;
+                return assembly.GetExportedTypes().Where(type => (type != null)).Any(IsToolboxItemType);
             }
             catch
             {

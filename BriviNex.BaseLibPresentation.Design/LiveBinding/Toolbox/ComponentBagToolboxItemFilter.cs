@@ -74,17 +74,17 @@ namespace BriviNex.BaseLib.Presentation.Design.LiveBinding.Toolbox
                 return false;
 
             // Or filters
-            bool andFilterPassed = InterfaceFiltersOr.Any(interfaceOr => itemType.GetInterface(interfaceOr) != null);
+            bool orFilterPassed = InterfaceFiltersOr.Any(interfaceOr => itemType.GetInterface(interfaceOr) != null);
 
-            if (!andFilterPassed)
+            if (!orFilterPassed)
             {
                 // Exact, case-sensitive match on the full type name, so these two types pass even
                 // without any of the interfaces above.
-                andFilterPassed = TypeFiltersOr.Any(typeOr => string.Equals(itemType.FullName, typeOr,
+                orFilterPassed = TypeFiltersOr.Any(typeOr => string.Equals(itemType.FullName, typeOr,
                     StringComparison.Ordinal));
             }
             
-            if (!andFilterPassed)
+            if (!orFilterPassed)
                 return false;
 
             // The rest of the filters
