@@ -83,8 +83,7 @@ namespace BriviNex.BaseLib.Design
                 return value;
 
             // Return the value as configured by the dialog
-            userIdentity = dialog.UserIdentity;
-            return userIdentity;
+            return dialog.UserIdentity;
         }
 
         /// <summary>
