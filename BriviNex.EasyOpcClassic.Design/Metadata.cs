@@ -92,7 +92,7 @@ namespace BriviNex.EasyOpc.Design
                     {
                         // HACK: This will preload other assemblies required for the DANodeDescriptor editor.
                         MetadataManager.LoadAssembliesForObject(TypeDescriptor.GetEditor(typeof (DANodeDescriptor),
-                            typeof (UITypeEditor)) as UITypeEditor as IDisposable);
+                            typeof (UITypeEditor)) as IDisposable);
                     }
                     catch
                     {
