@@ -36,7 +36,7 @@ namespace BriviNex.EasyOpc.Design
 
             // Allows 0 up to Int32.MaxValue milliseconds, the full non-negative Int32 range.
             timeSpanInput.MinValue = 0;
-            timeSpanInput.MaxValue = 2147483647.0;
+            timeSpanInput.MaxValue = int.MaxValue;
             // No decimals, because the edited property holds whole milliseconds.
             timeSpanInput.LastUnitDecimalPlaces = 0;
             timeSpanInput.AllowDisabling = true;

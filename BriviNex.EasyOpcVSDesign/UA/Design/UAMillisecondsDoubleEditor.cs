@@ -45,7 +45,7 @@ namespace BriviNex.EasyOpc.UA.Design
             timeSpanInput.AllowDisabling = true;
             // Disabling stores 2147483647 (Int32.MaxValue), one above MaxValue, so it cannot be
             // confused with an entered time.
-            timeSpanInput.DisabledValue = 2147483647.0;
+            timeSpanInput.DisabledValue = int.MaxValue;
         }
     }
 }

@@ -43,15 +43,15 @@ namespace BriviNex.EasyOpc.UA.Design
             Always.RequiresNotNull(editValue, nameof(editValue));
             Always.RequiresNotNull(value, nameof(value));
 
-            var e2 = editValue as UAMonitoredItemArgumentsCollection;
-            if (e2 != null)
+            var collection = editValue as UAMonitoredItemArgumentsCollection;
+            if (collection != null)
             {
                 // Clearing and refilling the same instance keeps references to the edited
                 // collection valid; it is returned as is.
-                e2.Clear();
+                collection.Clear();
                 // Every item must be a UAMonitoredItemArguments or the cast throws. By then the
                 // collection has already been cleared.
-                e2.AddRange(value.Cast<UAMonitoredItemArguments>());
+                collection.AddRange(value.Cast<UAMonitoredItemArguments>());
                 return editValue;
             }
 
